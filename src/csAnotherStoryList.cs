@@ -1,0 +1,5 @@
+public class csAnotherStoryList : csSceneBase {
+		protected override void Start() {
+				base.Start();
+		}
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Adds nothing over the base class.
+/// </summary>
+public class csCoinSameParser : csXmlParserBase {
+}

@@ -1,0 +1,6 @@
+public class csDoubtPart : csSceneBase {
+		protected override void Start() {
+				base.Start();
+				
+		}
+}

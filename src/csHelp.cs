@@ -1,0 +1,5 @@
+public class csHelp : csSceneBase {
+		protected override void Start() {
+				base.Start();
+		}
+}

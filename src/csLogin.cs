@@ -1,0 +1,2 @@
+public class csLogin : csSceneBase {
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// asLocalResources/GameResources/Prefabs/TicketPopup/NoDoorKeyPopup
+public class csNoDoorKeyPopup : csPopupComponentBase
+{
+}

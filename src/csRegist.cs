@@ -1,0 +1,6 @@
+public class csRegist : csSceneBase {
+		protected override void Start() {
+				base.Start();
+				
+		}
+}

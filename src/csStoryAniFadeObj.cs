@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// フェードイン･アウトオブジェクト
+/// </summary>
+public class csStoryAniFadeObj : csStoryAnimationObjBase
+{
+}

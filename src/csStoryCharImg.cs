@@ -1,0 +1,17 @@
+using UnityEngine;
+using SceneData;
+
+/// <summary>
+/// An empty component with no behavior.
+/// </summary>
+public class csStoryCharImg : MonoBehaviour
+{   public csStoryCharImg(){}
+
+    // Use this for initialization
+    void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// It adds nothing to its base class.
+/// </summary>
+public class csStoryDoubtGlass : csStoryUserStatusPartsBase {
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class csStoryMapKaitouSubListPage : csFullSCComponentBase
+{
+	[SerializeField] private UIScrollView _scrollView;
+	[SerializeField] private UIGrid _grid;
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// This component has no behavior.
+/// </summary>
+public class csStoryMapThiefPageSelectPopup : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

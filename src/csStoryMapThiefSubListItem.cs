@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A component with no members of its own.
+/// </summary>
+public class csStoryMapThiefSubListItem : MonoBehaviour
+{
+}

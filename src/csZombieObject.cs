@@ -1,0 +1,17 @@
+using UnityEngine;
+
+
+///////////////////////////////////////////////////////////////////
+//方  法：DontDestroyOnLoad
+//目  的：切换场景时防止不想消灭的对象被删除
+//备忘录：
+///////////////////////////////////////////////////////////////////
+
+
+public class csZombieObject : MonoBehaviour
+{
+    private void Awake( )
+    {
+        DontDestroyOnLoad( gameObject );
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Class has no members.
+/// </summary>
+internal class hp
+{
+}
