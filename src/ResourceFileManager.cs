@@ -1,6 +1,4 @@
 using UnityEngine;
-using P31RestKit;
-using sogeki;
 
 /// <summary>
 /// リソースDLのファイル情報を保持するクラス

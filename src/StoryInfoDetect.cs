@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using MiniJSON;
 
 /// <summary>
 /// Story info that also keeps the list of scene groups; clearData empties both.

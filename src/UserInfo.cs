@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using P31RestKit;
 
 /// <summary>
 /// ユーザ情報クラス.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Text;
 using System.Security.Cryptography;
-using MiniJSON;
 
 /// <summary>
 /// Holds player settings and per-session info objects; most settings are read and written through

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GUI;
-using Attribute;
 
 /// <summary>
 /// Chat window singleton: shows a scripted talk list one message at a time, then waits for the

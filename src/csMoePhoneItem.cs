@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GUI;
 
 
 public class csMoePhoneItem : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GUI;
 
 public class csMoePhoneItemLabel : csMoePhoneItem
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Collections;
 using UnityEngine;
-using Network;
 
 /// <summary>
 /// ストーリー開始前画面 シーンクラス.

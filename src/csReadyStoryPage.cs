@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 
 /// <summary>
 /// Thief start screen; input is locked until the show animation finishes and calls

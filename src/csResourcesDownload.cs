@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ICSharpCode.SharpZipLib.Zip;
-using ssGameServer;
-using GameServerSample;
 
 /// <summary>
 /// 리소스 다운로드 씬

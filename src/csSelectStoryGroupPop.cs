@@ -1,5 +1,4 @@
 using UnityEngine;
-using TH20;
 
 /// <summary>
 /// Popup listing the case groups of the current detective story; picking one asks for confirmation,

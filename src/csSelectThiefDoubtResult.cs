@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using System;
-using STORY;
 
 using ICSharpCode.SharpZipLib.Zip;
 /// <summary>

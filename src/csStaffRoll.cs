@@ -1,5 +1,4 @@
 using UnityEngine;
-using ssGameServer;
 
 public class csStaffRoll : csSceneBase 
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SceneData;
 
 /// <summary>
 /// An empty component with no behavior.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TH20;
 
 /// <summary>
 /// One row of the group list; it only shows the title and reports touches upward.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using PelvaVio.Localize;
-using Message;
 
 /// <summary>
 /// 推理パック アイテム.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using PelvaVio.Localize;
-using Message;
 
 /// <summary>
 /// 推理パック マップページ.

@@ -1,5 +1,4 @@
 using System;
-using csShare;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using System;
-using csCommon;
-using csShare;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using csCommon;
-using csShare;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SgLib;
 
 /// <summary>
 /// One side-story button on the story map. It renders a ThiefSideMasterData once and opens the

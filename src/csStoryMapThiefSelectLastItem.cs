@@ -1,4 +1,3 @@
-using ProjectCommon;
 using UnityEngine;
 
 public class csStoryMapThiefSelectLastItem : MonoBehaviour

@@ -1,4 +1,3 @@
-using ProjectCommon;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 
-using NSEliminationDB;
-using GCA = NSEliminationDB.GlobalConst.ANIME;
 
 /// <summary>
 /// Close button that slides in from above when shown and slides up before doing its click; sliding

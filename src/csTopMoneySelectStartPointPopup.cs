@@ -1,4 +1,3 @@
-using TH20;
 
 using UnityEngine;
 

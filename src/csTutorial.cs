@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using csStory;
 
 /// <summary>
 /// Plays one tutorial made of scene rows: it draws each row, waits for a tap, a timer or a button,

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class csBuyCoin2 : MonoBehaviour
+{
+	public class PayInfo
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class csGameManager : SingletonMonoBehaviour<csGameManager>
+{
+	public enum SceneState
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class csMapMiniParser : csXmlParserBase
+{
+	public class RowData
+	{
+	}
+}

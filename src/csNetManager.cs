@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class csNetManager : MonoBehaviour
+{
+	public enum Url_Type
+	{
+	}
+}

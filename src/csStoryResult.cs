@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class csStoryResult : csSceneBase
+{
+	public enum StoryResultType
+	{
+	}
+}

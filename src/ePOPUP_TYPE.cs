@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum ePOPUP_TYPE
+{
+	OK,
+	YESNO
+}
