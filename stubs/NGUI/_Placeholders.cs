@@ -30,3 +30,5 @@ public partial class UIWidget { public virtual Material material { get { return 
 public partial class UIWrapContent { protected virtual void UpdateItem(Transform item, int index) {} }
 public partial class UIButton { protected virtual void OnClick() {} }
 public partial class UISprite { public enum Type { Simple, Sliced, Tiled, Filled, Advanced } }
+public partial class EventDelegate { public delegate void Callback(); }
+public static partial class NGUIText { public enum Alignment { Automatic } }
