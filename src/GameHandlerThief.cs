@@ -202,14 +202,14 @@ public class GameHandlerThief : GameHandler
 											if (buyTicket != null)
 												buyTicket();
 											else
-												GM.MoveScene(csGameManager.SceneState.SHOP, new csSceneSwapData(csGameManager.SceneState.READY_STORY));
+												GM.MoveScene(csGameManager.SceneState.SHOP, new csSceneSwapData(csGameManager.SceneState.READY_STORY, 0, 0));
 										},
 										delegate(string KeyCode)
 										{
 											if (buyTicket != null)
 												buyTicket();
 											else
-												GM.MoveScene(csGameManager.SceneState.SHOP, new csSceneSwapData(csGameManager.SceneState.READY_STORY));
+												GM.MoveScene(csGameManager.SceneState.SHOP, new csSceneSwapData(csGameManager.SceneState.READY_STORY, 0, 0));
 
 										},
 										delegate(string KeyCode)

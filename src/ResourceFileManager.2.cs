@@ -219,12 +219,12 @@ public class ResourceFileManager : MonoBehaviour {
 					if ((int)serverResourceFile.Status < (int)worstCaseStatus){ 
 						worstCaseStatus = serverResourceFile.Status;
 					}
-					// True while any file sits between OutOfDate and UnzipGzV, that is, actively
+					// True while any file sits between OutOfDate and AwaitingUnzip, that is, actively
 					// downloading. When none does, the next download may start.
-					if (serverResourceFile.Status < ResourceFile.ResourceStatus.UnzipGzV && serverResourceFile.Status > ResourceFile.ResourceStatus.OutOfDate){ 						
+					if (serverResourceFile.Status < ResourceFile.ResourceStatus.AwaitingUnzip && serverResourceFile.Status > ResourceFile.ResourceStatus.OutOfDate){ 						
 						isFileDownloadCompleted = false;
 					}
-					if (serverResourceFile.Status < ResourceFile.ResourceStatus.UnzipGzV) {
+					if (serverResourceFile.Status < ResourceFile.ResourceStatus.AwaitingUnzip) {
 						isAllFileDownloadCompleted = false;
 						curCnt++;
 					}       
@@ -244,7 +244,7 @@ public class ResourceFileManager : MonoBehaviour {
 				}
                
 				if (isAllFileDownloadCompleted) {
-					// Once no file is below UnzipGzV, the rest are treated as done even if
+					// Once no file is below AwaitingUnzip, the rest are treated as done even if
 					// worstCaseStatus is lower, so the run can finish.
 					worstCaseStatus = ResourceFile.ResourceStatus.UpToDate;
 				}
@@ -434,7 +434,7 @@ public class ResourceFileManager : MonoBehaviour {
 		string names = string.Empty;
 		foreach(GameObject serverResourceFileAGO in this.resourceFilesOnServerAsGameObject) {
 			ResourceFile serverResourceFile = (ResourceFile)serverResourceFileAGO.GetComponent(typeof(ResourceFile));
-			if(serverResourceFile.Status ==  ResourceFile.ResourceStatus.NotInitialized) {
+			if(serverResourceFile.Status ==  ResourceFile.ResourceStatus.Unknown) {
 				foreach(GameObject clientResourceFileAGO in this.resourceFilesOnClientAsGameObject) {
 					ResourceFile clientResourceFile = (ResourceFile)clientResourceFileAGO.GetComponent(typeof(ResourceFile));
 					if( clientResourceFile.Res_name == serverResourceFile.Res_name &&
@@ -444,7 +444,7 @@ public class ResourceFileManager : MonoBehaviour {
 					}
 				}
 			}
-			if(serverResourceFile.Status ==  ResourceFile.ResourceStatus.NotInitialized) {
+			if(serverResourceFile.Status ==  ResourceFile.ResourceStatus.Unknown) {
 				serverResourceFile.Status = ResourceFile.ResourceStatus.OutOfDate;
 				names = names + serverResourceFile.Res_name + ';';
 			}

@@ -35,7 +35,7 @@ public class MoneyStageData
 			// Loaded once on first access and cached. Each scene gets this stage as its parent, so
 			// later changes in SceMaster are not picked up.
 			if(this._sceneDataList == null){
-				this._sceneDataList = GameMain.GM().StrMgr.SceMaster.getList( this._sceStageId );
+				this._sceneDataList = C.GM().StrMgr.SceMaster.getList( this._sceStageId );
 				foreach (MoneySceneData data in this._sceneDataList) {
 					data.Parent = this;
 				}

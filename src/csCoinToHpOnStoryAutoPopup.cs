@@ -52,7 +52,7 @@ public class csCoinToHpOnStoryAutoPopup : csHpChargePopupBase
 		msg2 = msg2.Replace("@d3", value3.ToString());
 		msg2 = msg2.Replace("@d4", value4.ToString());
 		
-		csPopup popup = csPopup.showFitPopupYESNO(string.Empty,
+		GameObject popup = csPopup.showFitPopupYESNO(string.Empty,
 		                                          csGameManager.GetString("HP000003"),
 		                                          msg2,
 		                                          (string key)=>{

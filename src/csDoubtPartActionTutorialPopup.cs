@@ -21,7 +21,7 @@ public class csDoubtPartActionTutorialPopup : csPopupComponentBase {
 	static GameObject getPopup(){	
 		GameObject parent = GameObject.FindWithTag("MainRoot");	
 		string path = "Project/Thief/Prefabs/DoubtPart/DoubtPartActionTutorialPopup";	
-		return csPopupComponentBase.createInstance(parent, path);
+		return csPopupComponentBase.createInstance(parent, path, -630);
 	}
 		
 	void OnDestroy(){

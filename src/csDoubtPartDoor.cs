@@ -144,7 +144,7 @@ public class csDoubtPartDoor : MonoBehaviour {
 	void Open2()
 	{
 		// DoubtPartSound must be assigned before the door opens, or this call fails.
-		_doubtPartSound.Play(_isGood ? csDoubtPartSound.SoundTypeKind.Good : csDoubtPartSound.SoundTypeKind.Bad,0.0f);
+		_doubtPartSound.Play(_isGood ? csDoubtPartSound.SoundTypeKind.DoorCorrect : csDoubtPartSound.SoundTypeKind.DoorInCorrect,0.0f);
 		
 		iTweenManager.PlayWithHashTable(0,1,0.6f,0f,
 			"evOpen2Update",iTween.EaseType.easeInSine.ToString(),iTween.LoopType.none,

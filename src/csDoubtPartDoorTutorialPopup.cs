@@ -21,7 +21,7 @@ public class csDoubtPartDoorTutorialPopup : csPopupComponentBase {
 	static GameObject getPopup(){	
 		GameObject parent = GameObject.FindWithTag("MainRoot");	
 		string path = "Project/Thief/Prefabs/DoubtPart/DoubtPartDoorTutorialPopup";	
-		return csPopupComponentBase.createInstance(parent, path);
+		return csPopupComponentBase.createInstance(parent, path, -630);
 	}
 		
 	void OnDestroy(){

@@ -288,7 +288,7 @@ public class csGachaThiefMissionPage : csFullSCComponentBase
                         }
 
                         // デイリーミッションまたは、達成したミッションを追加
-                        if(info.Status == csGachaMissionInfo.StatusTypes.D || 
+                        if(info.Status == csGachaMissionInfo.StatusTypes.R || 
                             info.Status == csGachaMissionInfo.StatusTypes.C && info.ClearStatus == true)
                         {
                             csGachaThiefTabMissionItem item = this.AddItem(info);

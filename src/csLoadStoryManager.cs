@@ -303,7 +303,7 @@ public class csLoadStoryManager : MonoBehaviour
 					csStoryImageInfo fileInfo = new csStoryImageInfo(url, path, imaName, version, ex);
 					// Every image is requested at the fixed screen size kSC_WIDTH by kSC_HEIGHT,
 					// whatever its own size.
-					_downloadManager.addDownloadStoryTexture(fileInfo.Url, fileInfo.Path, fileInfo.FilenameWithEx, fileInfo.Version, (int)C.kSC_WIDTH, (int)C.kSC_HEIGHT, gameObject);
+					_downloadManager.addDownloadStoryTexture(fileInfo.Url, fileInfo.Path, fileInfo.FilenameWithEx, fileInfo.Version, (int)C.kSC_WIDTH, (int)C.kSC_HEIGHT, gameObject, null);
 				}
 			}
 

@@ -87,14 +87,14 @@ public class csLoginPage : csFullSCComponentBase
 		{
 			MyDebug.Log("have payment info");
 			csPopup.showFitPopupOK(string.Empty, string.Empty,
-		                           GM.GetLocalString("ER000014"),
+		                           csGameManager.GetLocalString("ER000014"),
 		                           evSendRetry, evSendRetry);
 		}
 		else if (PaymentChacker.IsSuspendedPayment && !GM.BuyCoin.IsWorking)
 		{
 			MyDebug.Log("have payment");
 			csPopup.showFitPopupOK(string.Empty, string.Empty,
-		                           GM.GetLocalString("ER000014"), evConsumeRetry, evConsumeRetry);
+		                           csGameManager.GetLocalString("ER000014"), evConsumeRetry, evConsumeRetry);
 		}
 		else
 		{
@@ -116,7 +116,7 @@ public class csLoginPage : csFullSCComponentBase
 
 	void evCompleteConsume() 
 	{
-		csBottomMessagePop.showMessage(csBottomMessagePop.IconType.None, GM.GetString("IT000022"));
+		csBottomMessagePop.showMessage(csBottomMessagePop.IconType.None, csGameManager.GetString("IT000022"));
         _topPage.ShowTapToStart();
     }
 	

@@ -68,7 +68,7 @@ public class csMissionKaitouType1 : csFullSCComponentBase {
 			Debug.Log("error ...? no mission??");
 
 			// 通信が失敗したらHOＭＥに戻る
-            csPopup.showPopupOK(string.Empty, csGameManager.GetString("ER000001"), GM.GetString("ER000003"),
+            csPopup.showPopupOK(string.Empty, csGameManager.GetString("ER000001"), csGameManager.GetString("ER000003"),
                 (string key) => { GM.MoveSceneHome(); },
                 (string key) => { GM.MoveSceneHome(); }
             );

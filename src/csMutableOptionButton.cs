@@ -2,6 +2,23 @@ using UnityEngine;
 
 public class csMutableOptionButton : MonoBehaviour
 {
+#region ENUM
+    /// <summary>
+    /// The rows of csMutableOptionPopup, as bits of its itemKind mask (3 gives both volume sliders).
+    /// </summary>
+    public enum ItemKind
+    {
+        BGMSlider = 1,
+        SESlider = 2,
+        AutoUseTicketSwitch = 4,
+        AutoPlaySwitch = 8,
+        VibeSwitch = 16,
+        PushSwitch = 32,
+        SkipSwitch = 64,
+        RegistNameButton = 128,
+    }
+#endregion
+
 #region EVENT
     public delegate void OptionButtonAction();
     public event OptionButtonAction evOptionButton;

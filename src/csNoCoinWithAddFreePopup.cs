@@ -200,7 +200,7 @@ public class csNoCoinWithAddFreePopup : csPopupComponentBase
                 {
                     // No
                     OnClose();
-                }
+                }, null, null
             );
     }
 

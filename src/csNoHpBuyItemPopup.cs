@@ -33,7 +33,7 @@ public class csNoHpBuyItemPopup : csPopupComponentBase
         //prefab名(リソースからロードする時に使われる)
         string prefab_path = "Project/Thief/Prefabs/Ticket/NoHpBuyItemPopup";
 
-        GameObject add_obj = csPopupComponentBase.createInstance(rootObj, prefab_path);
+        GameObject add_obj = csPopupComponentBase.createInstance(rootObj, prefab_path, -630);
 
         csNoHpBuyItemPopup result = null;
 

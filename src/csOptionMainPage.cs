@@ -71,7 +71,7 @@ public class csOptionMainPage : csFullSCComponentBase
 		if(csThiefCloseButton.IsAnimating){
 			return;
 		}
-		csSerialcodePopup.showPopup();
+		csSerialcodePopup.showPopup(string.Empty);
 	}
 	
 	public void OnWriteReview(){

@@ -101,7 +101,7 @@ public class csReadyStoryPage : csFullSCComponentBase {
 
     private void moveToShop()
     {
-        GM.MoveScene(csGameManager.SceneState.SHOP, new csSceneSwapData(csGameManager.SceneState.READY_STORY));
+        GM.MoveScene(csGameManager.SceneState.SHOP, new csSceneSwapData(csGameManager.SceneState.READY_STORY, 0, 0));
     }
 
     private void MoveStoryAnimation(

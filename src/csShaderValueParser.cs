@@ -49,7 +49,7 @@ public class csShaderValueParser : csXmlParserBase
 
 		/// <summary>
 		/// Reads the same file twice, once keyed by row and once grouped by name, so both getDic
-		/// and getList work. A missing file only sets isNoFile, and both stay empty.
+		/// and getList work. A missing file only sets the not-found flag, and both stay empty.
 		/// </summary>
 		void Awake()
 		{
@@ -58,7 +58,7 @@ public class csShaderValueParser : csXmlParserBase
 			// Resources.
 			string pathDir = ResourcesLoadFromLocal.pathForDocumentsFile(xmlPath + ".zxt");
 			if(!System.IO.File.Exists(pathDir)){
-				isNoFile = true;
+				_isFileNotFound = true;
 				MyDebug.Log("NOFILE12 = " + pathDir);
 				return;
 			}

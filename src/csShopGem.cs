@@ -189,7 +189,7 @@ public class csShopGem : csShopTabBase {
 		
 		string message = jsoUtil.jsoStringRead(jso, "res_message");
 
-		csPopup.showPopupOK (string.Empty, string.Empty, message);
+		csPopup.showPopupOK (string.Empty, string.Empty, message, null);
 
 		return true;
 	}

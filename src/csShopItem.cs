@@ -265,7 +265,7 @@ public class csShopItem : csShopTabBase {
 		
 		string message = jsoUtil.jsoStringRead(jso, "res_message");
 
-		csPopup.showPopupOK (string.Empty, string.Empty, message);
+		csPopup.showPopupOK (string.Empty, string.Empty, message, null);
 
 
 

@@ -1692,7 +1692,7 @@ public class csStoryDraw : MonoBehaviour
 
                     if (mAnim != null)
                     {
-                        imgChar.showAnimationM(mAnim, false, customShader);
+                        imgChar.showAnimationM(mAnim, false, customShader, false);
                         
                         // Mouth state is only touched when the content changed. A fixed frame from
                         // the row wins over lip movement.

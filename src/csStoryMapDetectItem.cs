@@ -393,13 +393,13 @@ public class csStoryMapDetectItem : MonoBehaviour
 			from:_widget.alpha,
 			to:1.00f,
 			time:0.1f,
-			delayTime:_delay,
-			methodName:"evUpdate",
-			easeType: iTween.EaseType.linear.ToString(),
+			delay:_delay,
+			onupdate:"evUpdate",
+			easetype: iTween.EaseType.linear.ToString(),
 			loopType: iTween.LoopType.none,
-			thisGameObject: gameObject,
-			methodEndName: "evEnd",
-			thatGameObject: gameObject);
+			target: gameObject,
+			oncomplete: "evEnd",
+			oncompletetarget: gameObject);
 	}
 
 	/// <summary>

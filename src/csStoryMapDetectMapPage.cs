@@ -380,13 +380,13 @@ public class csStoryMapDetectMapPage : csFullSCComponentBase
 				from:0.0f,
 				to:0.99f, // 0.99fじゃないと、ストーリ選択画面に戻る時に何故か前の画面が上に出る.
 				time:0.15f,
-				delayTime:0.0f,
-				methodName:"evUpdate",
-				easeType: iTween.EaseType.linear.ToString(),
+				delay:0.0f,
+				onupdate:"evUpdate",
+				easetype: iTween.EaseType.linear.ToString(),
 				loopType: iTween.LoopType.none,
-				thisGameObject: gameObject,
-				methodEndName: "evEnd",
-				thatGameObject: gameObject);
+				target: gameObject,
+				oncomplete: "evEnd",
+				oncompletetarget: gameObject);
 		}
 	}
 
@@ -407,13 +407,13 @@ public class csStoryMapDetectMapPage : csFullSCComponentBase
 				from:0.0f,
 				to:0.99f, // 0.99fじゃないと、ストーリ選択画面に戻る時に何故か前の画面が上に出る.
 				time:0.15f,
-				delayTime:0.0f,
-				methodName:"evUpdate",
-				easeType: iTween.EaseType.linear.ToString(),
+				delay:0.0f,
+				onupdate:"evUpdate",
+				easetype: iTween.EaseType.linear.ToString(),
 				loopType: iTween.LoopType.none,
-				thisGameObject: gameObject,
-				methodEndName: "evEnd",
-				thatGameObject: gameObject);
+				target: gameObject,
+				oncomplete: "evEnd",
+				oncompletetarget: gameObject);
 		}
 	}
 
@@ -442,7 +442,7 @@ public class csStoryMapDetectMapPage : csFullSCComponentBase
 				csStoryMapMoneySwapData nextScene =
 					new csStoryMapMoneySwapData(
 						csGameManager.SceneState.STORY_MAP,
-						default(csGameManager.SceneState),
+						0,
 						5 );
 				this.GM.MoveScene( csGameManager.SceneState.SHOP, nextScene );
 			} );
@@ -458,7 +458,7 @@ public class csStoryMapDetectMapPage : csFullSCComponentBase
 				csStoryMapMoneySwapData nextScene =
 					new csStoryMapMoneySwapData(
 						csGameManager.SceneState.STORY_MAP,
-						default(csGameManager.SceneState),
+						0,
 						5 );
 				this.GM.MoveScene( csGameManager.SceneState.HELP, nextScene ); } );
 	}
@@ -486,7 +486,7 @@ public class csStoryMapDetectMapPage : csFullSCComponentBase
 				csStoryMapMoneySwapData nextScene =
 					new csStoryMapMoneySwapData(
 						csGameManager.SceneState.STORY_MAP,
-						default(csGameManager.SceneState),
+						0,
 						5 );
 				this.GM.MoveScene( csGameManager.SceneState.SHOP, nextScene ); } );
 	}

@@ -99,7 +99,7 @@ public class csStoryMapDetectPlayMenu : MonoBehaviour
 			string s = null ;
 			
 			// 安価課金のボタン文言を属性毎に変更
-			if (coinInfo.Identity == csCoinInfo.CoinIdentityKind.NONE)
+			if (coinInfo.Identity == csCoinInfo.CoinIdentityKind.NR)
 			{
 				s = csGameManager.GetString("SM000024");
 			}
@@ -121,7 +121,7 @@ public class csStoryMapDetectPlayMenu : MonoBehaviour
 			_labelButtonPurchase.text = s.Replace("@s", coinInfo.Price.ToString());
 			
 			// 課金の属性で、電報画像を変更.
-			_spriteBird.spriteName = (coinInfo.Identity == csCoinInfo.CoinIdentityKind.NONE) ? kSPRITENAME_BIRD_NORMAL : kSPRITENAME_BIRD_SALE ;
+			_spriteBird.spriteName = (coinInfo.Identity == csCoinInfo.CoinIdentityKind.NR) ? kSPRITENAME_BIRD_NORMAL : kSPRITENAME_BIRD_SALE ;
 		}
 		
 		// コンティニューボタンのテキストを変更.

@@ -292,9 +292,9 @@ public class csStoryMapThiefItem : MonoBehaviour
             MyDebug.Log("FAIL LOAD NETA THUMBNAIL FILENAME = " + text);
         }
         this._labelStageTitle.text = thiefStageData.StageTitle;
-        // The hide, locked and mission stages are drawn in monotone with the "not read" marker
+        // The None, locked and mission stages are drawn in monotone with the "not read" marker
         // shown. Every other status is drawn normally.
-        if (thiefStageData.Status == ThiefStageData.StageStatus.hide || thiefStageData.Status == ThiefStageData.StageStatus.locked || thiefStageData.Status == ThiefStageData.StageStatus.mission)
+        if (thiefStageData.Status == ThiefStageData.StageStatus.None || thiefStageData.Status == ThiefStageData.StageStatus.locked || thiefStageData.Status == ThiefStageData.StageStatus.mission)
         {
             this._texStageThumbnail.shader = Shader.Find("EvteNor/Story/Monotone");
             this._objDontRead.SetActive(true);

@@ -109,7 +109,7 @@ public class csStoryMapThiefItemBtnSingle : MonoBehaviour
                     this._spriteBtnStageNum[j].spriteName = "txt_home_story0" + (j + 1).ToString() + "_on";
                     this._spriteBtnStageNum[j].MakePixelPerfect();
                 }
-                else if (thiefStageData.Status == ThiefStageData.StageStatus.locked || thiefStageData.Status == ThiefStageData.StageStatus.hide)
+                else if (thiefStageData.Status == ThiefStageData.StageStatus.locked || thiefStageData.Status == ThiefStageData.StageStatus.None)
                 {
                     this._spriteBtnStages[j].spriteName = "btn_home_story_off";
                     this._spriteBtnStageNum[j].spriteName = "txt_home_story0" + (j + 1).ToString() + "_n";

@@ -121,7 +121,7 @@ public class csStoryMapThiefItemBtnTriple : MonoBehaviour
                     // The selected stage always hides its lock, whatever its status is.
                     this._spriteBtnStageLock[j].alpha = 0f;
                 }
-                else if (thiefStageData.Status == ThiefStageData.StageStatus.locked || thiefStageData.Status == ThiefStageData.StageStatus.hide)
+                else if (thiefStageData.Status == ThiefStageData.StageStatus.locked || thiefStageData.Status == ThiefStageData.StageStatus.None)
                 {
                     this._spriteBtnStages[j].spriteName = "btn_home_story_disable";
                     this._spriteBtnStageNum[j].spriteName = "txt_home_story0" + (j + 1).ToString() + "_n";

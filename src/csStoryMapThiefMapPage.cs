@@ -238,7 +238,7 @@ public class csStoryMapThiefMapPage : csFullSCComponentBase
 
     public void OnMoveShop()
     {
-		csSceneSwapData swap_data = new csSceneSwapData( csGameManager.SceneState.STORY_MAP, 0 );
+		csSceneSwapData swap_data = new csSceneSwapData( csGameManager.SceneState.STORY_MAP, 0, 8 );
 		GM.MoveScene( csGameManager.SceneState.SHOP, swap_data );
     }
 
@@ -255,7 +255,7 @@ public class csStoryMapThiefMapPage : csFullSCComponentBase
     {
 		csMoveSceneAnimation.FadeOutAlpha((anim) =>
 		{
-			csStoryMapMoneySwapData swap_data = new csStoryMapMoneySwapData(csGameManager.SceneState.STORY_MAP, 0);
+			csStoryMapMoneySwapData swap_data = new csStoryMapMoneySwapData(csGameManager.SceneState.STORY_MAP, 0, 8);
 			GM.MoveScene(csGameManager.SceneState.HELP, swap_data);
 		});
     }

@@ -43,7 +43,7 @@ public class csStoryMapThiefNetaCard : MonoBehaviour
         {
 			//THUMB/thief_00001_0001
             string texFilename = "THUMB/" + _data.Thumbnail;
-			if (_data.Status == ThiefNetaData.NetaStatus.lock_empty || _data.Status == ThiefNetaData.NetaStatus.unacquired)
+			if (_data.Status == ThiefNetaData.NetaStatus.None || _data.Status == ThiefNetaData.NetaStatus.unacquired)
 			{
 				//빈박스 -> 텍스처가 없는채로 표시
 			}

@@ -119,7 +119,7 @@ public class csStoryMapThiefViaCoverFlowItem : MonoBehaviour
 
 					// Stages that are not yet cleared get the monotone shader and the
 					// not-completed overlay.
-					if (_stageData.Status == ThiefStageData.StageStatus.none || _stageData.Status == ThiefStageData.StageStatus.locked || _stageData.Status == ThiefStageData.StageStatus.mission)
+					if (_stageData.Status == ThiefStageData.StageStatus.None || _stageData.Status == ThiefStageData.StageStatus.locked || _stageData.Status == ThiefStageData.StageStatus.mission)
 					{
 						_textureThumbnail.shader = Shader.Find("EvteNor/Story/Monotone");
 						_objNotCompleted.SetActive(true);

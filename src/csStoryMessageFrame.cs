@@ -214,7 +214,7 @@ public class csStoryMessageFrame : MonoBehaviour
     /// without touching any label, so the rewritten text is not used.
     /// </summary>
     public void setText(string text, int size, int uImgNo, bool isChanged,
-                        int showImgCnt, csTalkChar[] talkChar, csStory.PageType pageType, bool isDoubtGlass)
+                        int showImgCnt, csTalkChar[] talkChar, csStory.PageType pageType, bool isDoubtGlass = false)
     {
         // The black colour prefix sets the default colour for the text. Empty text hides the
         // bubble instead, and the later steps skip label work.

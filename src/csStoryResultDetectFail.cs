@@ -81,7 +81,7 @@ public class csStoryResultDetectFail : csStoryResultBase {
 			},
 			delegate () {
 				moveRetryPoint();
-			}
+			}, null
 		);
 
 		//----------------------------

@@ -33,7 +33,7 @@ public class csStoryThiefNetaGetPopup : csStoryThiefGetPopupBase {
         GameObject root = GameObject.FindWithTag("MainRoot");
         string prefabPath = "Project/Thief/Prefabs/Story/GetNetaImgPopup";
 
-        return csPopupComponentBase.createInstance(root, prefabPath);
+        return csPopupComponentBase.createInstance(root, prefabPath, -630);
     }
 
     // override

@@ -238,6 +238,9 @@ public class csStringManager : MonoBehaviour {
 		_tcameraworks = gameObject.AddComponent<csCameraworksParser>();
 		_listParser.Add(_tcameraworks);
 
+		_tblurworks = gameObject.AddComponent<csBlurworksParser>();
+		_listParser.Add(_tblurworks);
+
 		_tfade = gameObject.AddComponent<csFadeParser>();
 		_listParser.Add(_tfade);
 
@@ -295,6 +298,21 @@ public class csStringManager : MonoBehaviour {
 		_tbannerparser = gameObject.AddComponent<csBannerParser>();
 		_listParser.Add(_tbannerparser);
 
+		_tsceSubAttributeParser = gameObject.AddComponent<csSceSubAttributeParser>();
+		_listParser.Add(_tsceSubAttributeParser);
+
+		_tpopupParser = gameObject.AddComponent<csSetPopupParser>();
+		_listParser.Add(_tpopupParser);
+
+		_tpopupCoinParser = gameObject.AddComponent<csSetPopupCoinsParser>();
+		_listParser.Add(_tpopupCoinParser);
+
+		_tmapMiniParser = gameObject.AddComponent<csMapMiniParser>();
+		_listParser.Add(_tmapMiniParser);
+
+		_tcoinRelation = gameObject.AddComponent<csCoinRelationParser>();
+		_listParser.Add(_tcoinRelation);
+
 		_tcharProfile = gameObject.AddComponent<csTCharProfileParser>();
 		_listParser.Add(_tcharProfile);
 		_tcharFileInfo = gameObject.AddComponent<csCharFileInfoParser> ();
@@ -326,6 +344,12 @@ public class csStringManager : MonoBehaviour {
 
 		_tdoubtAction = gameObject.AddComponent<csDoubtActionParser>();
 		_listParser.Add(_tdoubtAction);
+
+		_tdoubtFail = gameObject.AddComponent<csDoubtFailParser>();
+		_listParser.Add(_tdoubtFail);
+
+		_tdoubtMaster = gameObject.AddComponent<csDoubtMasterParser>();
+		_listParser.Add(_tdoubtMaster);
 
 		_temotion = gameObject.AddComponent<csEmotionParse>();
 		_listParser.Add(_temotion);

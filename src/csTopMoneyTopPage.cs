@@ -105,9 +105,9 @@ public class csTopMoneyTopPage : csTopProjectTopPage
 		else{
 			var storyInfo = GM.GameInfo.getCurrentStoryInfo<StoryInfoMoney>();
 			
-			// NoMap means the story is started directly by spending a ticket; any other status
+			// Normal means the story is started directly by spending a ticket; any other status
 			// opens the start point popup.
-			if( storyInfo.NoMapStatus == StoryInfoMoney.MoneyNoMapStatus.NoMap )
+			if( storyInfo.NoMapStatus == StoryInfoMoney.MoneyNoMapStatus.Normal )
 			{
 				var gameInfo = C.GM().GameInfo;
 				var currentStory = gameInfo.getCurrentStoryInfo<StoryInfo>();

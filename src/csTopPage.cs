@@ -236,11 +236,11 @@ public class csTopPage : csFullSCComponentBase
         // true result means useTicket opened its own alert, so nothing more is done here.
         bool isAlertOpen = GameHandlerDetect.useTicket(useTicketNum, gb.StatusInfo.HP, gb.AutoUseTicket, gb.StatusInfo.Coin, movePayWall,
             delegate() {
-                GameHandlerThief.moveMainStory(csGameManager.SceneState.TOPPAGE, stageId);
+                GameHandlerThief.moveMainStory(csGameManager.SceneState.TOPPAGE, stageId, useTicketNum);
             },
             delegate() {
-                GameHandlerThief.moveMainStory(csGameManager.SceneState.TOPPAGE, stageId);
-            }
+                GameHandlerThief.moveMainStory(csGameManager.SceneState.TOPPAGE, stageId, useTicketNum);
+            }, null
         );
         if ( false == isAlertOpen ) {
             // The HPZero tutorial gets the first chance. When it is shown, its callback re-runs
@@ -490,7 +490,7 @@ public class csTopPage : csFullSCComponentBase
     }
 
     public void OnSioriList () {
-        csFullSCComponentBase component = csFullSCComponentBase.getComponentFromPrefab("Prefabs/Story/StorySioriList", GameObject.FindGameObjectWithTag("MainRoot"));
+        csFullSCComponentBase component = csFullSCComponentBase.getComponentFromPrefab("Prefabs/Story/StorySioriList", GameObject.FindGameObjectWithTag("MainRoot"), 550);
     }
 
     public void OnMoveToCheckResourceStory()

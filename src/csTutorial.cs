@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using static csStory;
 
 /// <summary>
 /// Plays one tutorial made of scene rows: it draws each row, waits for a tap, a timer or a button,

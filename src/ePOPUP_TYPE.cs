@@ -1,5 +1,6 @@
-using UnityEngine;
-
+/// <summary>
+/// Button set of a csPopup: OK alone, or YES and NO.
+/// </summary>
 public enum ePOPUP_TYPE
 {
 	OK,

@@ -112,8 +112,8 @@ public class iTweenManager {
 	public static void PlayWithHashTable(string name, float f, float t, float duration, float delay, string update, string easetype, GameObject obj, string callback, GameObject objCallback) {
 		PlayWithHashTable (name, f, t, duration, delay, update, easetype, iTween.LoopType.none, obj, callback, objCallback);
 	}
-	public static void PlayWithHashTable(float f, float t, float duration, float delay, string update, string easetype, iTween.LoopType looptype, GameObject obj, string callback, GameObject objCallback) {
-		PlayWithHashTable (string.Empty, f, t, duration, delay, update, easetype, looptype, obj, callback, objCallback);
+	public static void PlayWithHashTable(float from, float to, float time, float delay, string onupdate, string easetype, iTween.LoopType loopType, GameObject target, string oncomplete, GameObject oncompletetarget) {
+		PlayWithHashTable (string.Empty, from, to, time, delay, onupdate, easetype, loopType, target, oncomplete, oncompletetarget);
 	}
 	/// <summary>
 	/// Same table as the version without a callback, plus oncomplete. That message is sent to

@@ -1,0 +1,147 @@
+// The start: does the engine's part and no more. It starts the game server's stand-in, registers the
+// scene and prefab tables (the stand-in for the engine's scene and prefab assets), loads the first scene
+// and runs the player loop, taking touches from standard input:
+//   tap NAME                  OnClick to the active object NAME, as NGUI's UICamera delivers a touch
+//   call CLASS.METHOD [ARG]   that handler on the live component, as a button's EventDelegate would call it
+//   frames N                  runs N frames (1/30 s each)
+//   quit                      ends the run (so does the end of the input)
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class Program
+{
+	static string scene;
+
+	public static void Main(string[] args)
+	{
+		GameServer server = Start(args.Length > 0 ? args[0] : "gamedata");
+		string line;
+		while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
+			Command(line);
+		server.Stop();
+	}
+
+	/// Starts the server's stand-in, points the game at it, registers the tables and loads the first scene.
+	public static GameServer Start(string dataPath)
+	{
+		GameServer server = GameServer.Start();
+		C.ServerUrl = server.Url;
+		Application.persistentDataPath = Path.GetFullPath(dataPath);
+		RegisterTables();
+		Application.LoadLevel("Opening");
+		Frames(1);
+		return server;
+	}
+
+	public static void Command(string line)
+	{
+		string[] w = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0) return;
+		string arg = w.Length > 1 ? w[1].Trim() : null;
+		switch (w[0])
+		{
+		case "frames": Frames(int.Parse(arg)); break;
+		case "tap": Tap(arg); break;
+		case "call": Call(arg); break;
+		case "quit": EngineLoop.QuitRequested = true; break;
+		default: Console.WriteLine("unknown command: " + line); break;
+		}
+	}
+
+	/// Runs frames, printing each scene change.
+	public static void Frames(int n)
+	{
+		for (int i = 0; i < n && !EngineLoop.QuitRequested; i++)
+		{
+			EngineLoop.RunFrame();
+			if (scene != Application.loadedLevelName)
+			{
+				scene = Application.loadedLevelName;
+				Console.WriteLine("scene: " + scene);
+			}
+		}
+	}
+
+	static void Tap(string name)
+	{
+		GameObject go = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		if (go == null) { Console.WriteLine("tap: no active object " + name); return; }
+		UICamera.currentTouch = new UICamera.MouseOrTouch { current = go, pressed = go };
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		UICamera.currentTouch = null;
+	}
+
+	static void Call(string arg)
+	{
+		string[] w = arg.Split(new[] { ' ' }, 2);
+		int dot = w[0].LastIndexOf('.');
+		Type type = typeof(C).Assembly.GetType(w[0].Substring(0, dot));
+		Object target = type == null ? null : Object.FindObjectOfType(type);
+		MethodInfo m = type == null ? null : type.GetMethod(w[0].Substring(dot + 1), BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+		if (target == null || m == null) { Console.WriteLine("call: no live " + w[0]); return; }
+		ParameterInfo[] ps = m.GetParameters();
+		object[] values = ps.Length == 0 ? null : new[] { Convert.ChangeType(w.Length > 1 ? w[1] : null, ps[0].ParameterType) };
+		m.Invoke(target, values);
+	}
+
+	/// The scene table (each scene as its asset would hold it: the UI root tagged "MainRoot" with its
+	/// camera, and the scene's root object built like a prefab, with its page folder and page prefab)
+	/// and the prefab table (where a prefab's root class is not "cs" + its name).
+	public static void RegisterTables()
+	{
+		Scene("Opening", typeof(csOpening));
+		Scene("Login", typeof(csLogin), "Login", "LoginPage");
+		Scene("ResourceDownload", typeof(csResourcesDownload), "ResourcesDownload", "ResourcesDownloadPage");
+		Scene("Regist", typeof(csRegist), "Regist", "RegistPage");
+		Scene("TopPage", typeof(csSceneBase), "", "TopPage");
+		Scene("StoryMap", typeof(csStoryMap));
+		Scene("LoadStory", typeof(csLoadStory), "LoadStory", "LoadStoryPage");
+		Scene("ReadyStory", typeof(csReadyStory));
+		Scene("Story", typeof(csStory), "Story", "StoryUserStatusView", typeof(csStoryBgmManager));
+		Scene("StoryResult", typeof(csStoryResult));
+		Scene("Shop", typeof(csShop), "Shop", "ShopPage");
+		Scene("Help", typeof(csHelp), "Help", "HelpPage");
+		Scene("Gacha", typeof(csGacha), "GachaMainPage", "GachaThiefMainPage");
+		Scene("Mission", typeof(csMission));
+		Scene("StaffRoll", typeof(csStaffRoll), "StaffRoll", "StaffRollPage");
+		Scene("TestSound", typeof(csTestSoundMain));
+		Scene("TestDepth2", typeof(csTestDepth2));
+		Scene("TestDataUpdate", typeof(csTestDataUpdate));
+		Scene("TestSS", typeof(csTestSS));
+		Scene("TestLight", typeof(csTestLightMove));
+		Scene("Test3DRoom", typeof(cs3DRoom));
+		Scene("TestDoubtAnimation", typeof(csTestDoubtAnimation));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/TopPage", typeof(csTopThiefTopPage));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/ReadyStory/ReadyStoryPage", typeof(csReadyStoryThiefPage));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectSpeeches", typeof(csStoryResultSpeeches));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Mission/KaitouType1", typeof(csMissionKaitouType1));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Mission/KaitouType2", typeof(csMissionKaitouType2));
+	}
+
+	static void Scene(string name, Type root, string pageFolder = null, string pageFile = null, Type extra = null)
+	{
+		EngineLoop.RegisterPrefab("Scenes/" + name, root);
+		EngineLoop.RegisterScene(name, () => {
+			GameObject ui = new GameObject("UI Root");
+			ui.tag = "MainRoot";
+			ui.AddComponent<UIRoot>();
+			GameObject camera = new GameObject("Camera");
+			camera.tag = "MainCamera";
+			camera.transform.parent = ui.transform;
+			camera.AddComponent<Camera>();
+			camera.AddComponent<UICamera>();
+			GameObject go = (GameObject)Object.Instantiate(Resources.Load("Scenes/" + name));
+			go.name = name;
+			if (extra != null) go.AddComponent(extra);
+			if (pageFile == null) return;
+			FieldInfo folder = typeof(csSceneBase).GetField("_pageFolder", BindingFlags.Instance | BindingFlags.NonPublic);
+			FieldInfo file = typeof(csSceneBase).GetField("_pageFileName", BindingFlags.Instance | BindingFlags.NonPublic);
+			folder.SetValue(go.GetComponent(root), pageFolder);
+			file.SetValue(go.GetComponent(root), pageFile);
+		});
+	}
+}

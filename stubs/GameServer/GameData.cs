@@ -1,0 +1,86 @@
+// The game server stand-in's data (written for this project; see GameServer.cs): the scenarios read from
+// data/scenario/<sce_master_id>.json and the resource zip made from data/XML at start.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json.Nodes;
+
+public sealed partial class GameServer
+{
+	/// <summary>One story scene: the reply header fields of its file, its choices and its rows, completed with every key the client reads.</summary>
+	sealed class Scene
+	{
+		public string Id;
+		public JsonObject Header;
+		public JsonArray Selects = new JsonArray(), Rows = new JsonArray();
+		public string StageId { get { return Id.Substring(0, 8); } }
+		public string SeasonId { get { return Id.Substring(0, 2); } }
+		public string this[string key] { get { var v = Header[key]; return v == null ? "" : v.ToString(); } }
+	}
+
+	static readonly string[] RowKeys = ("idx small_id page action_id link content mouth_frame animation sound bgm vib u_char_no u_char_no2 u_img_no heroine btn1 btn1_p"
+		+ " ef_f1 ef_f1_p ef_f2 ef_f2_p ef_f3 ef_f3_p ef_cg1 ef_cg1_p ef_cg2 ef_cg2_p ef_cg3 ef_cg3_p ef_cg4 ef_cg4_p ef_bg1 ef_bg1_p ef_bg2 ef_bg2_p bg1 bg1_p bg2 bg2_p"
+		+ " img1 img1_p img2 img2_p img3 img3_p img4 img4_p img5 img5_p img6 img6_p img7 img7_p controller cam frame frame_position fontsize priority alpha translate dof shader delay").Split(' ');
+	static readonly string[] SelectKeys = "choice_local_id choice_info_master_id link choice_text expression_type is_correct".Split(' ');
+
+	/// <summary>Scenes in play order (the order of their ids).</summary>
+	readonly List<Scene> _scenes = new List<Scene>();
+	/// <summary>Zip file name -> bytes, served as /res/&lt;file&gt;; and resource name -> version.</summary>
+	readonly Dictionary<string, byte[]> _resources = new Dictionary<string, byte[]>();
+	readonly Dictionary<string, int> _resourceVersions = new Dictionary<string, int>();
+
+	void LoadData()
+	{
+		foreach (string file in Directory.GetFiles(Path.Combine(DataDir, "scenario"), "*.json").OrderBy(f => f, StringComparer.Ordinal))
+		{
+			var json = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+			var scene = new Scene { Id = Path.GetFileNameWithoutExtension(file) };
+			scene.Rows = Complete((JsonArray)json["scenarios"], RowKeys);
+			scene.Selects = Complete((JsonArray)json["selects"] ?? new JsonArray(), SelectKeys);
+			json.Remove("scenarios");
+			json.Remove("selects");
+			scene.Header = json;
+			_scenes.Add(scene);
+		}
+
+		// XML/<name>.zxt = base64 of the table's UTF-8 text, as ResourcesLoadFromLocal reads it.
+		// Its version is taken from the tables' contents, so a client downloads it again only when they change.
+		using (var buffer = new MemoryStream())
+		using (var all = new MemoryStream())
+		{
+			using (var zip = new ZipArchive(buffer, ZipArchiveMode.Create, true))
+				foreach (string file in Directory.GetFiles(Path.Combine(DataDir, "XML"), "*.xml").OrderBy(f => f, StringComparer.Ordinal))
+				{
+					byte[] table = File.ReadAllBytes(file);
+					all.Write(table, 0, table.Length);
+					using (var writer = new StreamWriter(zip.CreateEntry("XML/" + Path.GetFileNameWithoutExtension(file) + ".zxt").Open()))
+						writer.Write(Convert.ToBase64String(table));
+				}
+			_resources["master.zip"] = buffer.ToArray();
+			_resourceVersions["master"] = BitConverter.ToInt32(SHA256.HashData(all.ToArray()), 0) & 0x7fffffff;
+		}
+	}
+
+	/// <summary>Rows with every key the client reads ("" when the file leaves it out) and idx numbered from 1.</summary>
+	static JsonArray Complete(JsonArray rows, string[] keys)
+	{
+		var result = new JsonArray();
+		foreach (JsonObject row in rows)
+		{
+			var full = new JsonObject();
+			foreach (string key in keys)
+				full[key] = row[key] == null ? (key == "idx" ? (result.Count + 1).ToString() : "") : row[key].ToString();
+			result.Add(full);
+		}
+		return result;
+	}
+
+	Scene SceneOf(string id)
+	{
+		return _scenes.FirstOrDefault(s => s.Id == id);
+	}
+}

@@ -1,0 +1,530 @@
+// The game server stand-in's answers, one per csNetManager.Url_Type (written for this project from the
+// client's reply readers in src/; see GameServer.cs). Each returns the res_data fields that the client
+// reads, or throws Fail for a request it cannot serve. The shop and the gacha missions come from the
+// master tables in data/XML; notices, serial codes and the doubt quiz are small fixed lists: the
+// stand-in keeps no game rules beyond what lets the client run.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Xml.Linq;
+
+public sealed partial class GameServer
+{
+	// The client's HP charge buys this item id directly (csHpChargePopupBase), priced per HP.
+	const string HpChargeItem = "10000";
+	const int HpChargePrice = 20;
+	// n_idx, notice_type, title, content, item_id
+	static readonly string[][] Notices = {
+		new[] { "1", "N", "Welcome", "Thank you for playing.", "" },
+		new[] { "2", "I", "A present", "Please take one ticket.", "item_hp" },
+	};
+	static readonly Dictionary<string, int> SerialCodes = new Dictionary<string, int> { { "GIFT0001", 5 } };
+	// doubt_id, content, answer (T left door, D right door)
+	static readonly string[][] Doubts = {
+		new[] { "1", "Was the window open?", "T" },
+		new[] { "2", "Did the clock stop at midnight?", "D" },
+	};
+	static readonly string[] SceneKeys = "route_title route_sub_title stage_title stage_sub_title scene_title scene_sub_title consumed_hp scene_thumbnail".Split(' ');
+	static readonly string[] FlagKeys = "scene_ed_flag stage_ed_flag route_ed_flag season_ed_flag ed_type".Split(' ');
+
+	JsonObject Handle(string type, Req r)
+	{
+		User u;
+		Scene scene;
+		switch (type)
+		{
+		// ---- resources ----
+		case "ResourceLastVersion":
+			return L(J(), "last_version", _resourceVersions.Select((kv, i) => J("res_id", i + 1, "res_name", kv.Key, "last_res_version", kv.Value, "file_size", 1)));
+		case "ResourceLastFiles":
+			var names = r["res_names"].Split(';').Where(n => n.Length > 0).ToList();
+			if (names.Any(n => !_resourceVersions.ContainsKey(n)))
+				throw new Fail(1, "Unknown resource.");
+			return L(J(), "lastResourceCount", "lastResource", names.Select(n => J("res_name", n, "file_url", Url + "res/" + n + ".zip", "comment", n + ".zip")));
+
+		// ---- user ----
+		case "UserLoginWithoutId":
+			bool known = _uuidToUser.ContainsKey(r["uuid"]);
+			u = r.User;
+			return With(Coins(u), J("user_id", u.Id, "new_id", known ? "N" : "Y", "unread_flag", u.Read.Count == 0 ? "Y" : "N", "push_status", u.PushStatus, "last_purchase_date", u.LastPurchaseDate));
+		case "UserTryMoveDevice":
+			string[] move;
+			if (!_moveCodes.TryGetValue(r["auth_code"], out move))
+				throw new Fail(10, "This transfer code does not exist.");
+			if (move[1] != r["auth_pass"])
+				throw new Fail(11, "The password does not match.");
+			_moveCodes.Remove(r["auth_code"]);
+			_uuidToUser[r["uuid"]] = move[0];
+			return J();
+		case "UserSetActiveLog":
+		case "MyAnalyticsLog":
+		case "TestRecordPlayTime":
+		case "WebInquiry":
+		case "TestResetSideStoryStatus":
+		case "TestScenarioYongOngoing":
+		case "SSClearInquire":
+		case "MissionEndMission":
+		case "DTReturnReinvestigation":
+			return J();
+
+		// ---- my page ----
+		case "MyGetUserState":
+			return Status(r.User);
+		case "MyGetMapUserState":
+			return MapState(r.User);
+		case "MyGetHp":
+			return With(Coins(r.User), Hp(r.User));
+		case "MyGetMissionUserState":
+			return With(J("badge_gacha_mission_cnt", MissionsToReceive(r.User)), MissionPopup(r.User));
+		case "MyGetSeasonStageState":
+			return L(J(), "stage_list", StageList(r.User).Where(s => s["sce_stage_id"].ToString().StartsWith(r["season_id"])));
+		case "MyGetUserStageInfo":
+			u = r.User;
+			return L(J(), "stage_list", Stages().Where(s => s.All(x => u.Read.Contains(x.Id))).Select(s => J("sce_stage_id", s[0].StageId)));
+		case "MyRegistFavoCharNo":
+			r.User.FavoCharNo = r["favo_char_no"];
+			return J("favo_char_no", r.User.FavoCharNo);
+		case "MyRegistMoveDevice":
+			u = r.User;
+			if (r["auth_code"] != (long.Parse(u.Id) + 666666666).ToString())
+				throw new Fail(12, "This transfer code is not yours.");
+			_moveCodes[r["auth_code"]] = new[] { u.Id, r["auth_pass"] };
+			return J();
+		case "MyRegistUserName":
+			if (r["first_name"].Trim().Length == 0 || r["last_name"].Trim().Length == 0)
+				throw new Fail(13, "Please enter@nboth names.");
+			u = r.User;
+			u.FirstName = r["first_name"];
+			u.LastName = r["last_name"];
+			u.NameRegistered = true;
+			return J();
+		case "MyShareCharge":
+			u = r.User;
+			if (u.ShareCount++ == 0)
+				u.AddHp(1);
+			return Hp(u);
+		case "MyTrySerialCode":
+			int coins;
+			if (!SerialCodes.TryGetValue(r["serialcode"], out coins) || !r.User.UsedSerials.Add(r["serialcode"]))
+				throw new Fail(20, "This serial code does not exist or has been used.");
+			r.User.FreeCoin += coins;
+			return J();
+		case "MyEndTutorial":
+			r.User.TutorialDone = true;
+			return J();
+
+		// ---- story ----
+		case "STGetScenario":
+		case "STGetSideScenario":
+			u = r.User;
+			string id = r["stage_id"].Length > 0 ? r["stage_id"] : r["sce_master_id"];
+			scene = SceneOf(id) ?? (u.Scene.StartsWith(id) && id.Length > 0 ? SceneOf(u.Scene) : _scenes.FirstOrDefault(s => s.StageId == id));
+			if (scene == null)
+				throw new Fail(2, "This scene does not exist.");
+			return Scenario(u, scene, r["retry"] != "Y");
+		case "TestGetScenario":
+			int no;
+			int.TryParse(r["stage_no"], out no);
+			return Scenario(r.User, _scenes[Math.Clamp(no - 1, 0, _scenes.Count - 1)], false);
+		case "STGetSiori":
+			var siori = r.User.Sioris.FirstOrDefault(s => s[0] == r["siori_no"]);
+			if (siori == null)
+				throw new Fail(3, "This bookmark does not exist.");
+			return Scenario(r.User, SceneOf(siori[1]), false);
+		case "STSetSiori":
+			u = r.User;
+			scene = SceneOf(u.Scene);
+			u.Sioris.Add(new[] { (u.Sioris.Count + 1).ToString(), u.Scene, scene == null ? "" : scene["scene_title"], User.Time(DateTime.Now) });
+			return J();
+		case "STGetSioriList":
+			return L(J(), "siori_info_cnt", "siori_infos", r.User.Sioris.Select(s => J("siori_no", s[0], "sce_master_id", s[1], "siori_title", s[2], "registdate", s[3])));
+		case "STGetSceneList":
+			u = r.User;
+			var chapters = _scenes.Where(s => s.StageId == r["sce_stage_id"]).ToList();
+			return L(L(J(), "chapterlist", chapters.Select(s => With(J("sce_master_id", s.Id, "clear_flag", u.Read.Contains(s.Id) ? "Y" : "N",
+				"next_sce_master_id", Next(s), "thumbnail", s["scene_thumbnail"], "thumbnail_url", "", "thumbnail_version", 0), Pick(s, SceneKeys), Pick(s, FlagKeys)))),
+				"scene_list", chapters.Select(s => J("view", u.Read.Contains(s.Id) ? "Y" : "N")));
+		case "STEndScene":
+			u = r.User;
+			scene = SceneOf(r["sce_master_id"]);
+			if (scene == null)
+				throw new Fail(2, "This scene does not exist.");
+			u.Read.Add(scene.Id);
+			if (u.Scene == scene.Id && Next(scene).Length > 0)
+				u.Scene = Next(scene);
+			return With(Hp(u), SceneInfo(u.Scene), Coins(u), J("moviereward_view_limit", 3 - u.MovieRewards, "season_clear_cnt", 1,
+				"final_season_flag", Next(scene).Length == 0 ? "Y" : "N", "mission_review_idx", "", "mission_sns_idx", ""),
+				L(J(), "doubt_outcome", new JsonObject[0]), L(J(), "open_ss_list", new JsonObject[0]));
+		case "STEndStage":
+		case "STEndRoute":
+			return With(Hp(r.User), SceneInfo(r.User.Scene), Coins(r.User));
+		case "STEndSideScene":
+			r.User.Read.Add(r["sce_master_id"]);
+			return J("certify_cnt", 0, "charainfo_cnt", 0, "remember_cnt", 0, "item_id", "", "item_cnt", 0);
+		case "STDoOverAgain":
+			u = r.User;
+			scene = SceneOf(u.Scene);
+			if (scene != null)
+			{
+				u.Read.RemoveWhere(x => x.StartsWith(scene.StageId));
+				u.Scene = _scenes.First(s => s.StageId == scene.StageId).Id;
+			}
+			return J();
+		case "STReturnToBranchFromBad":
+			return J();
+		case "StaffJumpScene":
+			if (SceneOf(r["sce_master_id"]) == null)
+				throw new Fail(2, "This scene does not exist.");
+			r.User.Scene = r["sce_master_id"];
+			return J();
+
+		// ---- side story ----
+		case "SSStoryState":
+			return L(J("mission_flag", "N", "unread_notice_cnt", UnreadNotices(r.User)), "ss_list", new JsonObject[0]);
+		case "SSInquireToMoe":
+			return J("remain_time", 0);
+
+		// ---- doubt part and detective result ----
+		case "DoubtStartDoubt":
+			r.User.DoubtChain = 0;
+			return With(Doubt(0, 0), Coins(r.User), Hp(r.User));
+		case "DoubtGetDoubt":
+			int at = Array.FindIndex(Doubts, d => d[0] == r["doubt_id"]);
+			if (at < 0)
+				throw new Fail(4, "This question does not exist.");
+			bool right = Doubts[at][2] == r["doubt_select"];
+			u = r.User;
+			u.DoubtChain = right ? u.DoubtChain + 1 : 0;
+			return With(J("answer_result", right ? "Y" : "N"), Doubt(at + 1, u.DoubtChain), Coins(u), Hp(u));
+		case "DoubtEndDoubt":
+		case "DoubtEndAll":
+			u = r.User;
+			bool perfect = u.DoubtChain >= Doubts.Length;
+			u.FreeCoin += perfect ? 1 : 0;
+			return With(Coins(u), J("add_free_coin", perfect ? 1 : 0, "doubt_result", perfect ? "perfect" : ""));
+		case "DTGetLiarSelection":
+			return L(L(J("sce_stage_id", r["sce_stage_id"]), "liar_char", new[] { J("char_no", 1, "char_survey", "", "judgement", "", "char_thumb_char", "", "char_thumb_speech", "") }),
+				"liar_speech", new[] { J("speech_id", "1", "char_no", 1, "speech", "I was at home all night.") });
+		case "DTGetReinvestigationInfo":
+			scene = SceneOf(r.User.Scene);
+			return L(With(Hp(r.User), J("agent_img", "", "agent_line", "Look again.", "limit", 3, "reinvestigation_read_cnt", 0,
+				"next_sce_master_id", r.User.Scene, "next_consume_hp", scene == null ? "0" : scene["consumed_hp"])), "suspect", new JsonObject[0]);
+		case "DTEndReinvestigation":
+		case "DTEndReinvestigationStage":
+			return With(Hp(r.User), J("pt", 0, "level", 1), Coins(r.User), UserItems(r.User), SceneInfo(r.User.Scene));
+		case "DTEndLiarSelection":
+			scene = SceneOf(r.User.Scene);
+			return J("u_sce_status", "", "sce_master_id", r.User.Scene, "stage_title", scene == null ? "" : scene["stage_title"], "consumed_hp", 0, "consumed_coin", 0,
+				"liar_result", r["liar_char_no"] == "1" ? "Y" : "N", "old_exp", 0, "exp", 0);
+
+		// ---- gacha and missions ----
+		case "GachaGetLoginGachaStatus":
+			if (r.User.LoginGachaDay != Today())
+				throw new Fail(5, "The login gacha has not been drawn today.");
+			return J();
+		case "GachaDoLoginGacha":
+			u = r.User;
+			if (u.LoginGachaDay == Today())
+				throw new Fail(6, "The login gacha has already been drawn today.");
+			u.LoginGachaDay = Today();
+			u.FreeCoin += 1;
+			return With(Coins(u), J("tarot_id", 1, "text", "A small fortune.", "coin", 1));
+		case "GachaDoStardustGacha":
+			u = r.User;
+			int bet = r["bet"] == "10" ? 10 : 1;
+			if (u.StardustTicket < bet)
+				throw new Fail(7, "Not enough stardust tickets.", With(J("result_message", "Not enough stardust tickets."), UserItems(u), Coins(u)));
+			u.StardustTicket -= bet;
+			u.FreeCoin += bet;
+			return L(UserItems(u), "gacha_results", Enumerable.Range(1, bet).Select(i => J("tarot_id", i % 3 + 1, "text", "A little luck.", "coin", 1)));
+		case "GachaGetMissionList":
+			u = r.User;
+			return L(J(), "mission_list", Missions().Select(m => With(m, J("content", m["title"].ToString(), "clear_status", Cleared(u, m) ? "Y" : "N",
+				"is_received", u.ReceivedMissions.Contains(Id(m)) ? "Y" : "N"))));
+		case "GachaAddMisionReward":
+			u = r.User;
+			foreach (var m in Missions().Where(m => r["mission_id"].Split(':').Contains(Id(m)) && Cleared(u, m) && u.ReceivedMissions.Add(Id(m))))
+				u.StardustTicket += int.Parse(m["reward_cnt"].ToString());
+			return UserItems(u);
+		case "GachaGetMovieReward":
+			u = r.User;
+			if (u.MovieRewards >= 3)
+				throw new Fail(8, "No more rewards today.");
+			u.MovieRewards++;
+			u.StardustTicket++;
+			return With(UserItems(u), J("added_reward_item_cnt", 1, "moviereward_view_limit", 3 - u.MovieRewards));
+		case "MissionGetMission":
+			return J("mission_content", "Find the key in the study.");
+
+		// ---- shop and payment ----
+		case "ShopGetCoinAndGeneralItemList":
+			return L(L(J(), "coin_cnt", "coin_list", Table("t_coins").Where(c => Col(c, "state") == "R").Select(c => With(c, J("payment_id", Col(c, "a_payment_id"),
+				"discount_flag", Col(c, "price_discount") != "0" ? "Y" : "N")))), "items_cnt", "items", Table("t_items").Concat(Table("t_package")).Select(i => J("coin_id", Col(i, "sale_id"),
+				"kind", Col(i, "kind"), "category", Col(i, "category"), "name", Col(i, "name"), "contents", Col(i, "contents"), "cnt", Col(i, "cnt"), "thumbnail", Col(i, "thumbnail"),
+				"coin", Col(i, "coin"), "discount_flag", "N", "item_status", Col(i, "state"), "identity", Col(i, "identity"))));
+		case "ShopBuyGeneralItem":
+		case "ShopBuyDirectItem":
+		case "ShopBuyPackageItem":
+			return Buy(r);
+		case "ShopUseARItem":
+			u = r.User;
+			int use = Math.Max(1, int.TryParse(r["cnt"], out use) ? use : 1);
+			if (u.Items.GetValueOrDefault("item_ar") < use)
+				throw new Fail(9, "You do not have this item.");
+			u.AddItem("item_ar", -use);
+			return With(UserItems(u), J("limit", 3));
+		case "PaymentSetAge":
+			DateTime birth;
+			if (!DateTime.TryParseExact(r["birth_year"], "yyyyMMdd", null, System.Globalization.DateTimeStyles.None, out birth))
+				throw new Fail(14, "Please choose your birthday.");
+			int age = DateTime.Today.Year - birth.Year - (DateTime.Today.DayOfYear < birth.DayOfYear ? 1 : 0);
+			return J("age", age, "paypossible", age < 16 ? 5000 : age < 20 ? 10000 : 1000000);
+		case "PaymentCoinRecord":
+			u = r.User;
+			return L(J("current_user_coin", u.FreeCoin + u.ChargeCoin, "coin_record_cnt", u.CoinRecords.Count), "total_coin_record_cnt", "coin_record",
+				u.CoinRecords.Select(c => J("coin", c[0], "registdate", c[1], "deletedate", c[2].Length > 0 ? c[2] : "9999/12/31 00:00:00")));
+		case "PaymentSendReceipt":
+			u = r.User;
+			var product = Table("t_coins").FirstOrDefault(c => Col(c, "coin_id") == r["coin_id"]);
+			if (product == null)
+				throw new Fail(19, "Unknown product.");
+			u.LastPurchaseDate = User.Time(DateTime.Now);
+			if (Col(product, "type") == "C")
+			{
+				u.ChargeCoin += int.Parse(Col(product, "cnt"));
+				u.CoinRecords.Add(new[] { Col(product, "cnt"), u.LastPurchaseDate, User.Time(DateTime.Now.AddYears(1)) });
+			}
+			else
+				u.NonConsumables.Add(r["coin_id"]);
+			return With(Coins(u), UserItems(u));
+
+		// ---- notices, settings and the rest ----
+		case "NoticeGetNotice":
+		case "NoticeGetNoticeList":
+			u = r.User;
+			return L(J(), "notice_list", Notices.Select(n => J("n_idx", n[0], "notice_type", n[1], "title", n[2], "content", n[3], "item_id", n[4],
+				"is_received", u.ReceivedNotices.Contains(n[0]) ? "Y" : "N", "registdate", "2016/03/01 12:00:00")));
+		case "NoticeSetNoticeReceiveItem":
+			var notice = Notices.FirstOrDefault(n => n[0] == r["n_idx"] && n[4].Length > 0);
+			if (notice == null || !r.User.ReceivedNotices.Add(notice[0]))
+				throw new Fail(15, "There is nothing to receive.");
+			r.User.AddItem(notice[4], 1);
+			return J("res_message", "Received.");
+		case "PushSetStatus":
+			r.User.PushStatus = r["status"];
+			return J("push_status", r.User.PushStatus);
+		case "HelpGetQuestionAndAnswerList":
+			return L(J(), "question_and_answer_list", new[] { J("title", "How do I recover HP?", "content", "HP recovers one point every 30 minutes."),
+				J("title", "How do I change device?", "content", "Issue a transfer code on the old device and enter it on the new one.") });
+		case "TestAppInfo":
+			return J("build_ver", "20160314_PM062647");
+		case "TestGetRow":
+			var rows = Table(r["tablename"]).ToList();
+			return J("cnt", rows.Count, "row", new JsonArray(rows.ToArray<JsonNode>()));
+		}
+		throw new Fail(99, "Unknown request: " + type);
+	}
+
+	// ---- parts of the replies ----
+
+	/// <summary>What csGameManager.parsingCoin reads.</summary>
+	static JsonObject Coins(User u)
+	{
+		return J("free_coin", u.FreeCoin, "charge_coin", u.ChargeCoin, "can_billing_coin", 0);
+	}
+
+	static JsonObject Hp(User u)
+	{
+		return J("hp", u.Hp, "ticket_update_time", u.NextHpTime, "ticket_update_max_time", u.FullHpTime);
+	}
+
+	/// <summary>What csGameManager.jsoParsingUserItem reads.</summary>
+	static JsonObject UserItems(User u)
+	{
+		var d = L(J("stardust_ticket", u.StardustTicket), "user_items", u.Items.Select(i => J("item_id", i.Key, "cnt", i.Value)));
+		return L(L(d, "non_consumable_items", u.NonConsumables.Select(c => J("coin_id", c))), "package_items", u.Packages.Select(p => J("coin_id", p.Key, "cnt", p.Value)));
+	}
+
+	/// <summary>What csGameManager.jsoParsingSenarioDefaultInfo reads: the scene given (the user's next one).</summary>
+	JsonObject SceneInfo(string sceneId)
+	{
+		var scene = SceneOf(sceneId);
+		var d = J("sce_master_id", sceneId, "scene_thumbnail_url", "", "scene_thumbnail_ver", 0);
+		return scene == null ? d : With(d, Pick(scene, SceneKeys));
+	}
+
+	static JsonObject Pick(Scene scene, string[] keys)
+	{
+		var d = new JsonObject();
+		foreach (string key in keys)
+			d[key] = scene[key];
+		return d;
+	}
+
+	/// <summary>What csGameManager.jsoParsingUserStatus reads.</summary>
+	JsonObject Status(User u)
+	{
+		return With(Coins(u), UserItems(u), SceneInfo(u.Scene), Hp(u), J("level", 1, "pt", 0, "last_purchase_date", u.LastPurchaseDate, "sce_status", "",
+			"first_name", u.FirstName, "last_name", u.LastName, "regist_name", u.NameRegistered ? "Y" : "N", "nick_name", u.FirstName,
+			"loginbonus_bonus_id", "", "loginbonus_daydiff", 0, "loginbonus_dayscount", 0, "loginbonus_content", "", "loginbonus_thumbnail", "",
+			"loginbonus_complete", "N", "loginbonus_itemscount", 0, "loginbonus_itemscount_before", 0));
+	}
+
+	/// <summary>The user status with the map of every title (thief stages and seasons; detect and money map lists).</summary>
+	JsonObject MapState(User u)
+	{
+		var current = SceneOf(u.Scene);
+		var d = With(Status(u), J("investigation_sce_id", "", "investigation_time", "", "unread_notice_cnt", UnreadNotices(u),
+			"badge_gacha_login_cnt", u.LoginGachaDay == Today() ? 0 : 1, "badge_gacha_stardust_cnt", u.StardustTicket > 0 ? 1 : 0,
+			"badge_gacha_mission_cnt", MissionsToReceive(u), "focus_stage_id", current == null ? "" : current.StageId, "focus_ss_stage_id", "",
+			"moviereward_view_limit", 3 - u.MovieRewards, "new_sidestory_flag", "N", "map_first_time", u.Read.Count == 0 ? "Y" : "N"),
+			MissionPopup(u));
+		L(d, "stage_list", StageList(u));
+		L(d, "side_info", new JsonObject[0]);
+		L(d, "side_pickup_info", new JsonObject[0]);
+		L(d, "pickup_side", new JsonObject[0]);
+		L(d, "season_list", _scenes.Select(s => s.SeasonId).Distinct().Select(season => J("sce_season_id", season, "is_purchased", "Y",
+			"season_state", StageList(u).Any(s => s["sce_stage_id"].ToString().StartsWith(season) && s["stage_status"].ToString() != "locked") ? "unlock" : "locked",
+			"progress", Progress(u, _scenes.Where(s => s.SeasonId == season)))));
+		L(d, "notice_list", new JsonObject[0]);
+		L(d, "map_user_list", Stages().Select(s => With(J("sce_stage_id", s[0].StageId, "next_sce_master_id", Next(s[0]), "clear_flag", s.All(x => u.Read.Contains(x.Id)) ? "Y" : "N",
+			"next_type", "SN", "consumed_suspect_hp", 0, "initial_consumed_hp", s[0]["consumed_hp"], "is_purchased", "Y", "good_end_clear", "N", "scene_thumbnail_url", "", "scene_thumbnail_ver", 0),
+			J("sce_master_id", s[0].Id, "ed_type", s[0]["ed_type"], "consumed_hp", s[0]["consumed_hp"], "scene_thumbnail", s[0]["scene_thumbnail"]))));
+		return d;
+	}
+
+	IEnumerable<List<Scene>> Stages()
+	{
+		return _scenes.GroupBy(s => s.StageId).Select(g => g.ToList());
+	}
+
+	/// <summary>Thief stage states: read, reading (holds the next scene), locked (after it).</summary>
+	List<JsonObject> StageList(User u)
+	{
+		var stages = Stages().ToList();
+		int current = stages.FindIndex(s => s.Any(x => x.Id == u.Scene));
+		return stages.Select((s, i) => J("sce_stage_id", s[0].StageId, "sce_master_id", i == current ? u.Scene : s[0].Id,
+			"stage_status", s.All(x => u.Read.Contains(x.Id)) ? "read" : i == current ? "reading" : i < current ? "read" : "locked",
+			"ed_type", "", "next_type", "SN", "consumed_coin", 0, "open_stage_id", "", "is_purchased", "Y", "play_count", s.Count(x => u.Read.Contains(x.Id)),
+			"liar_result", "", "target_id", "", "progress", Progress(u, s))).ToList();
+	}
+
+	static string Progress(User u, IEnumerable<Scene> scenes)
+	{
+		return ((float)scenes.Count(x => u.Read.Contains(x.Id)) / Math.Max(1, scenes.Count())).ToString(System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	string Next(Scene scene)
+	{
+		int i = _scenes.IndexOf(scene);
+		return i + 1 < _scenes.Count ? _scenes[i + 1].Id : "";
+	}
+
+	/// <summary>The scenario reply (net.md 5.5); a first reading uses up the scene's HP.</summary>
+	JsonObject Scenario(User u, Scene scene, bool useHp)
+	{
+		int hp;
+		int.TryParse(scene["consumed_hp"], out hp);
+		if (useHp && !u.Read.Contains(scene.Id) && hp > 0)
+		{
+			if (u.Hp < hp)
+				throw new Fail(16, "Not enough HP.");
+			u.AddHp(-hp);
+		}
+		var stage = _scenes.Where(s => s.StageId == scene.StageId).ToList();
+		var d = With(Hp(u), J("can_billing_coin", 0, "first_bad_end", 0,
+			"stage_row_cnt", stage.Sum(s => s.Rows.Count), "current_row_cnt", stage.TakeWhile(s => s != scene).Sum(s => s.Rows.Count)),
+			SceneInfo(scene.Id), Pick(scene, FlagKeys));
+		L(d, "select_cnt", "selects", scene.Selects.Select(x => x.DeepClone().AsObject()));
+		L(d, "selected_cnt", "selecteds", new JsonObject[0]);
+		L(d, "scenario_cnt", "scenarios", scene.Rows.Select(x => x.DeepClone().AsObject()));
+		L(d, "pres_sce_img", new JsonObject[0]);
+		return L(d, "next_sce_img", new JsonObject[0]);
+	}
+
+	/// <summary>The doubt question at index at (none past the end: next_doubt_id "0" and the end type).</summary>
+	static JsonObject Doubt(int at, int chain)
+	{
+		if (at >= Doubts.Length)
+			return J("next_doubt_id", "0", "chain_count", chain, "total_number", Doubts.Length, "current_number", Doubts.Length, "ed_type", chain >= Doubts.Length ? "GG" : chain == 0 ? "BB" : "NN");
+		return J("next_doubt_id", Doubts[at][0], "content", Doubts[at][1], "correct_msg", "That is right.", "failure_msg", "That is wrong.", "chain_count", chain,
+			"consumed_hp", 0, "total_number", Doubts.Length, "current_number", at + 1, "answer", Doubts[at][2], "hint", "N", "ed_type", "");
+	}
+
+	/// <summary>Buys a sale of t_items or t_package (or HP by the charge item) with coins.</summary>
+	JsonObject Buy(Req r)
+	{
+		var u = r.User;
+		string saleId = r["sale_id"];
+		var sale = Table("t_items").Concat(Table("t_package")).FirstOrDefault(i => Col(i, "sale_id") == saleId);
+		int cnt = int.TryParse(r["cnt"], out cnt) && cnt > 0 ? cnt : 1;
+		if (sale == null && r["item_id"] != HpChargeItem)
+			throw new Fail(18, "This item is not on sale.");
+		int price = (sale == null ? HpChargePrice : int.Parse(Col(sale, "coin"))) * cnt;
+		if (!u.Spend(price))
+			throw new Fail(17, "Not enough coins.");
+		if (sale == null)
+			u.AddHp(cnt);
+		else if (Col(sale, "identity") == "P")
+			u.Packages[saleId] = u.Packages.GetValueOrDefault(saleId) + cnt;
+		else
+			u.AddItem(Col(sale, "item_id"), int.Parse(Col(sale, "cnt")) * cnt);
+		return With(Coins(u), UserItems(u), Hp(u), J("paid_message", "", "my_coin", u.FreeCoin + u.ChargeCoin, "use_coin", price, "sale_id", saleId));
+	}
+
+	/// <summary>The rows of a master table in data/XML (none when there is no such table).</summary>
+	IEnumerable<JsonObject> Table(string name)
+	{
+		string path = Path.Combine(DataDir, "XML", Path.GetFileName(name) + ".xml");
+		if (!File.Exists(path))
+			return new JsonObject[0];
+		return XDocument.Load(path).Root.Elements("row").Select(row => { var d = new JsonObject(); foreach (var col in row.Elements()) d[col.Name.LocalName] = col.Value; return d; }).ToList();
+	}
+
+	static string Col(JsonObject row, string column)
+	{
+		var v = row[column];
+		return v == null ? "" : v.ToString();
+	}
+
+	/// <summary>The gacha missions of t_gacha_mission: one with a stage in mission_detail is cleared by reading that stage, the others by sharing.</summary>
+	List<JsonObject> Missions()
+	{
+		return Table("t_gacha_mission").ToList();
+	}
+
+	static string Id(JsonObject mission)
+	{
+		return Col(mission, "mission_id");
+	}
+
+	bool Cleared(User u, JsonObject mission)
+	{
+		string stage = Col(mission, "mission_detail");
+		return stage.Length > 0 ? _scenes.Where(s => s.StageId == stage).All(s => u.Read.Contains(s.Id)) : u.ShareCount > 0;
+	}
+
+	int MissionsToReceive(User u)
+	{
+		return Missions().Count(m => Cleared(u, m) && !u.ReceivedMissions.Contains(Id(m)));
+	}
+
+	/// <summary>Missions cleared since the last popup (told once).</summary>
+	JsonObject MissionPopup(User u)
+	{
+		var cleared = Missions().Where(m => Cleared(u, m) && u.AnnouncedMissions.Add(Id(m))).Select(m => J("id", Id(m), "title", Col(m, "title"))).ToList();
+		return L(J("pop_id", "", "pop_kind", ""), "mission_cnt", "mission", cleared);
+	}
+
+	static int UnreadNotices(User u)
+	{
+		return Notices.Count(n => n[4].Length > 0 && !u.ReceivedNotices.Contains(n[0]));
+	}
+
+	static string Today()
+	{
+		return DateTime.Today.ToString("yyyy/MM/dd");
+	}
+}

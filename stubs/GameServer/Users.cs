@@ -1,0 +1,100 @@
+// The game server stand-in's state per user (written for this project; see GameServer.cs): what the
+// requests change and the replies read back. In memory only.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+public sealed partial class GameServer
+{
+	sealed class User
+	{
+		public const int MaxHp = 5;
+		static readonly TimeSpan HpEvery = TimeSpan.FromMinutes(30);
+
+		public string Id, FirstName = "", LastName = "", FavoCharNo = "0", PushStatus = "1", LastPurchaseDate = "";
+		public int FreeCoin = 100, ChargeCoin, ShareCount, MovieRewards;
+		public bool TutorialDone, NameRegistered;
+		public string LoginGachaDay = "";
+		public readonly Dictionary<string, int> Items = new Dictionary<string, int>(), Packages = new Dictionary<string, int>();
+		public readonly HashSet<string> NonConsumables = new HashSet<string>();
+		public int StardustTicket, DoubtChain;
+		public readonly HashSet<string> UsedSerials = new HashSet<string>();
+		/// <summary>The next scene to play, and the scenes read.</summary>
+		public string Scene;
+		public readonly HashSet<string> Read = new HashSet<string>();
+		public readonly Dictionary<string, int> PlayCount = new Dictionary<string, int>();
+		public readonly List<string[]> Sioris = new List<string[]>();
+		public readonly HashSet<string> ReceivedMissions = new HashSet<string>(), AnnouncedMissions = new HashSet<string>();
+		public readonly HashSet<string> ReceivedNotices = new HashSet<string>();
+		public readonly List<string[]> CoinRecords = new List<string[]>();
+
+		int _hp = MaxHp;
+		DateTime _nextHp;
+
+		public int Hp { get { Recover(); return _hp; } }
+		/// <summary>Next recovery and full recovery times, "0" when HP is full.</summary>
+		public string NextHpTime { get { return Hp >= MaxHp ? "0" : Time(_nextHp); } }
+		public string FullHpTime { get { return Hp >= MaxHp ? "0" : Time(_nextHp + TimeSpan.FromTicks(HpEvery.Ticks * (MaxHp - _hp - 1))); } }
+
+		public void AddHp(int n)
+		{
+			Recover();
+			if (_hp >= MaxHp && _hp + n < MaxHp)
+				_nextHp = DateTime.Now + HpEvery;
+			_hp += n;
+		}
+
+		void Recover()
+		{
+			for (; _hp < MaxHp && DateTime.Now >= _nextHp; _nextHp += HpEvery)
+				_hp++;
+		}
+
+		/// <summary>Spends free coins first, then charged ones; false when there are not enough.</summary>
+		public bool Spend(int coins)
+		{
+			if (FreeCoin + ChargeCoin < coins)
+				return false;
+			int free = Math.Min(FreeCoin, coins);
+			FreeCoin -= free;
+			ChargeCoin -= coins - free;
+			if (coins > 0)
+				CoinRecords.Add(new[] { (-coins).ToString(), Time(DateTime.Now), "" });
+			return true;
+		}
+
+		public void AddItem(string itemId, int cnt)
+		{
+			int held;
+			Items.TryGetValue(itemId, out held);
+			Items[itemId] = held + cnt;
+		}
+
+		public static string Time(DateTime t)
+		{
+			return t.ToString(DateFormat, CultureInfo.InvariantCulture);
+		}
+	}
+
+	readonly Dictionary<string, User> _users = new Dictionary<string, User>();
+	readonly Dictionary<string, string> _uuidToUser = new Dictionary<string, string>();
+	/// <summary>Move-device code (user id + 666666666, as UserInfo makes it) -> (user id, encrypted pass).</summary>
+	readonly Dictionary<string, string[]> _moveCodes = new Dictionary<string, string[]>();
+	long _lastUserId = 100000;
+
+	/// <summary>The user of a request: by its user_id (made anew when unknown, e.g. after a restart), else by its device uuid, else a new one.</summary>
+	User UserOf(string userId, string uuid)
+	{
+		User user;
+		if (userId.Length == 0 && !_uuidToUser.TryGetValue(uuid, out userId))
+			userId = (++_lastUserId).ToString();
+		if (!_users.TryGetValue(userId, out user))
+		{
+			user = new User { Id = userId, Scene = _scenes.Count > 0 ? _scenes[0].Id : "" };
+			_users[userId] = user;
+		}
+		if (uuid.Length > 0)
+			_uuidToUser[uuid] = userId;
+		return user;
+	}
+}
