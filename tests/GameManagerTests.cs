@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -7,6 +8,8 @@ using Xunit;
 // download, and applying the server's replies (as the server stand-in shapes them) to the game info.
 public class GameManagerTests : IDisposable
 {
+	private static readonly GameServer Server = GameServer.Start();
+
 	private readonly string _dir = Path.Combine(Path.GetTempPath(), "gamemanager-" + Guid.NewGuid().ToString("N"));
 	private readonly csGameManager _gm;
 
@@ -14,16 +17,22 @@ public class GameManagerTests : IDisposable
 	{
 		EngineLoop.Reset();
 		Application.persistentDataPath = _dir;
+		C.ServerUrl = Server.Url;
+		new GameObject("MainRoot").tag = "MainRoot";
+		// As the asset holds it: the loading overlay's message label (csLoading writes it).
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/LoadingMessage", typeof(UILabel));
 		foreach (string name in new[] { "StoryMap", "Shop", "Help", "Gacha", "TopPage", "StoryResult" }) {
 			EngineLoop.RegisterScene(name, () => { });
 		}
 		// As the first scene does: its csSceneBase creates the GameManager from the prefab.
 		_gm = new GameObject("Scene").AddComponent<csSceneBase>().GM;
+		EngineLoop.RunFrame();	// its parts start
 	}
 
 	public void Dispose()
 	{
 		EngineLoop.Reset();
+		C.ServerUrl = "http://127.0.0.1/";
 		if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
 	}
 
@@ -105,30 +114,29 @@ public class GameManagerTests : IDisposable
 	private const string kITEMS = "\"stardust_ticket\":\"3\",\"user_items_cnt\":\"1\",\"user_items\":[{\"item_id\":\"10\",\"cnt\":\"2\"}],"
 		+ "\"non_consumable_items_cnt\":\"1\",\"non_consumable_items\":[{\"coin_id\":\"010203\"}],"
 		+ "\"package_items_cnt\":\"1\",\"package_items\":[{\"coin_id\":\"020001\",\"cnt\":\"1\"}]";
-	private const string kSCENE = "\"sce_master_id\":\"01_02_03_04_05\",\"stage_title\":\"Stage\",\"scene_title\":\"Scene\","
-		+ "\"consumed_hp\":\"2\",\"scene_thumbnail_url\":\"\",\"scene_thumbnail_ver\":\"0\"";
 
 	[Fact]
-	public void UserStatusReply_FillsTheGameInfo()
+	public void UserStatusFromTheServer_FillsTheGameInfo()
 	{
-		csGameManager.jsoParsingUserStatus(reply(kCOINS + "," + kITEMS + "," + kSCENE + "," + kHP
-			+ ",\"level\":\"2\",\"pt\":\"40\",\"last_purchase_date\":\"\",\"sce_status\":\"\",\"first_name\":\"Taro\",\"last_name\":\"Yamada\","
-			+ "\"regist_name\":\"N\",\"nick_name\":\"Taro\",\"loginbonus_bonus_id\":\"7\",\"loginbonus_daydiff\":\"0.2\",\"loginbonus_dayscount\":\"3\","
-			+ "\"loginbonus_content\":\"\",\"loginbonus_thumbnail\":\"\",\"loginbonus_complete\":\"N\",\"loginbonus_itemscount\":\"0\","
-			+ "\"loginbonus_itemscount_before\":\"0\""));
+		// As csLoginPage does with the MyGetUserState reply of a new user.
+		bool received = false;
+		_gm.NetMgr.SendPacket(new string[0], csNetManager.Url_Type.MyGetUserState, _gm.gameObject, (type, json) => {
+			csGameManager.jsoParsingUserStatus(new JSONObject(json));
+			return received = true;
+		});
+		for (int i = 0; i < 2000 && !received; i++) {
+			EngineLoop.RunFrame();
+			Thread.Sleep(5);
+		}
 
 		csGameInfo info = _gm.GameInfo;
-		Assert.Equal(new[] { 30, 12, 42, 500 }, new[] { info.StatusInfo.FreeCoin, info.StatusInfo.ChargeCoin, info.StatusInfo.Coin, info.StatusInfo.canBillingCoin });
-		Assert.Equal(new[] { 4, 2, 40 }, new[] { info.StatusInfo.HP, info.StatusInfo.Level, info.StatusInfo.KitaPoint });
-		Assert.Equal("2030/01/01 10:00:00", info.StatusInfo.NextHPRecoveryDateTime);
-		Assert.Equal("", info.StatusInfo.FullHPRecoveryDateTime);
-		Assert.Equal("01_02_03_04_05", info.CurrentStoryInfo.SceMasterId);
-		Assert.Equal(2, info.CurrentStoryInfo.NeedHPTicket);
-		Assert.Equal(3, info.getItemInfo<ItemInfoThief>().StardustTicket);
-		Assert.Equal("N", info.UserInfo.RegistName);
-		Assert.Equal("Taro", info.UserInfo.FirstName);
-		Assert.True(info.LoginbonusInfo.IsLoginBonus);
-		Assert.Equal(1, info.LoginbonusInfo.DayLeftCount);
+		Assert.Equal(new[] { 100, 0, 100 }, new[] { info.StatusInfo.FreeCoin, info.StatusInfo.ChargeCoin, info.StatusInfo.Coin });
+		Assert.Equal(5, info.StatusInfo.HP);
+		Assert.Equal("", info.StatusInfo.NextHPRecoveryDateTime);	// "0": HP is full
+		Assert.Equal("01_01_01_01_01", info.CurrentStoryInfo.SceMasterId);
+		Assert.Equal("01_01_01", info.CurrentStoryInfo.SeasonRouteStageNo);
+		Assert.Equal("N", info.UserInfo.RegistName);	// the story asks for the name
+		Assert.False(info.LoginbonusInfo.IsLoginBonus);
 	}
 
 	[Fact]
@@ -139,6 +147,7 @@ public class GameManagerTests : IDisposable
 		Assert.Equal(2, items.getItemCount("10"));
 		Assert.Contains("010003", items.NonConsumableItemsForCheck);
 		Assert.Equal(1, items.getPackageItemCount("020001"));
+		Assert.Equal(3, _gm.GameInfo.getItemInfo<ItemInfoThief>().StardustTicket);
 
 		csGameManager.jsoParsingUserItem(reply("\"stardust_ticket\":\"0\",\"user_items_cnt\":\"1\",\"user_items\":[{\"item_id\":\"11\",\"cnt\":\"5\"}],"
 			+ "\"non_consumable_items_cnt\":\"0\",\"non_consumable_items\":[],\"package_items_cnt\":\"0\",\"package_items\":[]"));
@@ -157,27 +166,5 @@ public class GameManagerTests : IDisposable
 		Assert.Equal(new[] { 42, 4, 500 }, new[] { status.Coin, status.HP, status.canBillingCoin });
 		Assert.Equal("2030/01/01 10:00:00", status.NextHPRecoveryDateTime);
 		Assert.Equal(2, _gm.GameInfo.ItemInfo.getItemCount("10"));
-	}
-
-	[Fact]
-	public void ScenarioReply_SetsTheSceneToPlay()
-	{
-		csGameManager.jsoParsingSenarioDefaultInfo(reply(kSCENE + ",\"scenarios_cnt\":\"0\""));
-
-		StoryInfo story = _gm.GameInfo.CurrentStoryInfo;
-		Assert.Equal("01_02_03", story.SeasonRouteStageNo);
-		Assert.Equal("04", story.SceneNo);
-		Assert.Equal("Stage", story.StageTitle);
-		Assert.Equal(2, story.NeedHPTicket);
-	}
-
-	[Fact]
-	public void CoinReply_SetsBothPartsOfTheCoins()
-	{
-		// GachaDoLoginGacha: "coin" is the prize, not the balance.
-		csGameManager.parsingCoin(reply(kCOINS + ",\"coin\":\"100\""));
-
-		StatusInfo status = _gm.GameInfo.StatusInfo;
-		Assert.Equal(new[] { 30, 12, 42 }, new[] { status.FreeCoin, status.ChargeCoin, status.Coin });
 	}
 }

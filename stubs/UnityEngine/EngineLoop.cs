@@ -4,8 +4,10 @@
 // Public API for host/ and tests/ (see also /work/tools/ENGINE_API.md):
 //   EngineLoop.RegisterScene(string name, Action builder)  the builder makes the scene's objects when
 //                                                           Application.LoadLevel(name) takes effect
-//   EngineLoop.RegisterPrefab(string path, Type rootComponent)  the root component of the prefab that
-//                                                           Resources.Load(path) builds, where it is not "cs" + name
+//   EngineLoop.RegisterPrefab(string path, Type rootComponent, Action<GameObject> setup = null)
+//                                                           the root component of the prefab that Resources.Load(path)
+//                                                           builds (null: "cs" + name, else name), and what else its
+//                                                           asset holds (setup runs once on the built prefab)
 //   EngineLoop.RunFrame() / RunFrames(int n)                one frame: Start, Update, Invoke, coroutines,
 //                                                           LateUpdate, end-of-frame coroutines, destroys, scene load
 //   EngineLoop.Pause(bool paused)                           OnApplicationPause(paused) on every live behaviour
@@ -35,6 +37,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static readonly Dictionary<string, Type> prefabs = new Dictionary<string, Type>();
+		internal static readonly Dictionary<string, Action<GameObject>> prefabSetups = new Dictionary<string, Action<GameObject>>();
 		internal static string pendingScene;
 		internal static AsyncOperation pendingSceneOp;
 		static int deferDepth;
@@ -43,7 +46,11 @@ namespace UnityEngine
 		class Invocation { public MonoBehaviour owner; public string name; public float due, rate; }
 
 		public static void RegisterScene(string name, Action builder) { scenes[name] = builder; }
-		public static void RegisterPrefab(string path, Type rootComponent) { prefabs[path] = rootComponent; }
+		public static void RegisterPrefab(string path, Type rootComponent, Action<GameObject> setup = null)
+		{
+			if (rootComponent != null) prefabs[path] = rootComponent;
+			if (setup != null) prefabSetups[path] = setup;
+		}
 
 		public static void RunFrames(int n) { for (int i = 0; i < n && !QuitRequested; i++) RunFrame(); }
 
@@ -86,7 +93,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
-			scenes.Clear(); prefabs.Clear(); deferred.Clear(); deferDepth = 0;
+			scenes.Clear(); prefabs.Clear(); prefabSetups.Clear(); deferred.Clear(); deferDepth = 0;
 			pendingScene = null; pendingSceneOp = null;
 			Resources.Clear();
 			PlayerPrefs.Clear();

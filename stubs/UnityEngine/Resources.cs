@@ -69,7 +69,7 @@ namespace UnityEngine
 			{
 				Type root;
 				if (!EngineLoop.prefabs.TryGetValue(path, out root)) root = EngineLoop.FindType("cs" + name) ?? EngineLoop.FindType(name);
-				if (root == null && type == typeof(Object) && Array.IndexOf(path.Split('/'), "Prefabs") < 0) return null;
+				if (root == null && type == typeof(Object) && Array.IndexOf(path.Split('/'), "Prefabs") < 0 && !EngineLoop.prefabSetups.ContainsKey(path)) return null;
 				GameObject prefab = BuildOnce(path, root);
 				return type == typeof(GameObject) || type == typeof(Object) ? prefab : prefab.GetComponent(type);
 			}
@@ -84,6 +84,8 @@ namespace UnityEngine
 			if (cache.TryGetValue(path + "|prefab", out cached)) return (GameObject)cached;
 			GameObject prefab = BuildPrefab(path.Substring(path.LastIndexOf('/') + 1), root);
 			cache[path + "|prefab"] = prefab;
+			Action<GameObject> setup;
+			if (EngineLoop.prefabSetups.TryGetValue(path, out setup)) setup(prefab);
 			return prefab;
 		}
 

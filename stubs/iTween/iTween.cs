@@ -1,10 +1,10 @@
 // Stand-in for iTween, the tweening library, written for this project from its callers in src.
 // Each tween is an iTween component added to the tweened object. It waits its "delay", then moves its value
-// from where it is to its target over "time" seconds in Update (Time.deltaTime, shaped by the named ease type),
-// looping as "looptype" says, and sends "onstart", "onupdate" and "oncomplete" with SendMessage to their
-// "...target" objects (by default the tweened object), with their "...params" (ValueTo's onupdate gets the
-// value). Argument names, ease and loop names are read without regard to case. A new move, scale, rotation or
-// shake tween on an object stops the one of the same kind already running there.
+// from where it is to its target over "time" seconds (default 1) in Update, with Time.deltaTime, shaped by the
+// named ease type (default easeOutExpo), looping as "looptype" says, and sends "onstart", "onupdate" and
+// "oncomplete" with SendMessage to their "...target" objects (by default the tweened object), with their
+// "...params" (ValueTo's onupdate gets the value). Argument names, ease and loop names are read without regard
+// to case. A new move, scale, rotation or shake tween on an object stops the one of the same kind running there.
 using System;
 using System.Collections;
 using System.Collections.Generic;
