@@ -115,6 +115,12 @@ public static class Program
 		Scene("TestLight", typeof(csTestLightMove));
 		Scene("Test3DRoom", typeof(cs3DRoom));
 		Scene("TestDoubtAnimation", typeof(csTestDoubtAnimation));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Login/LoginPage", null, go => {
+			// the download part inside the login page: its own page, started by csLoginPage.Start
+			csResourcesDownload download = go.GetComponentInChildren<csResourcesDownload>();
+			Page(download, "ResourcesDownload", "ResourcesDownloadPage");
+			download.playAutomatically = false;
+		});
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/TopPage", typeof(csTopThiefTopPage));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/ReadyStory/ReadyStoryPage", typeof(csReadyStoryThiefPage));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectSpeeches", typeof(csStoryResultSpeeches));
@@ -137,11 +143,14 @@ public static class Program
 			GameObject go = (GameObject)Object.Instantiate(Resources.Load("Scenes/" + name));
 			go.name = name;
 			if (extra != null) go.AddComponent(extra);
-			if (pageFile == null) return;
-			FieldInfo folder = typeof(csSceneBase).GetField("_pageFolder", BindingFlags.Instance | BindingFlags.NonPublic);
-			FieldInfo file = typeof(csSceneBase).GetField("_pageFileName", BindingFlags.Instance | BindingFlags.NonPublic);
-			folder.SetValue(go.GetComponent(root), pageFolder);
-			file.SetValue(go.GetComponent(root), pageFile);
+			if (pageFile != null) Page((csSceneBase)go.GetComponent(root), pageFolder, pageFile);
 		});
+	}
+
+	// A scene part's serialized page folder and page prefab.
+	static void Page(csSceneBase part, string folder, string file)
+	{
+		typeof(csSceneBase).GetField("_pageFolder", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(part, folder);
+		typeof(csSceneBase).GetField("_pageFileName", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(part, file);
 	}
 }

@@ -21,7 +21,11 @@ public class BillingTests : IDisposable
 		EngineLoop.Reset();
 		Application.persistentDataPath = _dir;
 		C.ServerUrl = Server.Url;
+		// What these assets hold besides their root: the loading label, the popups' panels, the rows' buttons.
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/LoadingMessage", typeof(UILabel));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/Popup", null, go => go.AddComponent<UIPanel>());
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/AgeVerificationPopup", null, go => go.AddComponent<UIPanel>());
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Shop/ShopGemListItem", null, go => go.AddComponent<UIButton>());
 		new GameObject("MainRoot").tag = "MainRoot";
 		_gm = new GameObject("Scene").AddComponent<csSceneBase>().GM;
 		// The tables as the resource download leaves them (Documents/XML/<name>.zxt, base64).
@@ -61,16 +65,13 @@ public class BillingTests : IDisposable
 	}
 
 	// The shop's coin tab with its rows from the server; the player taps the row of the 100-coin pack.
-	// (The row's button is not in the stand-in's prefab: the tap comes as its onClick would deliver it.)
 	private static void tapCoinRow(Action beforeTap = null)
 	{
 		csAssistFunc.LoadResObj(C.MAINROOT(), "Prefabs/Shop/ShopGem");
 		GameObject row = null;
 		runUntil(() => (row = GameObject.Find("GemItem0001")) != null);
 		if (beforeTap != null) beforeTap();
-		UIButton.current = row.AddComponent<UIButton>();
-		row.GetComponentInParent<csShopGem>().OnSelectedGem();
-		UIButton.current = null;
+		row.SendMessage("OnClick");
 	}
 
 	[Fact]
