@@ -23,7 +23,12 @@ public class BillingTests : IDisposable
 		C.ServerUrl = Server.Url;
 		// What these assets hold besides their root: the loading label, the popups' panels, the rows' buttons.
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/LoadingMessage", typeof(UILabel));
-		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/Popup", null, go => go.AddComponent<UIPanel>());
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/Popup", null, go => {
+			go.AddComponent<UIPanel>();
+			go.GetComponent<csPopup>().lbTitle.AddComponent<UILabel>();
+			go.GetComponent<csPopup>().lbMessage.AddComponent<UILabel>();
+		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/BottomMessage", typeof(csBottomMessagePop), go => go.AddComponent<UIPanel>());
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/AgeVerificationPopup", null, go => go.AddComponent<UIPanel>());
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Shop/ShopGemListItem", null, go => go.AddComponent<UIButton>());
 		new GameObject("MainRoot").tag = "MainRoot";
@@ -99,6 +104,7 @@ public class BillingTests : IDisposable
 		runUntil(() => !_gm.BuyCoin.IsWorking);
 
 		Assert.Equal(1, _completed);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<csBottomMessagePop>());	// the shop's thanks
 		Assert.Equal(100, _gm.GameInfo.StatusInfo.ChargeCoin);
 		Assert.False(PaymentChacker.ProductInfoCheck());
 		Assert.False(PaymentChacker.IsSuspendedPayment);	// consumed at the store
