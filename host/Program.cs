@@ -3,7 +3,7 @@
 // and runs the player loop, taking touches from standard input:
 //   tap NAME                  OnClick to the active object NAME, as NGUI's UICamera delivers a touch
 //   call CLASS.METHOD [ARG]   that handler on the live component, as a button's EventDelegate would call it
-//   frames N                  runs N frames (1/30 s each)
+//   frames N                  runs N frames (1/30 s of real time each, so that the server's replies come in as they would)
 //   quit                      ends the run (so does the end of the input)
 using System;
 using System.IO;
@@ -52,12 +52,15 @@ public static class Program
 		}
 	}
 
-	/// Runs frames, printing each scene change.
+	/// Runs frames at the engine's pace, printing each scene change.
 	public static void Frames(int n)
 	{
 		for (int i = 0; i < n && !EngineLoop.QuitRequested; i++)
 		{
+			DateTime next = DateTime.UtcNow.AddSeconds(EngineLoop.FrameTime);
 			EngineLoop.RunFrame();
+			TimeSpan rest = next - DateTime.UtcNow;
+			if (rest > TimeSpan.Zero) System.Threading.Thread.Sleep(rest);
 			if (scene != Application.loadedLevelName)
 			{
 				scene = Application.loadedLevelName;
@@ -115,13 +118,31 @@ public static class Program
 		Scene("TestLight", typeof(csTestLightMove));
 		Scene("Test3DRoom", typeof(cs3DRoom));
 		Scene("TestDoubtAnimation", typeof(csTestDoubtAnimation));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/LoadingMessage", typeof(UILabel));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Login/LoginPage", null, go => {
-			// the download part inside the login page: its own page, started by csLoginPage.Start
+			// the download part inside the login page: its own page; csLoginPage.Start starts it
 			csResourcesDownload download = go.GetComponentInChildren<csResourcesDownload>();
 			Page(download, "ResourcesDownload", "ResourcesDownloadPage");
 			download.playAutomatically = false;
 		});
-		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/TopPage", typeof(csTopThiefTopPage));
+		// the buttons' targets as the assets hold them
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/CheckTermPopup", null, go =>
+			Field<UIToggle>(go, "_toggleCheck").onChange.Add(new EventDelegate(go.GetComponent<csCheckTermPopup>(), "OnToggleCheck")));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/TopPage", typeof(csTopThiefTopPage), TopPage);
+		// what the assets hold besides their root
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/Popup", null, go => {
+			go.AddComponent<UIPanel>();
+			go.GetComponent<csPopup>().lbTitle.AddComponent<UILabel>();
+			go.GetComponent<csPopup>().lbMessage.AddComponent<UILabel>();
+		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/BottomMessage", typeof(csBottomMessagePop), typeof(UIPanel));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/AgeVerificationPopup", null, typeof(UIPanel));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Shop/ShopGemListItem", null, typeof(UIButton));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/AnotherStoryListPage", typeof(csAnotherStoryPage));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/StoryMapThiefViaCoverFlowPage", null, go => {
+			go.AddComponent<UIPanel>();
+			new GameObject("Content").transform.parent = go.transform;
+		});
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/ReadyStory/ReadyStoryPage", typeof(csReadyStoryThiefPage));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectSpeeches", typeof(csStoryResultSpeeches));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Mission/KaitouType1", typeof(csMissionKaitouType1));
@@ -130,7 +151,10 @@ public static class Program
 
 	static void Scene(string name, Type root, string pageFolder = null, string pageFile = null, Type extra = null)
 	{
-		EngineLoop.RegisterPrefab("Scenes/" + name, root);
+		EngineLoop.RegisterPrefab("Scenes/" + name, root, go => {
+			if (extra != null) go.AddComponent(extra);
+			if (pageFile != null) Page((csSceneBase)go.GetComponent(root), pageFolder, pageFile);
+		});
 		EngineLoop.RegisterScene(name, () => {
 			GameObject ui = new GameObject("UI Root");
 			ui.tag = "MainRoot";
@@ -140,11 +164,36 @@ public static class Program
 			camera.transform.parent = ui.transform;
 			camera.AddComponent<Camera>();
 			camera.AddComponent<UICamera>();
-			GameObject go = (GameObject)Object.Instantiate(Resources.Load("Scenes/" + name));
-			go.name = name;
-			if (extra != null) go.AddComponent(extra);
-			if (pageFile != null) Page((csSceneBase)go.GetComponent(root), pageFolder, pageFile);
+			Object.Instantiate(Resources.Load("Scenes/" + name)).name = name;
 		});
+	}
+
+	// The title's top page: its tap-to-start button's target, and the banner's two textures shown by turns.
+	static void TopPage(GameObject go)
+	{
+		Field<UIButton>(go, "_buttonTapToStart").onClick.Add(new EventDelegate(go.GetComponent<csTopProjectTopPage>(), "OnTapToStart"));
+		Transform banner = go.transform.Find("_banner");
+		Set(banner.GetComponent<csBannerManager>(), "_texs", new[] { Child<UITexture>(banner, "Banner01"), Child<UITexture>(banner, "Banner02") });
+	}
+
+	// The part that a prefab's field holds (the child object named after the field).
+	static T Field<T>(GameObject prefab, string name) where T : Component
+	{
+		return prefab.transform.Find(name).GetComponent<T>();
+	}
+
+	// A new part of a prefab under parent.
+	static T Child<T>(Transform parent, string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		return go.AddComponent<T>();
+	}
+
+	// A serialized field that the asset fills.
+	static void Set(object part, string field, object value)
+	{
+		part.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(part, value);
 	}
 
 	// A scene part's serialized page folder and page prefab.

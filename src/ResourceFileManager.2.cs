@@ -243,9 +243,9 @@ public class ResourceFileManager : MonoBehaviour {
 					startSingleDownload(); 
 				}
                
-				if (isAllFileDownloadCompleted) {
-					// Once no file is below AwaitingUnzip, the rest are treated as done even if
-					// worstCaseStatus is lower, so the run can finish.
+				if (isAllFileDownloadCompleted && !fileUnzipping) {
+					// Once every file is downloaded and none is unzipping or waiting to, the unzipped
+					// ones (WaitOther) count as done, so the run can finish.
 					worstCaseStatus = ResourceFile.ResourceStatus.UpToDate;
 				}
 				if (worstCaseStatus == ResourceFile.ResourceStatus.UpToDate) { 

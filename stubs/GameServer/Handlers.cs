@@ -21,7 +21,9 @@ public sealed partial class GameServer
 		new[] { "2", "I", "A present", "Please take one ticket.", "item_hp" },
 	};
 	static readonly Dictionary<string, int> SerialCodes = new Dictionary<string, int> { { "GIFT0001", 5 } };
-	// doubt_id, content, answer (T left door, D right door)
+	// free coins for a story doubt answered right, and for a perfect doubt group
+	const int DoubtCoin = 1, DoubtPerfectCoin = 3;
+	// the doubt part (csDoubtPartPage): doubt_id, content, answer (T left door, D right door)
 	static readonly string[][] Doubts = {
 		new[] { "1", "Was the window open?", "T" },
 		new[] { "2", "Did the clock stop at midnight?", "D" },
@@ -194,16 +196,32 @@ public sealed partial class GameServer
 			int at = Array.FindIndex(Doubts, d => d[0] == r["doubt_id"]);
 			if (at < 0)
 				throw new Fail(4, "This question does not exist.");
-			bool right = Doubts[at][2] == r["doubt_select"];
+			bool rightDoor = Doubts[at][2] == r["doubt_select"];
 			u = r.User;
-			u.DoubtChain = right ? u.DoubtChain + 1 : 0;
-			return With(J("answer_result", right ? "Y" : "N"), Doubt(at + 1, u.DoubtChain), Coins(u), Hp(u));
+			u.DoubtChain = rightDoor ? u.DoubtChain + 1 : 0;
+			return With(J("answer_result", rightDoor ? "Y" : "N"), Doubt(at + 1, u.DoubtChain), Coins(u), Hp(u));
 		case "DoubtEndDoubt":
-		case "DoubtEndAll":
+			// a story doubt (csSelectThiefDoubt, page SD) is answered by its choice; the doubt part's end sends none
 			u = r.User;
-			bool perfect = u.DoubtChain >= Doubts.Length;
-			u.FreeCoin += perfect ? 1 : 0;
-			return With(Coins(u), J("add_free_coin", perfect ? 1 : 0, "doubt_result", perfect ? "perfect" : ""));
+			if (r["choice_info_master_id"].Length == 0)
+				return With(Coins(u), J("add_free_coin", 0));
+			var choice = _scenes.SelectMany(s => s.Selects.Select(x => new { Scene = s, Select = (JsonObject)x }))
+				.FirstOrDefault(x => Col(x.Select, "choice_info_master_id") == r["choice_info_master_id"]);
+			if (choice == null)
+				throw new Fail(4, "This question does not exist.");
+			bool right = Col(choice.Select, "is_correct") == "Y";
+			u.DoubtAnswers[choice.Scene.Id + "|" + Col(choice.Select, "choice_local_id")] = right;
+			u.FreeCoin += right ? DoubtCoin : 0;
+			return With(Coins(u), J("add_free_coin", right ? DoubtCoin : 0));
+		case "DoubtEndAll":
+			// the doubt group result (page DG): perfect when every doubt question (SD row) of the scene was answered right
+			u = r.User;
+			scene = SceneOf(r["sce_master_id"]);
+			if (scene == null)
+				throw new Fail(2, "This scene does not exist.");
+			bool perfect = scene.Rows.Where(x => Col((JsonObject)x, "page") == "SD").All(x => u.DoubtAnswers.GetValueOrDefault(scene.Id + "|" + Col((JsonObject)x, "action_id")));
+			u.FreeCoin += perfect ? DoubtPerfectCoin : 0;
+			return With(Coins(u), J("add_free_coin", perfect ? DoubtPerfectCoin : 0, "doubt_result", perfect ? "perfect" : ""));
 		case "DTGetLiarSelection":
 			return L(L(J("sce_stage_id", r["sce_stage_id"]), "liar_char", new[] { J("char_no", 1, "char_survey", "", "judgement", "", "char_thumb_char", "", "char_thumb_speech", "") }),
 				"liar_speech", new[] { J("speech_id", "1", "char_no", 1, "speech", "I was at home all night.") });
@@ -305,7 +323,7 @@ public sealed partial class GameServer
 		case "NoticeGetNoticeList":
 			u = r.User;
 			return L(J(), "notice_list", Notices.Select(n => J("n_idx", n[0], "notice_type", n[1], "title", n[2], "content", n[3], "item_id", n[4],
-				"is_received", u.ReceivedNotices.Contains(n[0]) ? "Y" : "N", "registdate", "2016/03/01 12:00:00")));
+				"is_received", u.ReceivedNotices.Contains(n[0]) ? "Y" : "N", "registdate", "2016-03-01 12:00:00")));
 		case "NoticeSetNoticeReceiveItem":
 			var notice = Notices.FirstOrDefault(n => n[0] == r["n_idx"] && n[4].Length > 0);
 			if (notice == null || !r.User.ReceivedNotices.Add(notice[0]))

@@ -19,6 +19,8 @@ public sealed partial class GameServer
 		public readonly HashSet<string> NonConsumables = new HashSet<string>();
 		public int StardustTicket, DoubtChain;
 		public readonly HashSet<string> UsedSerials = new HashSet<string>();
+		/// <summary>Story doubts answered: "scene|choice_local_id" -> answered right.</summary>
+		public readonly Dictionary<string, bool> DoubtAnswers = new Dictionary<string, bool>();
 		/// <summary>The next scene to play, and the scenes read.</summary>
 		public string Scene;
 		public readonly HashSet<string> Read = new HashSet<string>();

@@ -1,6 +1,7 @@
 // Stands in for NGUI (the UI toolkit): UIToggle, an on/off control; of the active toggles sharing a group number
 // other than 0, turning one on turns the others off. Written for this project from its callers. A change of value
-// runs the onChange delegates with UIToggle.current set to the toggle.
+// runs the onChange delegates with UIToggle.current set to the toggle; a click (OnClick, as NGUI's UICamera sends
+// it) on an enabled toggle switches its value.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -28,5 +29,10 @@ public class UIToggle : UIWidgetContainer
 			EventDelegate.Execute(onChange);
 			current = before;
 		}
+	}
+
+	void OnClick()
+	{
+		if (enabled) value = !value;
 	}
 }

@@ -2,17 +2,33 @@
 // project from its callers. Nothing is animated: each named state keeps its speed and time, and its time runs
 // with Time.time while it plays. A non-looping state stops once its time has passed the clip's end (or its
 // start, played backwards). As the prefabs' assets would, an Animation has a default clip and a clip for each
-// name the game asks for; clips made here have length 0, so their play ends at the next frame.
+// name the game asks for; clips made here have length 0, so their play ends at the next frame. A clip that the
+// prefab's asset holds (Animation.AddClip in a prefab setup) has its length and its animation events: as a
+// playing state's time passes an event, the event's function is sent (SendMessage) to the animation's object,
+// in the frame's animation step (EngineLoop.RunFrame calls Animation.Tick after the coroutines).
 using System;
 using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum WrapMode { Default = 0, Loop = 2 }
 
+	public class AnimationEvent
+	{
+		public string functionName { get; set; }
+		public float time { get; set; }
+	}
+
 	public class AnimationClip : Object
 	{
+		AnimationEvent[] _events = new AnimationEvent[0];
 		public float frameRate { get; set; } = 60f;
 		public float length { get; set; }
+		public AnimationEvent[] events { get { return (AnimationEvent[])_events.Clone(); } set { _events = value ?? new AnimationEvent[0]; } }
+		public void AddEvent(AnimationEvent evt)
+		{
+			Array.Resize(ref _events, _events.Length + 1);
+			_events[_events.Length - 1] = evt;
+		}
 	}
 
 	public class AnimationState
@@ -20,6 +36,8 @@ namespace UnityEngine
 		float _time, _speed = 1f, _syncedAt;
 		internal bool playing;
 		internal WrapMode wrapMode;
+		// the events passed since the last animation step, sent by Animation.Tick
+		internal readonly List<string> passed = new List<string>();
 
 		internal AnimationState(AnimationClip clip) { this.clip = clip; }
 
@@ -34,7 +52,11 @@ namespace UnityEngine
 		{
 			if (playing)
 			{
+				float from = _time;
 				_time += (Time.time - _syncedAt) * _speed;
+				foreach (AnimationEvent e in clip.events)
+					if (e.time <= _time && (e.time > from || e.time == 0f && from == 0f && !started)) passed.Add(e.functionName);
+				started = true;
 				if (wrapMode != WrapMode.Loop && (_time > clip.length || _time < 0f))
 				{
 					playing = false;
@@ -44,7 +66,8 @@ namespace UnityEngine
 			_syncedAt = Time.time;
 		}
 
-		internal void Start() { Sync(); playing = true; }
+		bool started;
+		internal void Start() { Sync(); playing = true; started = false; }
 		internal void Stop() { Sync(); playing = false; _time = 0f; }
 	}
 
@@ -52,6 +75,9 @@ namespace UnityEngine
 	{
 		[NonSerialized] Dictionary<string, AnimationState> states;
 		AnimationClip _clip;
+		// the clips the asset holds besides the default one
+		List<AnimationClip> clips = new List<AnimationClip>();
+		static readonly List<Animation> playingAnimations = new List<Animation>();
 
 		/// The default clip, played by Play().
 		public AnimationClip clip
@@ -85,8 +111,43 @@ namespace UnityEngine
 			played.Sync();
 			played.wrapMode = wrapMode;
 			if (!played.playing) played.Start();
+			if (!playingAnimations.Contains(this)) playingAnimations.Add(this);
 			return true;
 		}
+
+		/// Adds a clip under the name given, as the asset holds it (a copy with the same length and events).
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			var c = NewClip(newName);
+			c.frameRate = clip.frameRate;
+			c.length = clip.length;
+			c.events = clip.events;
+			clips.RemoveAll(x => x.name == newName);
+			clips.Add(c);
+		}
+
+		// The frame's animation step: every playing state catches up with Time.time and the events it passed
+		// are sent to the animation's object (when it is active and enabled).
+		internal static void Tick()
+		{
+			foreach (Animation a in playingAnimations.ToArray())
+			{
+				bool live = !a.destroyed && a.states != null;
+				var fire = new List<string>();
+				if (live)
+					foreach (AnimationState s in a.states.Values)
+					{
+						s.Sync();
+						fire.AddRange(s.passed);
+						s.passed.Clear();
+					}
+				if (!live || !a.isPlaying) playingAnimations.Remove(a);
+				if (live && a.isActiveAndEnabled)
+					foreach (string f in fire) a.gameObject.SendMessage(f, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+
+		internal static void Clear() { playingAnimations.Clear(); }
 
 		public void Stop()
 		{
@@ -102,7 +163,7 @@ namespace UnityEngine
 			AnimationState s;
 			if (!states.TryGetValue(name, out s))
 			{
-				AnimationClip c = _clip != null && _clip.name == name ? _clip : NewClip(name);
+				AnimationClip c = _clip != null && _clip.name == name ? _clip : clips.Find(x => x.name == name) ?? NewClip(name);
 				s = new AnimationState(c);
 				states[name] = s;
 			}

@@ -4,12 +4,15 @@
 // Public API for host/ and tests/ (see also /work/tools/ENGINE_API.md):
 //   EngineLoop.RegisterScene(string name, Action builder)  the builder makes the scene's objects when
 //                                                           Application.LoadLevel(name) takes effect
-//   EngineLoop.RegisterPrefab(string path, Type rootComponent, Action<GameObject> setup = null)
+//   EngineLoop.RegisterPrefab(string path, Type rootComponent, params Type[] moreOnRoot)
+//   EngineLoop.RegisterPrefab(string path, Type rootComponent, Action<GameObject> setup)
 //                                                           the root component of the prefab that Resources.Load(path)
 //                                                           builds (null: "cs" + name, else name), and what else its
-//                                                           asset holds (setup runs once on the built prefab)
+//                                                           asset holds: more components on the root, or a setup run
+//                                                           once on the built prefab (GameObjects it makes are parts
+//                                                           of the asset)
 //   EngineLoop.RunFrame() / RunFrames(int n)                one frame: Start, Update, Invoke, coroutines,
-//                                                           LateUpdate, end-of-frame coroutines, destroys, scene load
+//                                                           animation events, LateUpdate, end-of-frame coroutines, destroys, scene load
 //   EngineLoop.Pause(bool paused)                           OnApplicationPause(paused) on every live behaviour
 //   EngineLoop.Reset()                                      destroys everything and clears scenes, prefabs,
 //                                                           PlayerPrefs cache, time, log and the quit flag
@@ -37,6 +40,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static readonly Dictionary<string, Type> prefabs = new Dictionary<string, Type>();
+		internal static readonly Dictionary<string, Type[]> prefabMore = new Dictionary<string, Type[]>();
 		internal static readonly Dictionary<string, Action<GameObject>> prefabSetups = new Dictionary<string, Action<GameObject>>();
 		internal static string pendingScene;
 		internal static AsyncOperation pendingSceneOp;
@@ -46,10 +50,15 @@ namespace UnityEngine
 		class Invocation { public MonoBehaviour owner; public string name; public float due, rate; }
 
 		public static void RegisterScene(string name, Action builder) { scenes[name] = builder; }
-		public static void RegisterPrefab(string path, Type rootComponent, Action<GameObject> setup = null)
+		public static void RegisterPrefab(string path, Type rootComponent, params Type[] moreOnRoot)
 		{
 			if (rootComponent != null) prefabs[path] = rootComponent;
-			if (setup != null) prefabSetups[path] = setup;
+			if (moreOnRoot.Length > 0) prefabMore[path] = moreOnRoot;
+		}
+		public static void RegisterPrefab(string path, Type rootComponent, Action<GameObject> setup)
+		{
+			if (rootComponent != null) prefabs[path] = rootComponent;
+			prefabSetups[path] = setup;
 		}
 
 		public static void RunFrames(int n) { for (int i = 0; i < n && !QuitRequested; i++) RunFrame(); }
@@ -73,6 +82,7 @@ namespace UnityEngine
 				if (!Call(inv.owner, inv.name)) Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.name + " couldn't be called.");
 			}
 			ResumeCoroutines(false);
+			Animation.Tick();
 			foreach (MonoBehaviour b in list) if (Runs(b)) Call(b, "LateUpdate");
 			ResumeCoroutines(true);
 			foreach (KeyValuePair<Object, float> d in destroys.ToArray())
@@ -93,10 +103,11 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
-			scenes.Clear(); prefabs.Clear(); prefabSetups.Clear(); deferred.Clear(); deferDepth = 0;
+			scenes.Clear(); prefabs.Clear(); prefabMore.Clear(); prefabSetups.Clear(); deferred.Clear(); deferDepth = 0;
 			pendingScene = null; pendingSceneOp = null;
 			Resources.Clear();
 			PlayerPrefs.Clear();
+			Animation.Clear();
 			Application.loadedLevelName = "";
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Time.Reset();

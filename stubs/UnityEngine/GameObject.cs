@@ -16,8 +16,8 @@ namespace UnityEngine
 		readonly Transform _transform;
 
 		public GameObject() : this("New Game Object") {}
-		public GameObject(string name) : this(name, false) {}
-		public GameObject(string name, params Type[] components) : this(name, false)
+		public GameObject(string name) : this(name, Resources.inSetup) {}
+		public GameObject(string name, params Type[] components) : this(name, Resources.inSetup)
 		{
 			foreach (Type t in components) AddComponent(t);
 		}

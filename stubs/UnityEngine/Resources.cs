@@ -38,6 +38,8 @@ namespace UnityEngine
 		static readonly string[] sounds = { ".ogg", ".wav", ".mp3", ".aif", ".aiff" };
 
 		internal static void Clear() { cache.Clear(); }
+		// While a prefab's setup runs, the GameObjects it makes are parts of that asset (it parents them there).
+		internal static bool inSetup;
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
@@ -69,7 +71,7 @@ namespace UnityEngine
 			{
 				Type root;
 				if (!EngineLoop.prefabs.TryGetValue(path, out root)) root = EngineLoop.FindType("cs" + name) ?? EngineLoop.FindType(name);
-				if (root == null && type == typeof(Object) && Array.IndexOf(path.Split('/'), "Prefabs") < 0 && !EngineLoop.prefabSetups.ContainsKey(path)) return null;
+				if (root == null && type == typeof(Object) && Array.IndexOf(path.Split('/'), "Prefabs") < 0 && !EngineLoop.prefabSetups.ContainsKey(path) && !EngineLoop.prefabMore.ContainsKey(path)) return null;
 				GameObject prefab = BuildOnce(path, root);
 				return type == typeof(GameObject) || type == typeof(Object) ? prefab : prefab.GetComponent(type);
 			}
@@ -82,10 +84,16 @@ namespace UnityEngine
 		{
 			Object cached;
 			if (cache.TryGetValue(path + "|prefab", out cached)) return (GameObject)cached;
-			GameObject prefab = BuildPrefab(path.Substring(path.LastIndexOf('/') + 1), root);
+			Type[] more;
+			EngineLoop.prefabMore.TryGetValue(path, out more);
+			GameObject prefab = BuildPrefab(path.Substring(path.LastIndexOf('/') + 1), root, more);
 			cache[path + "|prefab"] = prefab;
 			Action<GameObject> setup;
-			if (EngineLoop.prefabSetups.TryGetValue(path, out setup)) setup(prefab);
+			if (EngineLoop.prefabSetups.TryGetValue(path, out setup))
+			{
+				inSetup = true;
+				try { setup(prefab); } finally { inSetup = false; }
+			}
 			return prefab;
 		}
 
@@ -107,13 +115,15 @@ namespace UnityEngine
 			return null;
 		}
 
-		// The prefab as the asset would hold it: the root component, and each public or [SerializeField] field of a
+		// The prefab as the asset would hold it: the root component (and the others registered for the root), and each public or [SerializeField] field of a
 		// GameObject or Component type filled with a child object carrying it, three levels deep. Arrays and lists
-		// stay empty. The prefab is an asset: it runs no lifecycle and Find does not see it; Instantiate clones it.
-		static GameObject BuildPrefab(string name, Type root)
+		// are empty (not null). The prefab is an asset: it runs no lifecycle and Find does not see it; Instantiate clones it.
+		static GameObject BuildPrefab(string name, Type root, Type[] more)
 		{
 			var go = new GameObject(name, true);
-			if (root != null) Fill(go.AttachComponent(root), 1);
+			Component c = root == null ? null : go.AttachComponent(root);
+			if (more != null) foreach (Type t in more) if (go.GetComponent(t) == null) go.AttachComponent(t);
+			if (c != null) Fill(c, 1);
 			return go;
 		}
 
@@ -124,6 +134,9 @@ namespace UnityEngine
 				{
 					Type ft = f.FieldType;
 					if (!Object.IsSerialized(f) || ft.IsAbstract || f.GetValue(c) != null) continue;
+					// a serialized array or list is never null in an asset: empty unless the asset fills it
+					if (ft.IsArray) { f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
+					if (ft.IsGenericType) { f.SetValue(c, Activator.CreateInstance(ft)); continue; }
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
 					var child = new GameObject(f.Name, true);
 					child.transform.SetParentRaw(c.transform);
