@@ -25,12 +25,13 @@ public static class Program
 		server.Stop();
 	}
 
-	/// Starts the server's stand-in, points the game at it, registers the tables and loads the first scene.
+	/// Starts the server's stand-in (its users kept in the data folder), points the game at it, registers
+	/// the tables and loads the first scene.
 	public static GameServer Start(string dataPath)
 	{
-		GameServer server = GameServer.Start();
-		C.ServerUrl = server.Url;
 		Application.persistentDataPath = Path.GetFullPath(dataPath);
+		GameServer server = GameServer.Start(0, null, Path.Combine(Application.persistentDataPath, "server.json"));
+		C.ServerUrl = server.Url;
 		RegisterTables();
 		Application.LoadLevel("Opening");
 		Frames(1);
@@ -147,6 +148,45 @@ public static class Program
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectSpeeches", typeof(csStoryResultSpeeches));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Mission/KaitouType1", typeof(csMissionKaitouType1));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Mission/KaitouType2", typeof(csMissionKaitouType2));
+		// the story's doubt: the group result and the answer's effect, with their panels and their clips' events
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/SelectThiefDoubtResult", null, go => {
+			go.AddComponent<UIPanel>();
+			Clip(go.GetComponent<csSelectThiefDoubtResult>(), "_anim", "DoubtSelectResult", 2f, "evAniPlayParticle", "evAniFinishAnimation");
+		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/SelectThiefDoubtSemiResult", null, go => {
+			go.AddComponent<UIPanel>();
+			csSelectThiefDoubtSemiResult effect = go.GetComponent<csSelectThiefDoubtSemiResult>();
+			Clip(effect, "_anim", "DoubtSelectSemiResult", 1.5f, "evAniFinished");
+			Clip(effect, "_anim", "DoubtSelectSemiResultGood", 1.5f, "evAniFinished");
+			Clip(effect, "_anim", "DoubtSelectSemiResultFault", 1.5f, "evAniFinished");
+		});
+		// the name, serial code and move-device popups: their panels, and the labels their inputs write and their alerts
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/RegistNamePopup", null, go => {
+			go.AddComponent<UIPanel>();
+			csRegistNamePopup popup = go.GetComponent<csRegistNamePopup>();
+			popup.inputFirstName.label = popup.lbFirstName.AddComponent<UILabel>();
+			popup.inputLastName.label = popup.lbLastName.AddComponent<UILabel>();
+			popup.lbAlert.AddComponent<UILabel>();
+		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/SerialcodePopup", null, go => {
+			go.AddComponent<UIPanel>();
+			csSerialcodePopup popup = go.GetComponent<csSerialcodePopup>();
+			popup.inputCode.label = popup.lbCode.AddComponent<UILabel>();
+			popup.lbAlert.AddComponent<UILabel>();
+		});
+		foreach (string name in new[] { "MoveDevicePopup", "MoveDevicePage" })
+			EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/" + name, null, go => {
+				go.AddComponent<UIPanel>();
+				csMoveDevicePopup popup = go.GetComponent<csMoveDevicePopup>();
+				popup.inputAuthCode.label = popup.lbAuthCode.AddComponent<UILabel>();
+				popup.inputAuthPass.label = popup.lbAuthPass.AddComponent<UILabel>();
+				popup.lbAlert.AddComponent<UILabel>();
+			});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/MoveDeviceTop", null, typeof(UIPanel));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/OptionMainPage", null, go => {
+			go.AddComponent<UIPanel>();
+			Field<UIScrollView>(go, "_scroll").gameObject.AddComponent<UIPanel>();
+		});
 	}
 
 	static void Scene(string name, Type root, string pageFolder = null, string pageFile = null, Type extra = null)
@@ -194,6 +234,18 @@ public static class Program
 	static void Set(object part, string field, object value)
 	{
 		part.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(part, value);
+	}
+
+	// An animation clip that a part's asset holds, on the part's own object (so that its events reach the part):
+	// its length, and its events spread evenly up to its end.
+	static void Clip(Component part, string field, string name, float length, params string[] events)
+	{
+		Animation anim = part.GetComponent<Animation>() ?? part.gameObject.AddComponent<Animation>();
+		Set(part, field, anim);
+		AnimationClip clip = new AnimationClip { length = length };
+		for (int i = 0; i < events.Length; i++)
+			clip.AddEvent(new AnimationEvent { functionName = events[i], time = length * (i + 1) / events.Length });
+		anim.AddClip(clip, name);
 	}
 
 	// A scene part's serialized page folder and page prefab.

@@ -4,7 +4,8 @@
 // /<Url_Type name>, with {"res_code":0,"res_message":"","res_data":{...}} (every scalar as a JSON string,
 // lists as <name>_cnt plus the array) from a small in-memory state per user; a request it cannot serve
 // answers a non-zero res_code and a res_message. It also serves the resource zip made from data/ at start
-// (GET /res/<comment>). Start(port, dataDir) runs it in-process; Program runs it alone.
+// (GET /res/<comment>). Start(port, dataDir, stateFile) runs it in-process, keeping its users in stateFile
+// across runs when one is given; Program runs it alone.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,7 +14,9 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json;
 using System.Text.Json.Nodes;
+using System.Text.Json.Serialization;
 using System.Threading.Tasks;
 
 public sealed partial class GameServer
@@ -26,11 +29,14 @@ public sealed partial class GameServer
 	readonly object _gate = new object();
 
 	/// <summary>Starts on the given port (0: a free one), serving the data folder given or found above the current directory.</summary>
-	public static GameServer Start(int port = 0, string dataDir = null)
+	public static GameServer Start(int port = 0, string dataDir = null, string stateFile = null)
 	{
 		var server = new GameServer();
 		server.DataDir = Path.GetFullPath(dataDir ?? FindDataDir());
 		server.LoadData();
+		server._stateFile = stateFile;
+		if (stateFile != null && File.Exists(stateFile))
+			server._state = JsonSerializer.Deserialize<State>(File.ReadAllText(stateFile), StateJson);
 		if (port == 0)
 		{
 			var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -49,6 +55,9 @@ public sealed partial class GameServer
 	public void Stop()
 	{
 		_listener.Close();
+		if (_stateFile != null)
+			lock (_gate)
+				File.WriteAllText(_stateFile, JsonSerializer.Serialize(_state, StateJson));
 	}
 
 	static string FindDataDir()

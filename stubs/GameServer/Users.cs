@@ -1,8 +1,10 @@
 // The game server stand-in's state per user (written for this project; see GameServer.cs): what the
-// requests change and the replies read back. In memory only.
+// requests change and the replies read back. In memory, saved to the host's state file at Stop.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 
 public sealed partial class GameServer
 {
@@ -30,8 +32,8 @@ public sealed partial class GameServer
 		public readonly HashSet<string> ReceivedNotices = new HashSet<string>();
 		public readonly List<string[]> CoinRecords = new List<string[]>();
 
-		int _hp = MaxHp;
-		DateTime _nextHp;
+		[JsonInclude] int _hp = MaxHp;
+		[JsonInclude] DateTime _nextHp;
 
 		public int Hp { get { Recover(); return _hp; } }
 		/// <summary>Next recovery and full recovery times, "0" when HP is full.</summary>
@@ -78,18 +80,29 @@ public sealed partial class GameServer
 		}
 	}
 
-	readonly Dictionary<string, User> _users = new Dictionary<string, User>();
-	readonly Dictionary<string, string> _uuidToUser = new Dictionary<string, string>();
-	/// <summary>Move-device code (user id + 666666666, as UserInfo makes it) -> (user id, encrypted pass).</summary>
-	readonly Dictionary<string, string[]> _moveCodes = new Dictionary<string, string[]>();
-	long _lastUserId = 100000;
+	/// <summary>The users, kept in the state file across runs when the host gives one.</summary>
+	sealed class State
+	{
+		public readonly Dictionary<string, User> Users = new Dictionary<string, User>();
+		public readonly Dictionary<string, string> UuidToUser = new Dictionary<string, string>();
+		/// <summary>Move-device code (user id + 666666666, as UserInfo makes it) -> (user id, encrypted pass).</summary>
+		public readonly Dictionary<string, string[]> MoveCodes = new Dictionary<string, string[]>();
+		public long LastUserId = 100000;
+	}
+
+	static readonly JsonSerializerOptions StateJson = new JsonSerializerOptions { IncludeFields = true, PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate };
+	State _state = new State();
+	string _stateFile;
+	Dictionary<string, User> _users { get { return _state.Users; } }
+	Dictionary<string, string> _uuidToUser { get { return _state.UuidToUser; } }
+	Dictionary<string, string[]> _moveCodes { get { return _state.MoveCodes; } }
 
 	/// <summary>The user of a request: by its user_id (made anew when unknown, e.g. after a restart), else by its device uuid, else a new one.</summary>
 	User UserOf(string userId, string uuid)
 	{
 		User user;
 		if (userId.Length == 0 && !_uuidToUser.TryGetValue(uuid, out userId))
-			userId = (++_lastUserId).ToString();
+			userId = (++_state.LastUserId).ToString();
 		if (!_users.TryGetValue(userId, out user))
 		{
 			user = new User { Id = userId, Scene = _scenes.Count > 0 ? _scenes[0].Id : "" };
