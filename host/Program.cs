@@ -18,7 +18,7 @@ public static class Program
 
 	public static void Main(string[] args)
 	{
-		GameServer server = Start(args.Length > 0 ? args[0] : "gamedata");
+		GameServer server = Start(args.Length > 0 ? args[0] : "gamedata", args.Length > 1 ? args[1] : "Thief");
 		string line;
 		while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
 			Command(line);
@@ -26,8 +26,8 @@ public static class Program
 	}
 
 	/// Starts the server's stand-in (its users kept in the data folder), points the game at it, registers
-	/// the tables and loads the first scene.
-	public static GameServer Start(string dataPath)
+	/// the tables and loads the first scene; title: the title's build to run ("Thief", "Money" or "Detect", see Title).
+	public static GameServer Start(string dataPath, string title = "Thief")
 	{
 		Application.persistentDataPath = Path.GetFullPath(dataPath);
 		GameServer server = GameServer.Start(0, null, Path.Combine(Application.persistentDataPath, "server.json"));
@@ -35,6 +35,7 @@ public static class Program
 		RegisterTables();
 		Application.LoadLevel("Opening");
 		Frames(1);
+		if (title != "Thief") Title(title);
 		return server;
 	}
 
@@ -144,6 +145,8 @@ public static class Program
 			go.AddComponent<UIPanel>();
 			new GameObject("Content").transform.parent = go.transform;
 		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/MoneyStoryMapFieldGenerator", typeof(csStoryMapMoneyFieldGenerator));
+		EngineLoop.RegisterPrefab("Project/Money/Prefabs/StoryMap/StoryMapMoneyStageLine", typeof(UISprite));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/ReadyStory/ReadyStoryPage", typeof(csReadyStoryThiefPage));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectSpeeches", typeof(csStoryResultSpeeches));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Mission/KaitouType1", typeof(csMissionKaitouType1));
@@ -187,6 +190,18 @@ public static class Program
 			go.AddComponent<UIPanel>();
 			Field<UIScrollView>(go, "_scroll").gameObject.AddComponent<UIPanel>();
 		});
+	}
+
+	/// Each title is its own build of the same scripts. This one is the thief's (USE_THIEF; its GameManager's
+	/// csGameInfo holds StoryInfoThief and ItemInfoThief, its TopPage prefab is csTopThiefTopPage); "Money" and
+	/// "Detect" give the GameManager's game info and the TopPage prefab as those titles' builds hold them.
+	static void Title(string title)
+	{
+		bool money = title == "Money";
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/TopPage", money ? typeof(csTopMoneyTopPage) : typeof(csTopDetectTopPage), TopPage);
+		csGameInfo info = C.GM().GameInfo;
+		Set(info, "_currentStoryInfo", money ? new StoryInfoMoney() : (StoryInfo)new StoryInfoDetect());
+		Set(info, "_itemInfo", money ? new ItemInfo() : new ItemInfoDetect());
 	}
 
 	static void Scene(string name, Type root, string pageFolder = null, string pageFile = null, Type extra = null)

@@ -21,16 +21,7 @@ public class BillingTests : IDisposable
 		EngineLoop.Reset();
 		Application.persistentDataPath = _dir;
 		C.ServerUrl = Server.Url;
-		// What these assets hold besides their root: the loading label, the popups' panels, the rows' buttons.
-		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/LoadingMessage", typeof(UILabel));
-		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/Popup", null, go => {
-			go.AddComponent<UIPanel>();
-			go.GetComponent<csPopup>().lbTitle.AddComponent<UILabel>();
-			go.GetComponent<csPopup>().lbMessage.AddComponent<UILabel>();
-		});
-		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/BottomMessage", typeof(csBottomMessagePop), go => go.AddComponent<UIPanel>());
-		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/AgeVerificationPopup", null, go => go.AddComponent<UIPanel>());
-		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Shop/ShopGemListItem", null, go => go.AddComponent<UIButton>());
+		Program.RegisterTables();
 		new GameObject("MainRoot").tag = "MainRoot";
 		_gm = new GameObject("Scene").AddComponent<csSceneBase>().GM;
 		// The tables as the resource download leaves them (Documents/XML/<name>.zxt, base64).

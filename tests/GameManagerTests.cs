@@ -19,8 +19,7 @@ public class GameManagerTests : IDisposable
 		Application.persistentDataPath = _dir;
 		C.ServerUrl = Server.Url;
 		new GameObject("MainRoot").tag = "MainRoot";
-		// As the asset holds it: the loading overlay's message label (csLoading writes it).
-		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/LoadingMessage", typeof(UILabel));
+		Program.RegisterTables();
 		foreach (string name in new[] { "StoryMap", "Shop", "Help", "Gacha", "TopPage", "StoryResult" }) {
 			EngineLoop.RegisterScene(name, () => { });
 		}

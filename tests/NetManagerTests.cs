@@ -23,8 +23,7 @@ public class NetManagerTests : IDisposable
 		Application.persistentDataPath = _dir;
 		C.ServerUrl = Server.Url;
 		new GameObject("MainRoot").tag = "MainRoot";
-		// As the asset holds it: the loading overlay's message label.
-		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/LoadingMessage", typeof(UILabel));
+		Program.RegisterTables();
 		_gm = new GameObject().AddComponent<csGameManager>();
 		_owner = new GameObject("owner");
 	}

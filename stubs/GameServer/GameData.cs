@@ -47,17 +47,18 @@ public sealed partial class GameServer
 			_scenes.Add(scene);
 		}
 
-		// XML/<name>.zxt = base64 of the table's UTF-8 text, as ResourcesLoadFromLocal reads it.
+		// XML/<name>.zxt = base64 of the table's UTF-8 text, as ResourcesLoadFromLocal reads it; MAP/<name>.zxt the same
+		// of a money map's grid (data/MAP/<name>.csv, read by csStoryMapMoneyFieldGenerator).
 		// Its version is taken from the tables' contents, so a client downloads it again only when they change.
 		using (var buffer = new MemoryStream())
 		using (var all = new MemoryStream())
 		{
 			using (var zip = new ZipArchive(buffer, ZipArchiveMode.Create, true))
-				foreach (string file in Directory.GetFiles(Path.Combine(DataDir, "XML"), "*.xml").OrderBy(f => f, StringComparer.Ordinal))
+				foreach (string file in Directory.GetFiles(Path.Combine(DataDir, "XML"), "*.xml").Concat(Directory.GetFiles(Path.Combine(DataDir, "MAP"), "*.csv")).OrderBy(f => f, StringComparer.Ordinal))
 				{
 					byte[] table = File.ReadAllBytes(file);
 					all.Write(table, 0, table.Length);
-					using (var writer = new StreamWriter(zip.CreateEntry("XML/" + Path.GetFileNameWithoutExtension(file) + ".zxt").Open()))
+					using (var writer = new StreamWriter(zip.CreateEntry(Path.GetFileName(Path.GetDirectoryName(file)) + "/" + Path.GetFileNameWithoutExtension(file) + ".zxt").Open()))
 						writer.Write(Convert.ToBase64String(table));
 				}
 			_resources["master.zip"] = buffer.ToArray();
