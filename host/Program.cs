@@ -106,7 +106,7 @@ public static class Program
 		Scene("StoryMap", typeof(csStoryMap));
 		Scene("LoadStory", typeof(csLoadStory), "LoadStory", "LoadStoryPage");
 		Scene("ReadyStory", typeof(csReadyStory));
-		Scene("Story", typeof(csStory), "Story", "StoryUserStatusView", typeof(csStoryBgmManager));
+		Scene("Story", typeof(csStory), "Story", "StoryUserStatusView", typeof(csStoryBgmManager), StoryParts);
 		Scene("StoryResult", typeof(csStoryResult));
 		Scene("Shop", typeof(csShop), "Shop", "ShopPage");
 		Scene("Help", typeof(csHelp), "Help", "HelpPage");
@@ -132,11 +132,16 @@ public static class Program
 			Field<UIToggle>(go, "_toggleCheck").onChange.Add(new EventDelegate(go.GetComponent<csCheckTermPopup>(), "OnToggleCheck")));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/TopPage", typeof(csTopThiefTopPage), TopPage);
 		// what the assets hold besides their root
-		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/Popup", null, go => {
-			go.AddComponent<UIPanel>();
-			go.GetComponent<csPopup>().lbTitle.AddComponent<UILabel>();
-			go.GetComponent<csPopup>().lbMessage.AddComponent<UILabel>();
-		});
+		foreach (string size in new[] { "Popup", "PopupL", "PopupLScroll" })
+			EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/" + size, typeof(csPopup), go => {
+				go.AddComponent<UIPanel>();
+				go.GetComponent<csPopup>().lbTitle.AddComponent<UILabel>();
+				go.GetComponent<csPopup>().lbMessage.AddComponent<UILabel>();
+				// the buttons, off until the popup's type turns them on
+				Button(go.GetComponent<csPopup>().imgbtnOk, go.GetComponent<csPopup>(), "OnOk");
+				Button(go.GetComponent<csPopup>().imgbtnYes, go.GetComponent<csPopup>(), "OnYes");
+				Button(go.GetComponent<csPopup>().imgbtnNo, go.GetComponent<csPopup>(), "OnNo");
+			});
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/BottomMessage", typeof(csBottomMessagePop), typeof(UIPanel));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/AgeVerificationPopup", null, typeof(UIPanel));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Shop/ShopGemListItem", null, typeof(UIButton));
@@ -151,6 +156,29 @@ public static class Program
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectSpeeches", typeof(csStoryResultSpeeches));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Mission/KaitouType1", typeof(csMissionKaitouType1));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Mission/KaitouType2", typeof(csMissionKaitouType2));
+		// the shop: its two tabs are its pages (the gem tab shown first) and point back at it, the tab sprites are
+		// buttons, and so are the rows
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Shop/ShopPage", null, go => {
+			csShopTabBase[] tabs = { Field<csShopGem>(go, "_shopGem"), Field<csShopItem>(go, "_shopItem") };
+			foreach (csShopTabBase tab in tabs) {
+				Object.DestroyImmediate(tab.ShopPage.gameObject);
+				Set(tab, "_shopPage", go.GetComponent<csShopPage>());
+			}
+			Set(go.GetComponent<csShopPage>(), "_pages", new[] { tabs[0].gameObject, tabs[1].gameObject });
+			tabs[1].gameObject.SetActive(false);
+			Field<UISprite>(go, "_spriteBtnGem").gameObject.AddComponent<UIButton>();
+			Field<UISprite>(go, "_spriteSetItem").gameObject.AddComponent<UIButton>();
+		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Shop/ShopItemListItem", null, typeof(UIButton));
+		// the gacha: its page is a panel, its mission page and draw popup, the draw's ten cards and their "+N" effect
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/GachaMainPage/GachaThiefMainPage", null, typeof(UIPanel));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/GachaMainPage/ThiefMissionPage", typeof(csGachaThiefMissionPage));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/ThiefGachaStardustPopup", typeof(csThiefGachaStardustPopop), go => {
+			Set(go.GetComponent<csThiefGachaStardustPopop>(), "_spriteStardustResultMultiCards", Enumerable.Range(1, 10).Select(i => Child<UISprite>(go.transform, "Card" + i)).ToArray());
+			Set(go.GetComponent<csThiefGachaStardustPopop>(), "_prefabPlusEffect", Resources.Load("Project/Thief/Prefabs/Common/ThiefGachaStardustPlusEffect"));
+		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/ThiefGachaStardustPlusEffect", null, typeof(csStoryTranslate));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/SharePopup", null, typeof(UIPanel));
 		// the story's doubt: the group result and the answer's effect, with their panels and their clips' events
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/SelectThiefDoubtResult", null, go => {
 			go.AddComponent<UIPanel>();
@@ -190,6 +218,48 @@ public static class Program
 			go.AddComponent<UIPanel>();
 			Field<UIScrollView>(go, "_scroll").gameObject.AddComponent<UIPanel>();
 		});
+		// help: the two tabs (the help list, the questions from the server), each on its panel, with their tab buttons;
+		// the staff roll button
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Help/HelpPage", null, go => {
+			csHelpPage page = go.GetComponent<csHelpPage>();
+			Set(page, "_tabPanels", new[] { go.transform.Find("_helpHelp").gameObject.AddComponent<UIPanel>(), QuestionPanel(go.transform.Find("_helpQuestion").gameObject) });
+			Set(page, "_widgetTabBtnDefault", new[] { Child<UIWidget>(go.transform, "TabHelp"), Child<UIWidget>(go.transform, "TabQuestion") });
+			Set(page, "_tabBtnLabels", new[] { Child<UILabel>(go.transform, "TabHelpLabel"), Child<UILabel>(go.transform, "TabQuestionLabel") });
+			Field<Transform>(go, "_objStaffRollButton").gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(page, "OnStaffRoll"));
+		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Help/HelpQuestion", null, go => QuestionPanel(go));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/GemHistoryPopup", null, typeof(UIPanel));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/NoticeList", null, typeof(UIPanel));
+		// the inquiry form: its panels, and its two inputs, which write the e-mail and message labels that it sends
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/WebInquiry", null, go => {
+			go.AddComponent<UIPanel>();
+			go.transform.Find("_objCategoryPop").gameObject.AddComponent<UIPanel>();
+			Field<UIInput>(go, "_inputContent").label = Field<UILabel>(go, "_labelContent");
+			Child<UIInput>(go.transform, "InputEmail").label = Field<UILabel>(go, "_labelEmail");
+		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Help/HelpQuestionItem", null, go =>
+			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csHelpQuestionItem>(), "OnSelectItem")));
+		// options: the popups (a story that opens one sets its story), the rows' buttons, the slider's right part and its target
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/Option/ThiefOptionPopup2", typeof(csThiefOptionPopup), OptionPopup);
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/Option/ThiefOptionPopup3", typeof(csThiefOptionPopup), OptionPopup);
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/Option/MutableOptionPopup", null, OptionPopup);
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/Option/MutableOptionSwitch", null, go =>
+			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csMutableOptionSwitch>(), "OnSwitch")));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/Option/MutableOptionButton", null, go =>
+			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csMutableOptionButton>(), "OnSelected")));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/Option/MutableOptionSlider", null, go => {
+			new GameObject("Right").transform.parent = go.transform;
+			Field<UISlider>(go, "_slider").onChange.Add(new EventDelegate(go.GetComponent<csMutableOptionSlider>(), "evSliderValueChanged"));
+		});
+		// the staff roll: its speed slider at 1x, its skip button, and each label's eight shadows
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StaffRoll/StaffRollPage", null, go => {
+			Field<UISlider>(go, "_sliderSpeed").value = 0.5f;
+			Field<Transform>(go, "_objSkipButton").gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csStaffRollPage>(), "OnSkip"));
+		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StaffRoll/StaffRollLabel", null, go => {
+			Set(go.GetComponent<csStaffRollLabel>(), "_titleShadowLabels", Enumerable.Range(0, 8).Select(i => Child<UILabel>(go.transform, "TitleShadow" + i)).ToArray());
+			Set(go.GetComponent<csStaffRollLabel>(), "_labelShadows", Enumerable.Range(0, 8).Select(i => Child<UILabel>(go.transform, "LabelShadow" + i)).ToArray());
+		});
 	}
 
 	/// Each title is its own build of the same scripts. This one is the thief's (USE_THIEF; its GameManager's
@@ -204,11 +274,12 @@ public static class Program
 		Set(info, "_itemInfo", money ? new ItemInfo() : new ItemInfoDetect());
 	}
 
-	static void Scene(string name, Type root, string pageFolder = null, string pageFile = null, Type extra = null)
+	static void Scene(string name, Type root, string pageFolder = null, string pageFile = null, Type extra = null, Action<GameObject> parts = null)
 	{
 		EngineLoop.RegisterPrefab("Scenes/" + name, root, go => {
 			if (extra != null) go.AddComponent(extra);
 			if (pageFile != null) Page((csSceneBase)go.GetComponent(root), pageFolder, pageFile);
+			if (parts != null) parts(go);
 		});
 		EngineLoop.RegisterScene(name, () => {
 			GameObject ui = new GameObject("UI Root");
@@ -231,6 +302,42 @@ public static class Program
 		Set(banner.GetComponent<csBannerManager>(), "_texs", new[] { Child<UITexture>(banner, "Banner01"), Child<UITexture>(banner, "Banner02") });
 	}
 
+	// A button of a prefab, off until the code turns it on, calling method on target.
+	static void Button(GameObject go, MonoBehaviour target, string method)
+	{
+		go.SetActive(false);
+		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+	}
+
+	// The help questions' own panel, which the question list hides and shows.
+	static UIPanel QuestionPanel(GameObject go)
+	{
+		UIPanel panel = go.AddComponent<UIPanel>();
+		Set(go.GetComponent<csHelpQuestion>(), "_questionPanel", panel);
+		Object.DestroyImmediate(go.transform.Find("_questionPanel").gameObject);
+		return panel;
+	}
+
+	// An option popup on its panel; the story that opens one sets its story.
+	static void OptionPopup(GameObject go)
+	{
+		go.AddComponent<UIPanel>();
+		Set(go.GetComponent<csMutableOptionPopup>(), "_story", null);
+		Object.DestroyImmediate(go.transform.Find("_story").gameObject);
+	}
+
+	// The story scene's parts that its asset holds: the doubt question with its two answer labels, its clips and
+	// its answer's effect.
+	static void StoryParts(GameObject go)
+	{
+		csSelectThiefDoubt doubt = go.GetComponentInChildren<csSelectThiefDoubt>();
+		Set(doubt, "_labelSelects", new[] { Child<UILabel>(doubt.transform, "LabelSelect01"), Child<UILabel>(doubt.transform, "LabelSelect02") });
+		Clip(doubt, "_showAnimation", "DoubtSelectShow", 0.5f, "finishedShowAnimation");
+		Clip(doubt, "_showAnimation", "DoubtSelectCorrect", 0.5f, "finishedHideAnimation");
+		Clip(doubt, "_showAnimation", "DoubtSelectInCorrect", 0.5f, "finishedHideAnimation");
+		Set(doubt, "_prefabEffect", Resources.Load("Project/Thief/Prefabs/Story/SelectThiefDoubtSemiResult"));
+	}
+
 	// The part that a prefab's field holds (the child object named after the field).
 	static T Field<T>(GameObject prefab, string name) where T : Component
 	{
@@ -248,7 +355,9 @@ public static class Program
 	// A serialized field that the asset fills.
 	static void Set(object part, string field, object value)
 	{
-		part.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(part, value);
+		Type t = part.GetType();
+		while (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null) t = t.BaseType;	// a base class's own field
+		t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(part, value);
 	}
 
 	// An animation clip that a part's asset holds, on the part's own object (so that its events reach the part):

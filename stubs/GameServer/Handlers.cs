@@ -335,7 +335,8 @@ public sealed partial class GameServer
 			return J("push_status", r.User.PushStatus);
 		case "HelpGetQuestionAndAnswerList":
 			return L(J(), "question_and_answer_list", new[] { J("title", "How do I recover HP?", "content", "HP recovers one point every 30 minutes."),
-				J("title", "How do I change device?", "content", "Issue a transfer code on the old device and enter it on the new one.") });
+				J("title", "How do I change device?", "content", "Issue a transfer code on the old device and enter it on the new one."),
+				J("title", "How many coins do I have?", "content", "@CoinDetail") });
 		case "TestAppInfo":
 			return J("build_ver", "20160314_PM062647");
 		case "TestGetRow":
@@ -508,7 +509,7 @@ public sealed partial class GameServer
 		return v == null ? "" : v.ToString();
 	}
 
-	/// <summary>The gacha missions of t_gacha_mission: one with a stage in mission_detail is cleared by reading that stage, the others by sharing.</summary>
+	/// <summary>The gacha missions of t_gacha_mission: one with a stage or a scene in mission_detail is cleared by reading its scenes, the others by sharing.</summary>
 	List<JsonObject> Missions()
 	{
 		return Table("t_gacha_mission").ToList();
@@ -521,8 +522,8 @@ public sealed partial class GameServer
 
 	bool Cleared(User u, JsonObject mission)
 	{
-		string stage = Col(mission, "mission_detail");
-		return stage.Length > 0 ? _scenes.Where(s => s.StageId == stage).All(s => u.Read.Contains(s.Id)) : u.ShareCount > 0;
+		string story = Col(mission, "mission_detail");
+		return story.Length > 0 ? _scenes.Where(s => s.Id.StartsWith(story)).All(s => u.Read.Contains(s.Id)) : u.ShareCount > 0;
 	}
 
 	int MissionsToReceive(User u)

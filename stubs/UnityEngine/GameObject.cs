@@ -69,7 +69,13 @@ namespace UnityEngine
 							var req = arg.Value as Type;
 							if (req != null && !req.IsAbstract && GetComponent(req) == null) AttachComponent(req);
 						}
-			var c = (Component)Activator.CreateInstance(t, true);
+			// a class with no parameterless constructor is made as the engine makes it: none of its own constructors
+			// runs (the engine's base classes are set up)
+			const System.Reflection.BindingFlags ctors = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+			Type made = t;
+			while (made.GetConstructor(ctors, null, Type.EmptyTypes, null) == null) made = made.BaseType;
+			var c = (Component)(made == t ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t));
+			if (made != t) made.GetConstructor(ctors, null, Type.EmptyTypes, null).Invoke(c, null);
 			c.go = this;
 			components.Add(c);
 			return c;

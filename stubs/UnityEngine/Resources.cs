@@ -91,8 +91,9 @@ namespace UnityEngine
 			Action<GameObject> setup;
 			if (EngineLoop.prefabSetups.TryGetValue(path, out setup))
 			{
+				bool outer = inSetup;	// a setup may load another prefab with its own setup
 				inSetup = true;
-				try { setup(prefab); } finally { inSetup = false; }
+				try { setup(prefab); } finally { inSetup = outer; }
 			}
 			return prefab;
 		}

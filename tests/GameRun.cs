@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+// The ways into the game that several jobs' tests share, through the host as it joins the game (Program.Start,
+// Program.Frames, Program.Command): frames until something holds, and a device whose player has come back.
+public static class GameRun
+{
+	static string _returningDir;
+
+	/// <summary>Runs frames at the engine's pace until done holds (at most max frames).</summary>
+	public static void Until(Func<bool> done, int max = 900)
+	{
+		for (int i = 0; i < max && !done(); i++)
+			Program.Frames(1);
+	}
+
+	/// <summary>
+	/// A data folder of its own (to delete after) holding a device whose player has read the first scene, so the
+	/// next start is a returning player's. Made once per run as a new player gets there (the terms, on into the
+	/// first story, whose end the test sends to the server as the story's end sends it), then copied.
+	/// </summary>
+	public static string ReturningPlayerDir()
+	{
+		if (_returningDir == null)
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "returning-" + Guid.NewGuid().ToString("N"));
+			EngineLoop.Reset();
+			GameServer server = Program.Start(dir);
+			try
+			{
+				Until(() => Object.FindObjectOfType<csCheckTermPopup>() != null);
+				Program.Command("tap _toggleCheck");
+				Program.Command("call csCheckTermPopup.OnOK");
+				Until(() => Application.loadedLevelName == "LoadStory");
+				var end = new Dictionary<string, string> { { "user_id", C.GM().GameInfo.UserInfo.UserID }, { "sce_master_id", C.GM().GameInfo.CurrentStoryInfo.SceMasterId } };
+				using (var http = new HttpClient())
+					http.PostAsync(server.Url + "STEndScene", new FormUrlEncodedContent(end)).Result.EnsureSuccessStatusCode();
+			}
+			finally
+			{
+				EngineLoop.Reset();
+				server.Stop();
+			}
+			_returningDir = dir;
+			AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(dir, true);
+		}
+		string copy = Path.Combine(Path.GetTempPath(), "returning-" + Guid.NewGuid().ToString("N"));
+		foreach (string file in Directory.GetFiles(_returningDir, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(copy, Path.GetRelativePath(_returningDir, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(file, to);
+		}
+		return copy;
+	}
+
+	/// <summary>The returning player's start: the login, the top page's notices read (OK on each), the story map.</summary>
+	public static GameServer StartAtStoryMap(string dir)
+	{
+		EngineLoop.Reset();
+		GameServer server = Program.Start(dir);
+		for (int n = 0; n < 10 && Application.loadedLevelName != "StoryMap"; n++)
+		{
+			Until(() => Application.loadedLevelName == "StoryMap" || Popups().Length == 1);
+			if (Popups().Length == 1)
+				Program.Command("tap imgbtnOk");
+		}
+		Until(() => Object.FindObjectOfType<csStoryMapThiefViaCoverFlowPage>() != null);
+		return server;
+	}
+
+	/// <summary>The popups open (a closing one goes once its animation ends).</summary>
+	public static csPopup[] Popups()
+	{
+		return Object.FindObjectsOfType<csPopup>().Where(p => p.gameObject.activeInHierarchy).ToArray();
+	}
+}
