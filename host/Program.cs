@@ -131,6 +131,14 @@ public static class Program
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/CheckTermPopup", null, go =>
 			Field<UIToggle>(go, "_toggleCheck").onChange.Add(new EventDelegate(go.GetComponent<csCheckTermPopup>(), "OnToggleCheck")));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/TopPage", typeof(csTopThiefTopPage), TopPage);
+		// the story's page, its reload and its tutorial (whose draw draws the tutorial's rows)
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/StoryUserStatusView", null, StoryPage);
+		EngineLoop.RegisterPrefab("Prefabs/Story/LoadStory", typeof(csReloadStoryManager));
+		EngineLoop.RegisterPrefab("Prefabs/Common/Tutorial", null, go => {
+			Unset(Field<csStoryDraw>(go, "_draw"), "_story");
+			DrawParts(Field<csStoryDraw>(go, "_draw"));
+			BackRefs(go);
+		});
 		// what the assets hold besides their root
 		foreach (string size in new[] { "Popup", "PopupL", "PopupLScroll" })
 			EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/" + size, typeof(csPopup), go => {
@@ -149,11 +157,43 @@ public static class Program
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/StoryMapThiefViaCoverFlowPage", null, go => {
 			go.AddComponent<UIPanel>();
 			new GameObject("Content").transform.parent = go.transform;
+			// the cover flow: a grid of chapter items in the scroll view, centred and scaled, and the item prefab
+			csStoryMapThiefViaCoverFlowController flow = Field<csStoryMapThiefViaCoverFlowController>(go, "_viaCoverFlowController");
+			GameObject grid = Child<UIGrid>(flow._scrollView.transform, "Grid").gameObject;
+			grid.AddComponent<UICenterOnChild>();
+			Object.DestroyImmediate(flow._centerOnChildScale.gameObject);
+			flow._centerOnChildScale = grid.AddComponent<csCenterOnChildScale>();
+			Object.DestroyImmediate(flow.viaCoverFlowItemPrefab);
+			flow.viaCoverFlowItemPrefab = (GameObject)Resources.Load("Project/Thief/Prefabs/StoryMap/StoryMapThiefViaCoverFlowItem");
 		});
+		// a chapter's play button plays it
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/StoryMapThiefViaCoverFlowItem", null, go =>
+			Field<csStoryMapThiefPlayBtn>(go, "_playBtn")._button.onClick.Add(new EventDelegate(go.GetComponent<csStoryMapThiefViaCoverFlowItem>(), "OnPlayCurrent")));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/MoneyStoryMapFieldGenerator", typeof(csStoryMapMoneyFieldGenerator));
 		EngineLoop.RegisterPrefab("Project/Money/Prefabs/StoryMap/StoryMapMoneyStageLine", typeof(UISprite));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/ReadyStory/ReadyStoryPage", typeof(csReadyStoryThiefPage));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectSpeeches", typeof(csStoryResultSpeeches));
+		// the season's result: on its panel, the side stories it opens (three items, and the places for one, two or three),
+		// and its buttons, the first result's to the map only
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultThiefSeason", null, go => {
+			csStoryResultThiefSeason result = go.GetComponent<csStoryResultThiefSeason>();
+			go.AddComponent<UIPanel>();
+			Set(result, "_items", Enumerable.Range(1, 3).Select(i => {
+				csStoryResultThiefSideItem item = Part<csStoryResultThiefSideItem>(go.transform, "SideItem" + i);
+				item.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(item, "OnTouchItem"));
+				return item;
+			}).ToArray());
+			Set(result, "_positions", Enumerable.Range(1, 3).Select(n => {
+				Transform places = Child<Transform>(go.transform, "Positions" + n);
+				for (int i = 1; i <= n; i++)
+					Child<Transform>(places, "Position" + i);
+				return places;
+			}).ToArray());
+			Transform buttons = go.transform.Find("_objectBtnDefault");
+			Child<UIButton>(buttons, "BtnNextStory").onClick.Add(new EventDelegate(result, "OnMoveNextStory"));
+			Child<UIButton>(buttons, "BtnStoryMap").onClick.Add(new EventDelegate(result, "OnMoveStoryMap"));
+			Child<UIButton>(go.transform.Find("_objectBtnFirstTime"), "BtnStoryMap").onClick.Add(new EventDelegate(result, "OnMoveStoryMap"));
+		});
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Mission/KaitouType1", typeof(csMissionKaitouType1));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Mission/KaitouType2", typeof(csMissionKaitouType2));
 		// the shop: its two tabs are its pages (the gem tab shown first) and point back at it, the tab sprites are
@@ -179,6 +219,28 @@ public static class Program
 		});
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/ThiefGachaStardustPlusEffect", null, typeof(csStoryTranslate));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/SharePopup", null, typeof(UIPanel));
+		// the age asked before the first purchase: its year and month wheels, each a wrap of rows that it centres
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/SelectAgePopup", null, go => {
+			foreach (string wheel in new[] { "01", "02" }) {
+				Object.DestroyImmediate(Field<UICenterOnChild>(go, "_centerOnChild" + wheel).gameObject);
+				Set(go.GetComponent<csSelectAgePopup>(), "_centerOnChild" + wheel, Field<UIWrapContent>(go, "_wrap" + wheel).gameObject.AddComponent<UICenterOnChild>());
+			}
+		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/PickerItemYear", typeof(csPickerItem));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/PickerItemMonth", typeof(csPickerItem));
+		// the map's daily login draw: the cards to pick from, each a button that turns over, and the receive button
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/ThiefStarLoginPopup", typeof(csThiefStarLoginPopop), go => {
+			csThiefStarLoginCard[] cards = Enumerable.Range(1, 3).Select(i => Child<csThiefStarLoginCard>(go.transform, "StarLoginCard" + i)).ToArray();
+			foreach (csThiefStarLoginCard card in cards) {
+				Set(card, "_objectCard", Child<Transform>(card.transform, "Card").gameObject);
+				foreach (string sprite in new[] { "_spriteCardBack", "_spriteCardFront", "_spriteCardShadow" })
+					Set(card, sprite, Child<UISprite>(card.transform, sprite));
+				Set(card, "_button", card.gameObject.AddComponent<UIButton>());
+				card.GetComponent<UIButton>().onClick.Add(new EventDelegate(card, "OnSelectedCard"));
+			}
+			Set(go.GetComponent<csThiefStarLoginPopop>(), "_cards", cards);
+			Field<UIButton>(go, "_buttonCardResultReceive").onClick.Add(new EventDelegate(go.GetComponent<csThiefStarLoginPopop>(), "OnReceiveStar"));
+		});
 		// the story's doubt: the group result and the answer's effect, with their panels and their clips' events
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/SelectThiefDoubtResult", null, go => {
 			go.AddComponent<UIPanel>();
@@ -336,7 +398,146 @@ public static class Program
 		Clip(doubt, "_showAnimation", "DoubtSelectCorrect", 0.5f, "finishedHideAnimation");
 		Clip(doubt, "_showAnimation", "DoubtSelectInCorrect", 0.5f, "finishedHideAnimation");
 		Set(doubt, "_prefabEffect", Resources.Load("Project/Thief/Prefabs/Story/SelectThiefDoubtSemiResult"));
+		// not in the asset: the page's parts are the page's (csStory.Awake takes them), the reload and the money
+		// title's page are loaded when needed
+		foreach (string field in new[] { "_userStatusView", "_reloadStory", "_moneyReload", "_downloadManager" })
+			Unset(go.GetComponent<csStory>(), field);
+		// the touches on the story go to the story as its messages (the checker is the story's, not the choices')
+		csStoryTouchChecker touch = go.GetComponentInChildren<csStoryTouchChecker>();
+		touch.transform.parent = go.transform;
+		Object.DestroyImmediate(touch.transform.Find("_storyDraw").gameObject);
+		Set(touch, "_storyDraw", Field<csStoryDraw>(go, "_draw"));
+		Set(touch, "_noticeTarget", go);
+		Set(touch, "_messageUpdateToStory", "OnUpdateToStory");
+		Set(touch, "_messageDoubts", "OnDoubt");
+		DrawParts(Field<csStoryDraw>(go, "_draw"));
+		// the choice of two: its answers' labels and buttons, and its clips' events
+		csSelectThiefNormal select = go.GetComponentInChildren<csSelectThiefNormal>();
+		Set(select, "_labelSelects", new[] { Child<UILabel>(select.transform, "LabelSelect01"), Child<UILabel>(select.transform, "LabelSelect02") });
+		Set(select, "_boxBtns", new[] { SelectButton(select, "Select01", "OnSelect01"), SelectButton(select, "Select02", "OnSelect02") });
+		Clip(select, "_showAnimation", "DoubtSelectShow", 0.5f, "finishedShowAnimation");
+		Clip(select, "_showAnimation", "DoubtSelectCorrect", 0.5f, "finishedHideAnimation");
+		Clip(select, "_showAnimation", "DoubtSelectInCorrect", 0.5f, "finishedHideAnimation");
+		foreach (string choice in new[] { "_moneyDoubt", "_moneyNormal", "_moneyRoute", "_thiefDoubt", "_thiefSelect" })
+			Field<csSelectObj>(go, "_selectObj").transform.Find(choice).gameObject.SetActive(false);	// until one is shown
+		// the blur's material, and the checker of the screen's size and orientation that the bubbles read
+		Field<SelectiveBlurEffect>(go, "_blurEf").postProcessMaterial = new Material(Shader.Find("Default"));
+		Child<csOrientChekcer>(go.transform, "OrientChecker");
+		BackRefs(go);
 	}
+
+	// A story draw's layers, each named for the row column it draws, its message frames and its views (those of the
+	// story and of the tutorial).
+	static void DrawParts(csStoryDraw draw)
+	{
+		Set(draw, "_spriteBGs", Parts<csStoryBGImg>(draw, "bg", 2));
+		Set(draw, "_spriteEFBGs", Parts<csStoryBGImg>(draw, "ef_bg", 2));
+		Set(draw, "_talkChar", Parts<csTalkChar>(draw, "img", 7));
+		Set(draw, "_spriteEFCGs", Parts<csStoryBGImg>(draw, "ef_cg", 4));
+		Set(draw, "_spriteFrontEFs", Parts<csStoryBGImg>(draw, "ef_f", 3));
+		Set(draw, "_spriteBtns", Parts<csStoryBtnImg>(draw, "btn", 1));
+		Field<csTalkChar>(draw.gameObject, "_heroine").DBColumnName = "heroine";
+		Set(draw, "_messageFrame", Enumerable.Range(1, 3).Select(i => MessageFrame(draw.transform, "MessageFrame" + i)).ToArray());
+		foreach (SsSprite sprite in draw.GetComponentsInChildren<SsSprite>(true))
+			sprite.gameObject.AddComponent<UIUnityRenderer>();
+		TypeOn(draw, "_typeofOldMessage", "_labelOldMessage");
+		Set(draw, "_objAnimViews", Enumerable.Range(0, 4).Select(i => new GameObject("View" + (csStory.ViewType)i)).ToArray());
+		foreach (GameObject view in (GameObject[])draw.GetType().GetField("_objAnimViews", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(draw))
+			view.transform.parent = draw.transform;
+	}
+
+	// The story's page: the story sets itself on it; the thief's has no money menu.
+	static void StoryPage(GameObject go)
+	{
+		BackRefs(go);
+		foreach (string field in new[] { "_story", "_optionMenu", "_optionMoneyMenu" })
+			Unset(go.GetComponent<csStoryUserStatusView>(), field);
+	}
+
+	// The parts of a prefab that refer back to a part above them, as the asset holds them (the builder gave each
+	// a child of its own).
+	static void BackRefs(GameObject prefab)
+	{
+		foreach (Component part in prefab.GetComponentsInChildren<Component>(true))
+			for (Type t = part.GetType(); t.Assembly == typeof(csStory).Assembly; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Component held = f.GetValue(part) as Component;
+					Component above = held == null || held.transform.parent != part.transform ? null : part.GetComponentInParent(f.FieldType);
+					if (above == null) continue;
+					f.SetValue(part, above);
+					Object.DestroyImmediate(held.gameObject);
+				}
+	}
+
+	// The parts of a prefab that its asset holds as a part of their own (filled as the builder fills a prefab named for
+	// their class), under parent.
+	static T Part<T>(Transform parent, string name) where T : Component
+	{
+		GameObject go = (GameObject)Object.Instantiate(Resources.Load("Parts/" + typeof(T).Name));
+		go.name = name;
+		go.transform.parent = parent;
+		return go.GetComponent<T>();
+	}
+
+	// Layers of a view, each named for the row column it draws (column + 1, 2, ...).
+	static T[] Parts<T>(Component parent, string column, int count) where T : csStoryViewObjBase
+	{
+		return Enumerable.Range(1, count).Select(i => { T part = Part<T>(parent.transform, column + i); part.DBColumnName = column + i; return part; }).ToArray();
+	}
+
+	// A message frame: its labels, each typed by the type effect on it, in its bubble, whose look its sprite fixer
+	// fits to them.
+	static csStoryMessageFrame MessageFrame(Transform parent, string name)
+	{
+		csStoryMessageFrame frame = Part<csStoryMessageFrame>(parent, name);
+		Transform bubble = frame.transform.Find("_follow");
+		csUIVerticalLabelSpriteFixer fixer = Field<csUIVerticalLabelSpriteFixer>(frame.gameObject, "_spriteFixer");
+		string[,] labels = { { "_labelMessage", "_typeEffect", "_labelNormal" }, { "_labelMessage01", "_typeEffect01", "_labelTwin01" },
+			{ "_labelMessage02", "_typeEffect02", "_labelTwin02" }, { "_labelHorizonMessage", "_typeEffectHorizon", "_labelHorizonNormal" } };
+		for (int i = 0; i < labels.GetLength(0); i++) {
+			TypeOn(frame, labels[i, 1], labels[i, 0]);
+			Transform label = frame.transform.Find(labels[i, 0]);
+			label.parent = bubble;
+			Point(fixer, labels[i, 2], label.gameObject);
+		}
+		Point(fixer, "_followTarget", bubble.gameObject);
+		Field<UISprite>(fixer.gameObject, "_spriteBouble").gameObject.AddComponent<csColorUpdater>();
+		Field<UITexture>(fixer.gameObject, "_texBouble").gameObject.AddComponent<csColorUpdater>();
+		return frame;
+	}
+
+	// A field of a part that refers to a component of another part (the builder's child for it goes).
+	static void Point(Component part, string field, GameObject target)
+	{
+		Type t = part.GetType();
+		while (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null) t = t.BaseType;
+		Object.DestroyImmediate(part.transform.Find(field).gameObject);
+		Set(part, field, target.GetComponent(t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FieldType));
+	}
+
+	// An answer's button on a choice.
+	static BoxCollider SelectButton(Component select, string name, string method)
+	{
+		BoxCollider box = Child<BoxCollider>(select.transform, name);
+		box.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)select, method));
+		return box;
+	}
+
+	// A type effect on the object of the label it types into.
+	static void TypeOn(Component part, string effect, string label)
+	{
+		Object.DestroyImmediate(part.transform.Find(effect).gameObject);
+		Set(part, effect, part.transform.Find(label).gameObject.AddComponent<TypeEffect>());
+	}
+
+	// A part that the asset does not hold (the builder's child for the field goes).
+	static void Unset(Component part, string field)
+	{
+		Object.DestroyImmediate(part.transform.Find(field).gameObject);
+		Set(part, field, null);
+	}
+
 
 	// The part that a prefab's field holds (the child object named after the field).
 	static T Field<T>(GameObject prefab, string name) where T : Component

@@ -59,7 +59,7 @@ public static class GameRun
 		return copy;
 	}
 
-	/// <summary>The returning player's start: the login, the top page's notices read (OK on each), the story map.</summary>
+	/// <summary>The returning player's start: the login, the top page's notices read (OK on each), the story map with its login draw.</summary>
 	public static GameServer StartAtStoryMap(string dir)
 	{
 		EngineLoop.Reset();
@@ -71,7 +71,23 @@ public static class GameRun
 				Program.Command("tap imgbtnOk");
 		}
 		Until(() => Object.FindObjectOfType<csStoryMapThiefViaCoverFlowPage>() != null);
+		if (csThiefStarLoginPopop.IsActive)
+			LoginDraw();
+		Until(() => Object.FindObjectOfType<csStoryMapThiefViaCoverFlowPage>().GetComponent<UIPanel>().alpha == 1);	// the map is built
 		return server;
+	}
+
+	/// <summary>The map's login draw (due once a day), as the player plays it: the how-to skipped, a card picked, the coins received.</summary>
+	public static void LoginDraw()
+	{
+		csThiefStarLoginPopop draw = Object.FindObjectOfType<csThiefStarLoginPopop>();
+		Until(() => draw.transform.Find("_spriteHowToMessageFrame").GetComponent<UISprite>().alpha > 0);
+		Program.Command("call csThiefStarLoginPopop.OnSkipHowTo");
+		Until(() => draw.transform.Find("_labelCardMessage").GetComponent<UILabel>().alpha == 1);
+		Program.Command("tap StarLoginCard1");
+		Until(() => draw.transform.Find("_objectKira").childCount > 0);
+		Program.Command("tap _buttonCardResultReceive");
+		Until(() => draw == null);
 	}
 
 	/// <summary>The popups open (a closing one goes once its animation ends).</summary>

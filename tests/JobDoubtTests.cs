@@ -7,11 +7,12 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The doubt as a new player meets it in the story (an SD row's two answers, the server's answer, the DG row's
-// group result), the name the story asks for on the way, and the serial code and move-device popups with a
-// code that the server stand-in knows or not.
+// The doubt as a new player meets it in the story (data/scenario/01_01_01_01_03.json: the name the story asks for,
+// an SD row's two answers with the server's answer, the DG row's group result), and the serial code and
+// move-device popups with a code that the server stand-in knows or not.
 public class JobDoubtTests : IDisposable
 {
+	const string DoubtScene = "01_01_01_01_03";
 	readonly string _dir = Path.Combine(Path.GetTempPath(), "doubt-" + Guid.NewGuid().ToString("N"));
 	readonly GameServer _server;
 
@@ -28,6 +29,51 @@ public class JobDoubtTests : IDisposable
 		Directory.Delete(_dir, true);
 	}
 
+	// The right answer earns a coin and the group's perfect result three more; the wrong one earns nothing, and
+	// the group result closes at once. Either way the story goes on along the answer's link, then past the result.
+	[Theory]
+	[InlineData("OnSelect01", "The guard's keys were still warm in his pocket.", 104)]
+	[InlineData("OnSelect02", "The curator only shook her head; she had been away all night.", 100)]
+	public void NewPlayerAnswersTheStorysDoubt(string answer, string nextRow, int coins)
+	{
+		ToDoubtScene();
+		Program.Command("call csRegistNamePopup.OnOk");	// the guest name the popup offers
+		Until(() => Story().Row.Page == csStory.PageType.SELECT_DOUBT, Tap);
+		csSelectThiefDoubt doubt = Object.FindObjectOfType<csSelectThiefDoubt>();
+		Assert.Equal(new[] { "Who let the thief into the gallery?", "The guard", "The curator" }, Labels(doubt, "_labelQuestion", "LabelSelect01", "LabelSelect02"));
+
+		Program.Frames(20);	// the question's show animation
+		Program.Command("call csSelectThiefDoubt." + answer);
+		Until(() => Story().Row.Content == nextRow);
+		Until(() => Story().Row.Page == csStory.PageType.DOUBT_GROUP_RESULT, Tap);
+		Until(() => Story().Row.SmallId == "8");
+
+		Assert.Equal(coins, C.GM().GameInfo.StatusInfo.Coin);
+		Assert.Null(Object.FindObjectOfType<csSelectThiefDoubtResult>());
+		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
+	}
+
+	// A new player's name: the popup the story opens refuses a name that is not Japanese, then registers one that
+	// is, and the story's rows call the player by it.
+	[Fact]
+	public void NewPlayerRegistersTheNameTheStoryAsksFor()
+	{
+		ToDoubtScene();
+		Type<csRegistNamePopup>("inputLastName", "Smith");
+		Program.Command("call csRegistNamePopup.OnOk");
+		Assert.Equal(csGameManager.GetString("CM000147"), Alert());
+
+		Type<csRegistNamePopup>("inputLastName", "山田");
+		Type<csRegistNamePopup>("inputFirstName", "花子");
+		Program.Command("call csRegistNamePopup.OnOk");
+		Until(() => Object.FindObjectOfType<csRegistNamePopup>() == null);
+
+		Assert.Equal("Y", C.GM().GameInfo.UserInfo.RegistName);
+		Assert.Equal("It read: \"For the detective 山田 花子. Find me if you can.\"", Story().Row.Content);
+		Assert.Contains("\"regist_name\":\"Y\"", Post("MyGetUserState"));
+		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
+	}
+
 	// A code the server does not know leaves its popup open with the server's message.
 	[Theory]
 	[InlineData("serial", "NOPE0000", "This serial code does not exist or has been used.")]
@@ -39,7 +85,6 @@ public class JobDoubtTests : IDisposable
 		{
 			csOptionMainPage.createFromFrefab();	// as the map's "etc." button opens it
 			Program.Command("call csOptionMainPage.OnSerialiCode");
-			Until(() => Object.FindObjectOfType<csSerialcodePopup>() != null);
 			Type<csSerialcodePopup>("inputCode", code);
 			Program.Command("call csSerialcodePopup.OnOk");
 		}
@@ -60,15 +105,68 @@ public class JobDoubtTests : IDisposable
 
 	// --- the way there, as a new player goes ---
 
+	// The terms and the login; the staff then move the new player's story on to the doubt's scene (the server's
+	// StaffJumpScene, as a staff tool sends it), and the map takes the player straight into it, to its first row:
+	// the name the story asks for.
+	void ToDoubtScene()
+	{
+		Terms();
+		Until(() => C.GM().GameInfo.UserInfo.UserID != "");
+		Post("StaffJumpScene", "sce_master_id", DoubtScene);
+		Until(() => Object.FindObjectOfType<csRegistNamePopup>() != null);
+		Assert.Equal(DoubtScene, C.GM().GameInfo.CurrentStoryInfo.SceMasterId);
+	}
+
 	// The terms, the login, and on into the first story; from its menu, the help scene.
 	void ToHelp()
+	{
+		Terms();
+		Until(() => Application.loadedLevelName == "Story");
+		Program.Command("call csStory.OnHelp");
+		Until(() => Object.FindObjectOfType<csHelpPage>() != null);
+	}
+
+	static void Terms()
 	{
 		Until(() => Object.FindObjectOfType<csCheckTermPopup>() != null);
 		Program.Command("tap _toggleCheck");
 		Program.Command("call csCheckTermPopup.OnOK");
-		Until(() => Application.loadedLevelName == "Story");
-		Program.Command("call csStory.OnHelp");
-		Until(() => Object.FindObjectOfType<csHelpPage>() != null);
+	}
+
+	// A request of the player's to the server, answered with its JSON.
+	string Post(string type, params string[] keyValues)
+	{
+		var form = new Dictionary<string, string> { { "user_id", C.GM().GameInfo.UserInfo.UserID } };
+		for (int i = 0; i < keyValues.Length; i += 2)
+			form[keyValues[i]] = keyValues[i + 1];
+		using (var http = new HttpClient())
+			return http.PostAsync(_server.Url + type, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+	}
+
+	// Frames until done holds; each, when given, is what the player does between frames.
+	static void Until(Func<bool> done, Action each = null)
+	{
+		for (int i = 0; i < 900 && !done(); i++)
+		{
+			if (each != null && i % 15 == 14) each();
+			Program.Frames(1);
+		}
+	}
+
+	static csStory Story()
+	{
+		return Object.FindObjectOfType<csStory>();
+	}
+
+	// The player's tap on the story screen (csStoryTouchChecker sends it).
+	static void Tap()
+	{
+		Program.Command("call csStory.OnUpdateToStory");
+	}
+
+	static string[] Labels(Component part, params string[] names)
+	{
+		return names.Select(n => part.GetComponentsInChildren<UILabel>().First(l => l.name == n).text).ToArray();
 	}
 
 	// The player types into the popup's input field.
@@ -77,16 +175,10 @@ public class JobDoubtTests : IDisposable
 		((UIInput)typeof(T).GetField(field).GetValue(Object.FindObjectOfType<T>())).value = text;
 	}
 
-	// The alert label of the open code popup.
+	// The alert label of the open popup.
 	static string Alert()
 	{
 		GameObject alert = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).LastOrDefault(g => g.name == "lbAlert");
 		return alert == null ? "" : alert.GetComponent<UILabel>().text;
-	}
-
-	static void Until(Func<bool> done)
-	{
-		for (int i = 0; i < 900 && !done(); i++)
-			Program.Frames(1);
 	}
 }

@@ -154,11 +154,16 @@ public sealed partial class GameServer
 			if (scene == null)
 				throw new Fail(2, "This scene does not exist.");
 			u.Read.Add(scene.Id);
+			u.PlayCount[scene.Id] = u.PlayCount.GetValueOrDefault(scene.Id) + 1;
 			if (u.Scene == scene.Id && Next(scene).Length > 0)
 				u.Scene = Next(scene);
-			return With(Hp(u), SceneInfo(u.Scene), Coins(u), J("moviereward_view_limit", 3 - u.MovieRewards, "season_clear_cnt", 1,
+			// a season's end: how often it has been cleared; its first clear opens the season's side stories (t_sce_stage page_group S)
+			var opened = scene["season_ed_flag"] == "1" && u.PlayCount[scene.Id] == 1
+				? Table("t_sce_stage").Where(s => Col(s, "page_group") == "S" && Col(s, "sce_stage_id").StartsWith(scene.SeasonId)).Select(s => J("sce_stage_id", Col(s, "sce_stage_id")))
+				: new JsonObject[0];
+			return With(Hp(u), SceneInfo(u.Scene), Coins(u), J("moviereward_view_limit", 3 - u.MovieRewards, "season_clear_cnt", u.PlayCount[scene.Id],
 				"final_season_flag", Next(scene).Length == 0 ? "Y" : "N", "mission_review_idx", "", "mission_sns_idx", ""),
-				L(J(), "doubt_outcome", new JsonObject[0]), L(J(), "open_ss_list", new JsonObject[0]));
+				L(J(), "doubt_outcome", new JsonObject[0]), L(J(), "open_ss_list", opened));
 		case "STEndStage":
 		case "STEndRoute":
 			return With(Hp(r.User), SceneInfo(r.User.Scene), Coins(r.User));
