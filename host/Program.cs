@@ -90,7 +90,8 @@ public static class Program
 		if (target == null || m == null) { Console.WriteLine("call: no live " + w[0]); return; }
 		ParameterInfo[] ps = m.GetParameters();
 		object[] values = ps.Length == 0 ? null : new[] { Convert.ChangeType(w.Length > 1 ? w[1] : null, ps[0].ParameterType) };
-		m.Invoke(target, values);
+		try { m.Invoke(target, values); }
+		catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }	// as the engine logs a handler's exception
 	}
 
 	/// The scene table (each scene as its asset would hold it: the UI root tagged "MainRoot" with its
@@ -290,6 +291,8 @@ public static class Program
 			Field<Transform>(go, "_objStaffRollButton").gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(page, "OnStaffRoll"));
 		});
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Help/HelpQuestion", null, go => QuestionPanel(go));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Help/HelpQuestionItem", null, go =>
+			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csHelpQuestionItem>(), "OnSelectItem")));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/GemHistoryPopup", null, typeof(UIPanel));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/NoticeList", null, typeof(UIPanel));
 		// the inquiry form: its panels, and its two inputs, which write the e-mail and message labels that it sends
@@ -299,8 +302,6 @@ public static class Program
 			Field<UIInput>(go, "_inputContent").label = Field<UILabel>(go, "_labelContent");
 			Child<UIInput>(go.transform, "InputEmail").label = Field<UILabel>(go, "_labelEmail");
 		});
-		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Help/HelpQuestionItem", null, go =>
-			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csHelpQuestionItem>(), "OnSelectItem")));
 		// options: the popups (a story that opens one sets its story), the rows' buttons, the slider's right part and its target
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/Option/ThiefOptionPopup2", typeof(csThiefOptionPopup), OptionPopup);
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/Option/ThiefOptionPopup3", typeof(csThiefOptionPopup), OptionPopup);

@@ -28,7 +28,9 @@ public static class GameRun
 	{
 		if (_returningDir == null)
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "returning-" + Guid.NewGuid().ToString("N"));
+			// in the test output, made anew by each run
+			string dir = Path.Combine(AppContext.BaseDirectory, "returning-player");
+			if (Directory.Exists(dir)) Directory.Delete(dir, true);
 			EngineLoop.Reset();
 			GameServer server = Program.Start(dir);
 			try
@@ -47,7 +49,6 @@ public static class GameRun
 				server.Stop();
 			}
 			_returningDir = dir;
-			AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(dir, true);
 		}
 		string copy = Path.Combine(Path.GetTempPath(), "returning-" + Guid.NewGuid().ToString("N"));
 		foreach (string file in Directory.GetFiles(_returningDir, "*", SearchOption.AllDirectories))

@@ -31,6 +31,7 @@ public class JobStoryTests : IDisposable
 		_server = GameRun.StartAtStoryMap(_dir);
 		var chapters = Object.FindObjectsOfType<csStoryMapThiefViaCoverFlowItem>().OrderBy(c => c.index).ToList();
 		Assert.Equal(new[] { "01_01_01", "01_01_02" }, chapters.Select(c => c.StageData.StageId));
+		GameRun.Until(() => Object.FindObjectOfType<csCenterOnChildScale>().centeredObject != null);
 		csStoryMapThiefViaCoverFlowItem centre = Object.FindObjectOfType<csCenterOnChildScale>().centeredObject.GetComponent<csStoryMapThiefViaCoverFlowItem>();
 		Assert.Same(chapters[0], centre);
 
@@ -50,10 +51,11 @@ public class JobStoryTests : IDisposable
 		_server = Program.Start(_dir);
 		Terms();
 		GameRun.Until(() => Object.FindObjectOfType<csTutorial>() != null);
-		Until(() => Story().Row.Idx == 1, Tap);	// the tutorial's rows, then the story's first
-		TypeEffect typing = Object.FindObjectsOfType<TypeEffect>().First(t => t.mText == "[000000]A letter arrived without a stamp.");
-		Assert.False(typing.boolDon);
-		Assert.StartsWith("[000000]A letter", typing.GetComponent<csUIVerticalLabel>().text);
+		Until(() => Typing("A letter arrived without a stamp.") != null, Tap);	// the tutorial's rows, then the story's first
+		TypeEffect typing = Typing("A letter arrived without a stamp.");
+		Program.Frames(10);	// a third of a second: the row is partly typed
+		string shown = typing.GetComponent<csUIVerticalLabel>().text;
+		Assert.True(shown.Length > "[000000]A".Length && shown.Length < typing.mText.Length && typing.mText.StartsWith(shown), shown);
 		GameRun.Until(() => typing.boolDon);
 		Assert.Equal("[000000]A letter arrived without a stamp.", typing.GetComponent<csUIVerticalLabel>().text);
 
@@ -87,8 +89,8 @@ public class JobStoryTests : IDisposable
 		Assert.Equal("01_01_02_01_01", Story().GetStoryDatas<csStoryDatas>().SceneMasterId);
 
 		Until(() => Object.FindObjectOfType<csStoryResultThiefSeason>() != null, Tap);
-		Assert.Equal("Side Story 1", Object.FindObjectOfType<csStoryResultThiefSideItem>().transform.Find("_label").GetComponent<UILabel>().text);
-		GameRun.Until(() => Object.FindObjectOfType<csStoryResultThiefSeason>().GetComponent<UIPanel>().alpha == 1);
+		GameRun.Until(() => Object.FindObjectsOfType<csStoryResultThiefSideItem>().Length == 1);	// the page shows the one it opened
+		Assert.Equal(new[] { "Side Story 1" }, Object.FindObjectsOfType<csStoryResultThiefSideItem>().Select(i => i.transform.Find("_label").GetComponent<UILabel>().text));
 		Program.Command("tap BtnStoryMap");
 		GameRun.Until(() => Application.loadedLevelName == "StoryMap" && Object.FindObjectOfType<csStoryMapThiefViaCoverFlowPage>() != null);
 		if (csThiefStarLoginPopop.IsActive)
@@ -111,6 +113,12 @@ public class JobStoryTests : IDisposable
 	static csStory Story()
 	{
 		return Object.FindObjectOfType<csStory>();
+	}
+
+	// The story's type effect typing text (its frame's marks before it), if any.
+	static TypeEffect Typing(string text)
+	{
+		return Object.FindObjectsOfType<TypeEffect>().FirstOrDefault(t => t.mText == "[000000]" + text);
 	}
 
 	// The player's tap on the story screen: the touch checker sends it to the story, or the tutorial's to it.
