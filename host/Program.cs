@@ -450,6 +450,7 @@ public static class Program
 	// The story's page: the story sets itself on it; the thief's has no money menu.
 	static void StoryPage(GameObject go)
 	{
+		go.AddComponent<UIPanel>();	// the status view's panel (csStoryUserStatusView.Start takes it; Show/HideStatusView fade it)
 		BackRefs(go);
 		foreach (string field in new[] { "_story", "_optionMenu", "_optionMoneyMenu" })
 			Unset(go.GetComponent<csStoryUserStatusView>(), field);

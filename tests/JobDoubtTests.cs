@@ -59,7 +59,7 @@ public class JobDoubtTests : IDisposable
 	public void NewPlayerRegistersTheNameTheStoryAsksFor()
 	{
 		ToDoubtScene();
-		Type<csRegistNamePopup>("inputLastName", "Smith");
+		Type<csRegistNamePopup>("inputLastName", "Bob");
 		Program.Command("call csRegistNamePopup.OnOk");
 		Assert.Equal(csGameManager.GetString("CM000147"), Alert());
 
@@ -67,6 +67,7 @@ public class JobDoubtTests : IDisposable
 		Type<csRegistNamePopup>("inputFirstName", "花子");
 		Program.Command("call csRegistNamePopup.OnOk");
 		Until(() => Object.FindObjectOfType<csRegistNamePopup>() == null);
+		Until(() => Story().Row.SmallId == "2", Tap);
 
 		Assert.Equal("Y", C.GM().GameInfo.UserInfo.RegistName);
 		Assert.Equal("It read: \"For the detective 山田 花子. Find me if you can.\"", Story().Row.Content);
@@ -114,6 +115,7 @@ public class JobDoubtTests : IDisposable
 		Until(() => C.GM().GameInfo.UserInfo.UserID != "");
 		Post("StaffJumpScene", "sce_master_id", DoubtScene);
 		Until(() => Object.FindObjectOfType<csRegistNamePopup>() != null);
+		Program.Frames(1);	// the popup's start: the guest name in its fields
 		Assert.Equal(DoubtScene, C.GM().GameInfo.CurrentStoryInfo.SceMasterId);
 	}
 

@@ -91,6 +91,8 @@ public class JobStoryTests : IDisposable
 		Until(() => Object.FindObjectOfType<csStoryResultThiefSeason>() != null, Tap);
 		GameRun.Until(() => Object.FindObjectsOfType<csStoryResultThiefSideItem>().Length == 1);	// the page shows the one it opened
 		Assert.Equal(new[] { "Side Story 1" }, Object.FindObjectsOfType<csStoryResultThiefSideItem>().Select(i => i.transform.Find("_label").GetComponent<UILabel>().text));
+		GameRun.Until(() => Object.FindObjectOfType<csStoryResultThiefSeason>().GetComponent<UIPanel>().alpha == 1);
+		Program.Frames(2);	// its fade-in ends, and its buttons take taps
 		Program.Command("tap BtnStoryMap");
 		GameRun.Until(() => Application.loadedLevelName == "StoryMap" && Object.FindObjectOfType<csStoryMapThiefViaCoverFlowPage>() != null);
 		if (csThiefStarLoginPopop.IsActive)
