@@ -30,7 +30,7 @@ public static partial class Program
 	public static GameServer Start(string dataPath, string title = "Thief")
 	{
 		Application.persistentDataPath = Path.GetFullPath(dataPath);
-		GameServer server = GameServer.Start(0, null, Path.Combine(Application.persistentDataPath, "server.json"));
+		GameServer server = GameServer.Start(0, null, Path.Combine(Application.persistentDataPath, "server.json"), title);
 		C.ServerUrl = server.Url;
 		RegisterTables();
 		Application.LoadLevel("Opening");
@@ -96,11 +96,12 @@ public static partial class Program
 
 	/// Each title is its own build of the same scripts. This one is the thief's (USE_THIEF; its GameManager's
 	/// csGameInfo holds StoryInfoThief and ItemInfoThief, its TopPage prefab is csTopThiefTopPage); "Money" and
-	/// "Detect" give the GameManager's game info and the TopPage prefab as those titles' builds hold them.
+	/// "Detect" give the GameManager's game info and the TopPage and ReadyStoryPage prefabs as those titles' builds hold them.
 	static void Title(string title)
 	{
 		bool money = title == "Money";
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/TopPage", money ? typeof(csTopMoneyTopPage) : typeof(csTopDetectTopPage), TopPage);
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/ReadyStory/ReadyStoryPage", typeof(csReadyStoryMoneyPage));
 		csGameInfo info = C.GM().GameInfo;
 		Set(info, "_currentStoryInfo", money ? new StoryInfoMoney() : (StoryInfo)new StoryInfoDetect());
 		Set(info, "_itemInfo", money ? new ItemInfo() : new ItemInfoDetect());

@@ -192,12 +192,8 @@ public class csThiefAnotherStorySwapData : csSceneSwapData
 //------------------------------------------
 public class csReadyStorySwapData : csSceneSwapData
 {
-	private Money						_money;							// 金の戦士のReady画面に関するデータ
-	private	Detect						_detect;						// 刑事のReady画面に関わるデータ
-	/// <summary>
-	/// Only the thief data is created here. MoneyData and DetectData return null on a new instance,
-	/// while ThiefData is never null.
-	/// </summary>
+	private Money						_money	= new Money();			// 金の戦士のReady画面に関するデータ
+	private	Detect						_detect	= new Detect();			// 刑事のReady画面に関わるデータ
 	private Thief						_thief	= new Thief();			// 泥棒のReady画面に関するデータ
 	
 	public csReadyStorySwapData( csGameManager.SceneState prev, byte initType, byte prevInitType ) : base( prev, initType, prevInitType )

@@ -127,7 +127,7 @@ public class csLoginPage : csFullSCComponentBase
 
     void evEndTutorialOK()
 	{
-		evLoginFinished();
+		sendGetUserStates();
 	}
 
 

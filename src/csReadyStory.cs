@@ -13,8 +13,14 @@ public class csReadyStory : csSceneBase {
 				csReadyStorySwapData swapData = GM.CheckSwapData<csReadyStorySwapData>();
 				// Without swap data no ready-story page is loaded.
 				if( swapData != null ) {
-						csReadyStoryThiefPage prefab = csAssistFunc.LoadTargetProjectPrefab<csReadyStoryThiefPage>( C.MAINROOT() , kREADYSTORY_FOLDERNAME , "ReadyStoryPage" );
-						prefab.init( swapData.ThiefData );
+						// 泥棒以外のビルドではReadyStoryPageは金の戦士のページ
+						if( GM.GameInfo.CurrentStoryInfo is StoryInfoThief ) {
+								csReadyStoryThiefPage prefab = csAssistFunc.LoadTargetProjectPrefab<csReadyStoryThiefPage>( C.MAINROOT() , kREADYSTORY_FOLDERNAME , "ReadyStoryPage" );
+								prefab.init( swapData.ThiefData );
+						}
+						else {
+								csAssistFunc.LoadTargetProjectPrefab<csReadyStoryMoneyPage>( C.MAINROOT() , kREADYSTORY_FOLDERNAME , "ReadyStoryPage" ).Init( swapData );
+						}
 				}
 		}
 }

@@ -2260,7 +2260,9 @@ public class csStory : csSceneBase {
                 string updateMaxTime = jsoUtil.jsoStringRead( jso, "res_data", "ticket_update_max_time" );
                 GM.GameInfo.StatusInfo.FullHPRecoveryDateTime = updateMaxTime;
                 _saveManager.reset();
-                receiveEndSceneProcThief( jso );
+                if( GM.GameInfo.CurrentStoryInfo is StoryInfoMoney ) { receiveEndSceneProcMoney( jso ); }
+                else if( GM.GameInfo.CurrentStoryInfo is StoryInfoDetect ) { receiveEndSceneProcDetect( jso ); }
+                else { receiveEndSceneProcThief( jso ); }
                 break;
             }
             case csNetManager.Url_Type.STEndStage: {
@@ -2270,7 +2272,9 @@ public class csStory : csSceneBase {
                 GM.GameInfo.StatusInfo.NextHPRecoveryDateTime = updateTime;
                 string updateMaxTime = jsoUtil.jsoStringRead( jso, "res_data", "ticket_update_max_time" );
                 GM.GameInfo.StatusInfo.FullHPRecoveryDateTime = updateMaxTime;
-                receiveEndStageProcThief( jso );
+                if( GM.GameInfo.CurrentStoryInfo is StoryInfoMoney ) { receiveEndStageProcMoney( jso ); }
+                else if( GM.GameInfo.CurrentStoryInfo is StoryInfoDetect ) { receiveEndStageProcDetect( jso ); }
+                else { receiveEndStageProcThief( jso ); }
                 break;
             }
             case csNetManager.Url_Type.STEndRoute: {
@@ -2278,7 +2282,8 @@ public class csStory : csSceneBase {
                 GM.GameInfo.StatusInfo.HP = hp;
                 string updateTime = jsoUtil.jsoStringRead( jso, "res_data", "ticket_update_time" );
                 GM.GameInfo.StatusInfo.NextHPRecoveryDateTime = updateTime;
-                receiveEndStageProcThief( jso );
+                if( GM.GameInfo.CurrentStoryInfo is StoryInfoMoney ) { receiveEndRouteProcMoney( jso ); }
+                else { receiveEndStageProcThief( jso ); }
                 break;
             }
             case csNetManager.Url_Type.STEndSideScene:

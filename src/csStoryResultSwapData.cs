@@ -8,13 +8,9 @@ using System.Collections.Generic;
  */
 public class csStoryResultSwapData : csSceneSwapData {
 
-	/// <summary>
-	/// Only the Thief holder is created up front. Money and Detect stay null, because nothing in
-	/// this class ever assigns them, so callers must null-check MoneyData and DetectData.
-	/// </summary>
 	private Thief	_thief = new Thief();
-	private Money	_money;
-	private Detect	_detect;
+	private Money	_money = new Money();
+	private Detect	_detect = new Detect();
 	private csStoryResult.StoryResultType _resultType;
 
 	/// <summary>
@@ -41,37 +37,36 @@ public class csStoryResultSwapData : csSceneSwapData {
 		get{ return _resultType; }
 	}
 
-	/// <summary>
-	/// These outer liar and speech members always return null, and the matching setters below
-	/// discard their arguments. The real values live on the Detect holder.
-	/// </summary>
 	public string LiarId{
-		get{ return null; }
+		get{ return _detect.LiarId; }
 	}
 
 	public List<csStoryResultLiarInfo> LiarList{
-		get{ return null; }
+		get{ return _detect.LiarList; }
 	}
 
 	public List<csStoryResultSpeechInfo> SpeechList{
-		get{ return null; }
+		get{ return _detect.SpeechList; }
 	}
 
 	public csStoryResultLiarInfo SelectedLiar {
-		get{ return null; }
+		get{ return _detect.SelectedLiar; }
 	}
 
 	public string SelectedResult {
-		get{ return null; }
+		get{ return _detect.SelectedResult; }
 	}
 
 	public void setLiarList( string liarId, List<csStoryResultLiarInfo> liarList, List<csStoryResultSpeechInfo> speechList ) {
+		_detect.setLiarList( liarId, liarList, speechList );
 	}
 
 	public void selectLiar( csStoryResultLiarInfo liar ) {
+		_detect.selectLiar( liar );
 	}
 
 	public void setLiarSelectResult( string result, int point ) {
+		_detect.setLiarSelectResult( result, point );
 	}
 
 	public void setSubResultData( int prevIcPt, int afterIcPt ) {

@@ -4,7 +4,7 @@
 // /<Url_Type name>, with {"res_code":0,"res_message":"","res_data":{...}} (every scalar as a JSON string,
 // lists as <name>_cnt plus the array) from a small in-memory state per user; a request it cannot serve
 // answers a non-zero res_code and a res_message. It also serves the resource zip made from data/ at start
-// (GET /res/<comment>). Start(port, dataDir, stateFile) runs it in-process, keeping its users in stateFile
+// (GET /res/<comment>). Start(port, dataDir, stateFile, title) runs it in-process, keeping its users in stateFile
 // across runs when one is given; Program runs it alone.
 using System;
 using System.Collections.Generic;
@@ -24,14 +24,16 @@ public sealed partial class GameServer
 	public int Port { get; private set; }
 	public string Url { get { return "http://127.0.0.1:" + Port + "/"; } }
 	public string DataDir { get; private set; }
+	/// <summary>The title whose server this is ("Thief", "Money" or "Detect"): each title's build has a server of its own.</summary>
+	public string Title { get; private set; }
 
 	HttpListener _listener;
 	readonly object _gate = new object();
 
 	/// <summary>Starts on the given port (0: a free one), serving the data folder given or found above the current directory.</summary>
-	public static GameServer Start(int port = 0, string dataDir = null, string stateFile = null)
+	public static GameServer Start(int port = 0, string dataDir = null, string stateFile = null, string title = "Thief")
 	{
-		var server = new GameServer();
+		var server = new GameServer { Title = title };
 		server.DataDir = Path.GetFullPath(dataDir ?? FindDataDir());
 		server.LoadData();
 		server._stateFile = stateFile;
