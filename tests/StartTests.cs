@@ -26,6 +26,7 @@ public class StartTests
 			Assert.Equal(new[] { "Opening", "Login", "StoryMap", "LoadStory" }, scenes);
 			Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception") || line.StartsWith("Error"));
 			Assert.NotEqual("", C.GM().StrMgr.KeyItems.getString("max_hp"));	// the downloaded tables are loaded
+			Assert.Equal("Yes", csGameManager.GetString("CM000002"));	// and the downloaded strings
 			Assert.Equal("100001", C.GM().GameInfo.UserInfo.UserID);	// given by the server for the stored device id
 			Assert.Equal(C.GM().GameInfo.UserInfo.Uuid, PlayerPrefs.GetString("ID"));
 		}
