@@ -7,10 +7,10 @@ using Xunit;
 
 // Every string key that src/ reads is in the table that it is read from (GetLocalString and GetLocalStringFromXML:
 // src/Resources/XML/t_local_string.xml; GetString and GetStringFromXML: the downloaded data/XML/t_string.xml), with
-// each placeholder that the caller replaces, so that no screen shows a raw key or a bare placeholder.
+// each placeholder that the caller replaces ("@n" aside: the tables' line break), so that no screen shows a raw key.
 public class StringsTests
 {
-	// "File.cs KEY" read only where the player cannot come (or, last, where the key serves another caller first).
+	// "File.cs KEY" read only where the player cannot come, and (last) one read whose row serves another caller.
 	static readonly HashSet<string> Out = new HashSet<string> {
 		// csDoubtPartPage: the doubt-part scene, which no scene state or swap data leads to
 		"csDoubtPartPage.cs DP000000", "csDoubtPartPage.cs DP000001", "csDoubtPartPage.cs IT000024",
@@ -23,10 +23,9 @@ public class StringsTests
 		"csStoryHistoryConverter.cs ST000007", "csStoryHistoryConverter.cs ST000008",
 		// csStoryDetectReinvestigation: nothing creates it
 		"csStoryDetectReinvestigation.cs ST000014",
-		// DetectStageData.CheckCondition: the detect stages of t_sce_stage have no conditions; SM000015/16 are the money buttons
-		"DetectStageData.cs SM000014", "DetectStageData.cs SM000015", "DetectStageData.cs SM000016",
-		// csTestStory: a test scene's debug line
-		"csTestStory.cs LT000002",
+		// DetectStageData.CheckCondition's point and clear messages: the detect stages of t_sce_stage have no conditions;
+		// the rows are the money title's start-point buttons
+		"DetectStageData.cs SM000015", "DetectStageData.cs SM000016",
 		// the side story's bottom message replaces "@d" in the story title's row (stage @d1, scene @d2)
 		"csStory.cs ST000033",
 	};
@@ -42,7 +41,7 @@ public class StringsTests
 			string name = Path.GetFileName(file);
 			string[] lines = File.ReadAllLines(file);
 			for (int i = 0; i < lines.Length; i++) {
-				foreach (Match m in Regex.Matches(lines[i], "\"([A-Z]{2}\\d{6})\"")) {
+				foreach (Match m in Regex.Matches(lines[i], "\"([A-Z]{2,3}\\d{6})\"")) {
 					string key = m.Groups[1].Value;
 					if (Out.Contains(name + " " + key)) continue;
 					// a name that holds the key (constant, field, local) is read where that name is read
@@ -55,7 +54,8 @@ public class StringsTests
 						var table = isLocal ? local : downloaded;
 						string where = name + ":" + (j + 1) + " " + key;
 						if (!table.ContainsKey(key)) { faults.Add(where + " is not in " + (isLocal ? "t_local_string" : "t_string")); continue; }
-						foreach (string p in Placeholders(lines, j, Regex.Match(lines[j], token).Index).Where(p => !Regex.IsMatch(table[key], Regex.Escape(p) + "(?![0-9A-Za-z])")))
+						int from = held.Success ? Regex.Match(lines[j], @"String\w*\s*\(\s*" + token).Index : m.Index;
+						foreach (string p in Placeholders(lines, j, from).Where(p => p != "@n" && !Regex.IsMatch(table[key], Regex.Escape(p) + "(?![0-9A-Za-z])")))
 							faults.Add(where + " lacks " + p + ": " + table[key]);
 					}
 				}
