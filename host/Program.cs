@@ -3,6 +3,7 @@
 // and runs the player loop, taking touches from standard input:
 //   tap NAME                  OnClick to the active object NAME, as NGUI's UICamera delivers a touch
 //   call CLASS.METHOD [ARG]   that handler on the live component, as a button's EventDelegate would call it
+//   gui TEXT                  a touch on the OnGUI button drawn with that text: the next frame's OnGUI pass answers it, once
 //   frames N                  runs N frames (1/30 s of real time each, so that the server's replies come in as they would)
 //   quit                      ends the run (so does the end of the input)
 using System;
@@ -49,6 +50,7 @@ public static partial class Program
 		case "frames": Frames(int.Parse(arg)); break;
 		case "tap": Tap(arg); break;
 		case "call": Call(arg); break;
+		case "gui": Gui(arg); break;
 		case "quit": EngineLoop.QuitRequested = true; break;
 		default: Console.WriteLine("unknown command: " + line); break;
 		}
@@ -78,6 +80,13 @@ public static partial class Program
 		UICamera.currentTouch = new UICamera.MouseOrTouch { current = go, pressed = go };
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		UICamera.currentTouch = null;
+	}
+
+	static void Gui(string text)
+	{
+		GUI.Press(text);
+		Frames(1);
+		if (!GUI.Taken) Console.WriteLine("gui: no button " + text);
 	}
 
 	static void Call(string arg)

@@ -1,5 +1,6 @@
-// Stand-in for the engine's Camera, written for this project from its callers. Nothing is rendered: a camera
-// keeps its values, and its screen, viewport and world conversions are computed from its transform, viewport
+// Stand-in for the engine's Camera, written for this project from its callers. Nothing is drawn: a camera that
+// renders (each frame while enabled, see EngineLoop, or by RenderWithShader) calls OnRenderImage on its object's
+// components, and keeps its values, and its screen, viewport and world conversions are computed from its transform, viewport
 // rect and projection (perspective by fieldOfView, or orthographic by orthographicSize) on the fixed Screen.
 using System;
 namespace UnityEngine
@@ -28,7 +29,8 @@ namespace UnityEngine
 		/// The old name of main.
 		public static Camera mainCamera { get { return main; } }
 
-		public void RenderWithShader(Shader shader, string replacementTag) {}
+		/// Renders the camera now (drawing nothing): its object's image effects take the frame.
+		public void RenderWithShader(Shader shader, string replacementTag) { EngineLoop.Render(this); }
 
 		// Half the view's height and width at a distance z in front of the camera.
 		float HalfHeight(float z) { return orthographic ? orthographicSize : z * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad * 0.5f); }

@@ -12,7 +12,9 @@
 //                                                           once on the built prefab (GameObjects it makes are parts
 //                                                           of the asset)
 //   EngineLoop.RunFrame() / RunFrames(int n)                one frame: Start, Update, Invoke, coroutines,
-//                                                           animation events, LateUpdate, end-of-frame coroutines, destroys, scene load
+//                                                           animation events, LateUpdate, the enabled cameras' OnRenderImage,
+//                                                           OnGUI (GUI.Press: a touch on a button), end-of-frame coroutines,
+//                                                           destroys, scene load
 //   EngineLoop.Pause(bool paused)                           OnApplicationPause(paused) on every live behaviour
 //   EngineLoop.Reset()                                      destroys everything and clears scenes, prefabs,
 //                                                           PlayerPrefs cache, time, log and the quit flag
@@ -84,6 +86,9 @@ namespace UnityEngine
 			ResumeCoroutines(false);
 			Animation.Tick();
 			foreach (MonoBehaviour b in list) if (Runs(b)) Call(b, "LateUpdate");
+			foreach (Object cam in LiveObjects(typeof(Camera), false)) if (((Camera)cam).enabled) Render((Camera)cam);
+			foreach (MonoBehaviour b in list) if (Runs(b)) Call(b, "OnGUI");
+			GUI.pressed = null;	// a touch on no button is lost
 			ResumeCoroutines(true);
 			foreach (KeyValuePair<Object, float> d in destroys.ToArray())
 				if (d.Value <= Time.time) { destroys.Remove(d); DestroyNow(d.Key); }
@@ -95,6 +100,17 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour b in behaviours.ToArray())
 				if (!b.destroyed && b.gameObject.activeInHierarchy) CallMessage(b, "OnApplicationPause", paused);
+		}
+
+		// A camera renders: its object's image effects take the frame (OnRenderImage(source, destination); null: the screen).
+		internal static void Render(Camera cam)
+		{
+			foreach (Component c in cam.gameObject.components.ToArray())
+			{
+				var b = c as MonoBehaviour;
+				MethodInfo m = b == null || !Runs(b) ? null : FindMethod(b.GetType(), "OnRenderImage", 2);
+				if (m != null) Run(b, m, new object[] { new RenderTexture(Screen.width, Screen.height, 24, RenderTextureFormat.ARGB32), null });
+			}
 		}
 
 		static bool Runs(MonoBehaviour b) { return !b.destroyed && b.started && b.enabledRaw && b.onEnabled; }

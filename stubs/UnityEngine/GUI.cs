@@ -1,5 +1,6 @@
 // Stand-in for the engine's immediate-mode GUI (GUI, GUILayout, GUISkin, GUIStyle), written for this project
-// from its callers. Nothing is drawn and no button is ever pressed; the colour and styles keep their values.
+// from its callers. Nothing is drawn; a button answers true once when a touch is pending on its text (Press, as a
+// touch on it would be); the colour and styles keep their values.
 namespace UnityEngine
 {
 	public class GUIStyle
@@ -17,15 +18,31 @@ namespace UnityEngine
 		public static Color color { get; set; } = Color.white;
 		public static GUISkin skin { get; set; } = new GUISkin();
 
-		public static bool Button(Rect position, string text) { return false; }
+		// the text of the button that the next OnGUI pass answers true for (once); the pass drops it if none is drawn
+		internal static string pressed;
+
+		/// A touch on the button drawn with that text, answered in the next OnGUI pass.
+		public static void Press(string text) { pressed = text; Taken = false; }
+		/// Whether a button took the last touch.
+		public static bool Taken { get; private set; }
+
+		public static bool Button(Rect position, string text) { return Take(text); }
 		public static void Label(Rect position, string text) {}
 		public static void DrawTexture(Rect position, Texture image) {}
 		public static void BeginGroup(Rect position) {}
 		public static void EndGroup() {}
+
+		internal static bool Take(string text)
+		{
+			if (pressed == null || text != pressed) return false;
+			pressed = null;
+			Taken = true;
+			return true;
+		}
 	}
 
 	public static class GUILayout
 	{
-		public static bool Button(string text) { return false; }
+		public static bool Button(string text) { return GUI.Take(text); }
 	}
 }

@@ -39,6 +39,7 @@ namespace UnityEngine
 		/// The stand-in's shaders declare every property that the game asks about.
 		public bool HasProperty(string propertyName) { return true; }
 		public void SetFloat(string propertyName, float value) { properties[propertyName] = value; }
+		public float GetFloat(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is float ? (float)v : 0f; }
 		public void SetTexture(string propertyName, Texture texture) { properties[propertyName] = texture; }
 	}
 

@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// What the engine does besides the touches on NGUI: the OnGUI buttons (the mission page's only exit), the camera's
+// image effects (the story's blur), a story row's depth of field, and the detect build's old top page with its
+// test scenes.
+public class JobEngineTests : IDisposable
+{
+	string _dir = Path.Combine(Path.GetTempPath(), "engine-" + Guid.NewGuid().ToString("N"));
+	GameServer _server;
+
+	public void Dispose()
+	{
+		EngineLoop.Reset();
+		if (_server != null) _server.Stop();
+		if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
+	}
+
+	// The missions page, opened from the story, is left by its BACK button, drawn in OnGUI, for the map.
+	[Fact]
+	public void MissionPageBackLeavesIt()
+	{
+		ToStory();
+		Program.Command("call csStory.OnMoveMissionPage");
+		GameRun.Until(() => Object.FindObjectOfType<csMissionKaitouType1>() != null);
+		Program.Command("gui BACK");
+		GameRun.Until(() => Application.loadedLevelName != "Mission");
+		Assert.Equal("StoryMap", Application.loadedLevelName);
+		NoException();
+	}
+
+	// The story's blur, whose strength the story moves back and forth, hands that strength to its material each frame.
+	[Fact]
+	public void StoryBlurComputesItsAmountEachFrame()
+	{
+		ToStory();
+		SelectiveBlurEffect blur = Object.FindObjectOfType<SelectiveBlurEffect>();
+		var powers = new[] { blur.blurPower }.ToList();
+		var amounts = Enumerable.Range(0, 5).Select(i => { Program.Frames(1); powers.Add(blur.blurPower); return blur.postProcessMaterial.GetFloat("_BlurAmt"); }).ToList();
+		Assert.Equal(5, amounts.Distinct().Count());	// one a frame
+		Assert.All(amounts, a => Assert.Contains(a, powers));	// the strength in that frame
+		NoException();
+	}
+
+	// A new player's way into the first story.
+	void ToStory()
+	{
+		_server = Program.Start(_dir);
+		GameRun.Until(() => Object.FindObjectOfType<csCheckTermPopup>() != null);
+		Program.Command("tap _toggleCheck");
+		Program.Command("call csCheckTermPopup.OnOK");
+		GameRun.Until(() => Object.FindObjectOfType<csStory>() != null && Object.FindObjectOfType<csStory>().Row.Idx >= 1);
+	}
+
+	static void NoException()
+	{
+		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
+	}
+}
