@@ -341,6 +341,10 @@ public static partial class Program
 		Set(draw, "_spriteFrontEFs", Parts<csStoryBGImg>(draw, "ef_f", 3));
 		Set(draw, "_spriteBtns", Parts<csStoryBtnImg>(draw, "btn", 1));
 		Field<csTalkChar>(draw.gameObject, "_heroine").DBColumnName = "heroine";
+		// each layer's textures have their own material (its shader takes the layer's blur by depth)
+		foreach (csStoryViewObjBase layer in draw.GetComponentsInChildren<csStoryViewObjBase>(true))
+			foreach (UITexture tex in layer.GetComponentsInChildren<UITexture>(true))
+				tex.material = new Material(Shader.Find("Default"));
 		Set(draw, "_messageFrame", Enumerable.Range(1, 3).Select(i => MessageFrame(draw.transform, "MessageFrame" + i)).ToArray());
 		foreach (SsSprite sprite in draw.GetComponentsInChildren<SsSprite>(true))
 			sprite.gameObject.AddComponent<UIUnityRenderer>();

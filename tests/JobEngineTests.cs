@@ -46,6 +46,32 @@ public class JobEngineTests : IDisposable
 		NoException();
 	}
 
+	// The first scene's second row has a depth of field (t_blurworks "dof01": focus at 1, the blur brought up to 1 in
+	// half a second): each layer of the story is blurred by its distance from that focus.
+	[Fact]
+	public void RowWithDofBlursTheLayersByDepth()
+	{
+		ToStory();
+		for (int i = 0; i < 900 && Story().Row.Idx < 2; i++)
+		{
+			if (i % 10 == 9) Program.Command(Object.FindObjectOfType<csTutorial>() != null ? "call csTutorial.OnUpdateToStory" : "call csStory.OnUpdateToStory");
+			Program.Frames(1);
+		}
+		Assert.Equal("dof01", Story().Row.DOF);
+		Program.Frames(20);
+		csBlurObjMgr dof = Object.FindObjectOfType<csBlurObjMgr>();
+		Assert.False(dof.IsAnimationNow);
+		foreach (csStoryBGImg layer in Object.FindObjectOfType<csStoryDraw>().SpriteBGs)
+			Assert.Equal(dof.setBlur(1f, layer.transform.localPosition.z, -800f, 1f, layer.getWidth()), layer.Tex.material.GetFloat("_BlurSize"));
+		Assert.NotEqual(0f, Object.FindObjectOfType<csStoryDraw>().SpriteBGs[0].Tex.material.GetFloat("_BlurSize"));
+		NoException();
+	}
+
+	static csStory Story()
+	{
+		return Object.FindObjectOfType<csStory>();
+	}
+
 	// A new player's way into the first story.
 	void ToStory()
 	{
