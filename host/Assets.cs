@@ -29,12 +29,15 @@ public static partial class Program
 		Scene("Gacha", typeof(csGacha), "GachaMainPage", "GachaThiefMainPage");
 		Scene("Mission", typeof(csMission));
 		Scene("StaffRoll", typeof(csStaffRoll), "StaffRoll", "StaffRollPage");
-		Scene("TestSound", typeof(csTestSoundMain));
-		Scene("TestDepth2", typeof(csTestDepth2));
+		Scene("TestSound", typeof(csTestSoundMain), parts: go => Field<UILabel>(go, "_labelTitle").gameObject.AddComponent<csLabelCountupEffect>());
+		Scene("TestDepth2", typeof(csTestDepth2), parts: go => Unset(Field<csStoryDoubtPhaseController>(go, "_doubtPhaseController"), "_story"));	// no story in this scene
 		Scene("TestDataUpdate", typeof(csTestDataUpdate));
-		Scene("TestSS", typeof(csTestSS));
+		Scene("TestSS", typeof(csTestSS), parts: go => Field<TypeEffect>(go, "_typeEffect").gameObject.AddComponent<UILabel>());
 		Scene("TestLight", typeof(csTestLightMove));
-		Scene("Test3DRoom", typeof(cs3DRoom));
+		Scene("Test3DRoom", typeof(cs3DRoom), parts: go => {
+			Field<TypeEffect>(go, "_typeEffect").gameObject.AddComponent<UILabel>();	// the label it types into
+			Button(go.transform.Find("_objBtn").gameObject, go.GetComponent<cs3DRoom>(), "NextScenario");	// on once the talk starts
+		});
 		Scene("TestDoubtAnimation", typeof(csTestDoubtAnimation));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/LoadingMessage", typeof(UILabel));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Login/LoginPage", null, go => {
@@ -47,6 +50,15 @@ public static partial class Program
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/CheckTermPopup", null, go =>
 			Field<UIToggle>(go, "_toggleCheck").onChange.Add(new EventDelegate(go.GetComponent<csCheckTermPopup>(), "OnToggleCheck")));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/TopPage", typeof(csTopThiefTopPage), TopPage);
+		// the detect top page's old top page: its buttons to the test scenes, and its grid's scene items (buttons)
+		EngineLoop.RegisterPrefab("Prefabs/TopPage/TopPageOld", typeof(csTopPage), go => {
+			foreach (string test in new[] { "TestSound:OnStartTestSound", "TestLight:OnStartLightTest", "Test3DRoom:OnStart3DTestRoom",
+				"TestSS:OnStartTestSpriteStudio", "TestDoubtAnimation:OnStartDoubtAnimation", "TestDepth2:OnMoveDdrawTest" })
+				Child<UIButton>(go.transform, "Button" + test.Split(':')[0]).onClick.Add(new EventDelegate(go.GetComponent<csTopPage>(), test.Split(':')[1]));
+		});
+		EngineLoop.RegisterPrefab("Prefabs/Story/Animation/DoubtTrue", typeof(csDoubtAnimation));
+		EngineLoop.RegisterPrefab("Prefabs/Story/Animation/DoubtFalse", typeof(csDoubtAnimation));
+		EngineLoop.RegisterPrefab("Prefabs/TopPage/setCurrentSceneItem", typeof(UIButton), go => Child<UILabel>(go.transform, "Label"));
 		// the story's page, its reload and its tutorial (whose draw draws the tutorial's rows)
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/StoryUserStatusView", null, StoryPage);
 		EngineLoop.RegisterPrefab("Prefabs/Story/LoadStory", typeof(csReloadStoryManager));

@@ -67,6 +67,53 @@ public class JobEngineTests : IDisposable
 		NoException();
 	}
 
+	// The detect top page's button to the old top page shows it (its grid of the staff's scene buttons built), and its
+	// buttons open the test scenes: the 3D room talks its scenario on TALK, a line typed at a time; the SpriteStudio
+	// test types the same scenario by itself.
+	[Fact]
+	public void OldTopPageOpensTest3DRoomAndTestSS()
+	{
+		ToOldTopPage();
+		GameRun.Until(() => GameObject.Find("_grid").transform.childCount > 0);
+		Assert.Equal(79, GameObject.Find("_grid").transform.childCount);
+		Program.Command("tap ButtonTest3DRoom");
+		GameRun.Until(() => Object.FindObjectOfType<cs3DRoom>() != null);
+		Program.Command("gui TALK");
+		TypeEffect talk = Object.FindObjectOfType<TypeEffect>();
+		GameRun.Until(() => talk.mText != null);	// its first step only moves the camera
+		Program.Command("tap _objBtn");	// its text typed at once
+		Assert.Equal("今日の夜ごはんは？", talk.GetComponent<UILabel>().text);
+		Assert.Equal("iti", GameObject.Find("_labelName").GetComponent<UILabel>().text);
+		Program.Command("tap _objBtn");
+		Assert.Equal("本格、グリーンカレーだ", talk.mText);
+		NoException();
+
+		EngineLoop.Reset();
+		_server.Stop();
+		ToOldTopPage();
+		Program.Command("tap ButtonTestSS");
+		GameRun.Until(() => Object.FindObjectOfType<csTestSS>() != null);
+		TypeEffect typing = Object.FindObjectOfType<TypeEffect>();
+		GameRun.Until(() => typing.boolDon && typing.mText == "今日の夜ごはんは？");
+		Assert.Equal("今日の夜ごはんは？", typing.GetComponent<UILabel>().text);
+		NoException();
+	}
+
+	// The detect build's top page (a new player's, the terms agreed), and its button to the old top page.
+	void ToOldTopPage()
+	{
+		_server = Program.Start(_dir, "Detect");
+		GameRun.Until(() => Object.FindObjectOfType<csCheckTermPopup>() != null || Object.FindObjectOfType<csTopDetectTopPage>() != null);
+		if (Object.FindObjectOfType<csCheckTermPopup>() != null)
+		{
+			Program.Command("tap _toggleCheck");
+			Program.Command("call csCheckTermPopup.OnOK");
+		}
+		GameRun.Until(() => GameObject.Find("_buttonTapToStart") != null && GameObject.Find("_buttonTapToStart").GetComponent<UIButton>().enabled);
+		Program.Command("call csTopDetectTopPage.OnMoveNewTopPage");
+		GameRun.Until(() => Object.FindObjectOfType<csTopPage>() != null);
+	}
+
 	static csStory Story()
 	{
 		return Object.FindObjectOfType<csStory>();
