@@ -1,7 +1,7 @@
 // Stand-in for the engine's Camera, written for this project from its callers. Nothing is drawn: a camera that
 // renders (each frame while enabled, see EngineLoop, or by RenderWithShader) calls OnRenderImage on its object's
-// components, and keeps its values, and its screen, viewport and world conversions are computed from its transform, viewport
-// rect and projection (perspective by fieldOfView, or orthographic by orthographicSize) on the fixed Screen.
+// components. It keeps its values, and its screen, viewport and world conversions are computed from its transform,
+// viewport rect and projection (perspective by fieldOfView, or orthographic by orthographicSize) on the fixed Screen.
 using System;
 namespace UnityEngine
 {
