@@ -87,6 +87,12 @@ public static partial class Program
 			Field<csStoryMapThiefPlayBtn>(go, "_playBtn")._button.onClick.Add(new EventDelegate(go.GetComponent<csStoryMapThiefViaCoverFlowItem>(), "OnPlayCurrent")));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/MoneyStoryMapFieldGenerator", typeof(csStoryMapMoneyFieldGenerator));
 		EngineLoop.RegisterPrefab("Project/Money/Prefabs/StoryMap/StoryMapMoneyStageLine", typeof(UISprite));
+		// the money stage's start-point popup: its start and continue buttons
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/MoneyStoryMapSelectStartPointPopup", typeof(csStoryMapMoneySelectStartPointPopup), go => {
+			csStoryMapMoneySelectStartPointPopup popup = go.GetComponent<csStoryMapMoneySelectStartPointPopup>();
+			Field<Transform>(go, "_objectButtonStart").gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(popup, "OnMoveStartPoint"));
+			Field<Transform>(go, "_objectButtonContinue").gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(popup, "OnContinue"));
+		});
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/ReadyStory/ReadyStoryPage", typeof(csReadyStoryThiefPage));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectSpeeches", typeof(csStoryResultSpeeches));
 		// the season's result: on its panel, the side stories it opens (three items, and the places for one, two or three),
@@ -357,6 +363,17 @@ public static partial class Program
 		BackRefs(go);
 		foreach (string field in new[] { "_story", "_optionMenu", "_optionMoneyMenu" })
 			Unset(go.GetComponent<csStoryUserStatusView>(), field);
+	}
+
+	// The money build's story page: no thief's progress bar, and its story menu (set on the story by the page), whose
+	// open clip tells its start and its end.
+	static void MoneyStoryPage(GameObject go)
+	{
+		Unset(go.GetComponent<csStoryUserStatusView>(), "_progressBar");
+		csStoryMenuMoney menu = Part<csStoryMenuMoney>(go.transform, "_optionMoneyMenu");
+		Unset(menu, "_story");
+		Clip(menu, "_aniOpen", "Menu", 0.5f, "evAniOpenStart", "evAniOpenFinish");
+		Set(go.GetComponent<csStoryUserStatusView>(), "_optionMoneyMenu", menu);
 	}
 
 	// The parts of a prefab that refer back to a part above them, as the asset holds them (the builder gave each

@@ -33,7 +33,8 @@ public class csLoadStory : csSceneBase {
 		/// </summary>
 		protected override void Awake() {
 				base.Awake();
-				_storyDatas = new csStoryDatasThief();
+				// 泥棒以外のビルドではマネーのデータ
+				_storyDatas = ( GM != null && GM.GameInfo.CurrentStoryInfo is StoryInfoMoney ) ? (csStoryDatas)new csStoryDatasMoney() : new csStoryDatasThief();
 				
 				// Without a game manager nothing is wired, and later steps that use
 				// _loadStoryManager or GM depend on this having run.

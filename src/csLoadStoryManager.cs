@@ -564,12 +564,12 @@ public class csLoadStoryManager : MonoBehaviour
 		// header survives anything parsing the rows changed.
 		_storyDatas.setData(sceneMasterId, stageTitle, stageSubTitle, sceneSubTitle, stageEdFlag, sceneEdFlag, routeEdFlag, seasonEdFlag, edType, firstBadEndFlag);
 
-		// The story data must be a csStoryDatasThief; any other type gives null here and the next
-		// call throws.
+		// Only the thief's story data keeps the progress rows.
 		csStoryDatasThief storyDatasThief = _storyDatas as csStoryDatasThief;
 		int stageRowCnt = jsoUtil.jsoIntRead(jso, "res_data", "stage_row_cnt");
 		int currentRowCnt = jsoUtil.jsoIntRead(jso, "res_data", "current_row_cnt");
-		storyDatasThief.SetProgressRowCount(stageRowCnt, currentRowCnt);
+		if (storyDatasThief != null)
+			storyDatasThief.SetProgressRowCount(stageRowCnt, currentRowCnt);
 
 		// ＤＬ処理開始
 		loadImageCheckProc(jso, true);

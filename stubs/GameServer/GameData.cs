@@ -35,7 +35,9 @@ public sealed partial class GameServer
 
 	void LoadData()
 	{
-		foreach (string file in Directory.GetFiles(Path.Combine(DataDir, "scenario"), "*.json").OrderBy(f => f, StringComparer.Ordinal))
+		// a title whose server has scenes of its own keeps them in data/scenario/<title>
+		string scenario = Path.Combine(DataDir, "scenario", Title ?? "");
+		foreach (string file in Directory.GetFiles(Directory.Exists(scenario) ? scenario : Path.Combine(DataDir, "scenario"), "*.json").OrderBy(f => f, StringComparer.Ordinal))
 		{
 			var json = JsonNode.Parse(File.ReadAllText(file)).AsObject();
 			var scene = new Scene { Id = Path.GetFileNameWithoutExtension(file) };

@@ -125,6 +125,7 @@ public sealed partial class GameServer
 			scene = SceneOf(id) ?? (u.Scene.StartsWith(id) && id.Length > 0 ? SceneOf(u.Scene) : _scenes.FirstOrDefault(s => s.StageId == id));
 			if (scene == null)
 				throw new Fail(2, "This scene does not exist.");
+			if (Title == "Money") u.Scene = scene.Id;	// the money player is at the scene loaded
 			return Scenario(u, scene, r["retry"] != "Y");
 		case "TestGetScenario":
 			int no;
@@ -149,6 +150,7 @@ public sealed partial class GameServer
 				"next_sce_master_id", Next(s), "thumbnail", s["scene_thumbnail"], "thumbnail_url", "", "thumbnail_version", 0), Pick(s, SceneKeys), Pick(s, FlagKeys)))),
 				"scene_list", chapters.Select(s => J("view", u.Read.Contains(s.Id) ? "Y" : "N")));
 		case "STEndScene":
+			if (Title == "Money") return MoneyEndScene(r);
 			u = r.User;
 			scene = SceneOf(r["sce_master_id"]);
 			if (scene == null)
@@ -166,6 +168,7 @@ public sealed partial class GameServer
 				L(J(), "doubt_outcome", new JsonObject[0]), L(J(), "open_ss_list", opened));
 		case "STEndStage":
 		case "STEndRoute":
+			if (Title == "Money") return type == "STEndRoute" ? MoneyEndRoute(r) : MoneyEndScene(r);
 			return With(Hp(r.User), SceneInfo(r.User.Scene), Coins(r.User));
 		case "STEndSideScene":
 			r.User.Read.Add(r["sce_master_id"]);
@@ -390,7 +393,7 @@ public sealed partial class GameServer
 	/// <summary>What csGameManager.jsoParsingUserStatus reads.</summary>
 	JsonObject Status(User u)
 	{
-		return With(Coins(u), UserItems(u), SceneInfo(u.Scene), Hp(u), J("level", 1, "pt", 0, "last_purchase_date", u.LastPurchaseDate, "sce_status", "",
+		return With(Coins(u), UserItems(u), SceneInfo(u.Scene), Hp(u), J("level", 1, "pt", 0, "last_purchase_date", u.LastPurchaseDate, "sce_status", u.SceStatus,
 			"first_name", u.FirstName, "last_name", u.LastName, "regist_name", u.NameRegistered ? "Y" : "N", "nick_name", u.FirstName,
 			"loginbonus_bonus_id", "", "loginbonus_daydiff", 0, "loginbonus_dayscount", 0, "loginbonus_content", "", "loginbonus_thumbnail", "",
 			"loginbonus_complete", "N", "loginbonus_itemscount", 0, "loginbonus_itemscount_before", 0));
@@ -414,7 +417,7 @@ public sealed partial class GameServer
 			"progress", Progress(u, _scenes.Where(s => s.SeasonId == season)))));
 		L(d, "notice_list", new JsonObject[0]);
 		// the stages the player has reached (a scene read, or the next one to play): money and detect maps open these
-		L(d, "map_user_list", Stages().Where(s => s.Any(x => x.Id == u.Scene || u.Read.Contains(x.Id))).Select(s => With(J("sce_stage_id", s[0].StageId, "next_sce_master_id", Next(s[0]), "clear_flag", s.All(x => u.Read.Contains(x.Id)) ? "Y" : "N",
+		L(d, "map_user_list", Stages().Where(s => s.Any(x => x.Id == u.Scene || u.Read.Contains(x.Id))).Select(s => With(J("sce_stage_id", s[0].StageId, "next_sce_master_id", NextIds(s[0]), "clear_flag", s.All(x => u.Read.Contains(x.Id)) ? "Y" : "N",
 			"next_type", "SN", "consumed_suspect_hp", 0, "initial_consumed_hp", s[0]["consumed_hp"], "is_purchased", "Y", "good_end_clear", "N", "scene_thumbnail_url", "", "scene_thumbnail_ver", 0),
 			J("sce_master_id", s[0].Id, "ed_type", s[0]["ed_type"], "consumed_hp", s[0]["consumed_hp"], "scene_thumbnail", s[0]["scene_thumbnail"]))));
 		return d;

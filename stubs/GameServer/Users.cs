@@ -17,6 +17,8 @@ public sealed partial class GameServer
 		public int FreeCoin = 100, ChargeCoin, ShareCount, MovieRewards;
 		public bool TutorialDone, NameRegistered;
 		public string LoginGachaDay = "";
+		/// <summary>The money title's story status (sce_status: CE on a route, DD at a dobon point, GM after a good main end).</summary>
+		public string SceStatus = "";
 		public readonly Dictionary<string, int> Items = new Dictionary<string, int>(), Packages = new Dictionary<string, int>();
 		public readonly HashSet<string> NonConsumables = new HashSet<string>();
 		public int StardustTicket, DoubtChain;
