@@ -87,6 +87,13 @@ public static partial class Program
 			Field<csStoryMapThiefPlayBtn>(go, "_playBtn")._button.onClick.Add(new EventDelegate(go.GetComponent<csStoryMapThiefViaCoverFlowItem>(), "OnPlayCurrent")));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/MoneyStoryMapFieldGenerator", typeof(csStoryMapMoneyFieldGenerator));
 		EngineLoop.RegisterPrefab("Project/Money/Prefabs/StoryMap/StoryMapMoneyStageLine", typeof(UISprite));
+		// the money map's pages (season, stage, scene), each on its panel, under the page that shows them
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/StoryMapMoneyMapPage", null, go => {
+			BackRefs(go);
+			foreach (string page in new[] { "_mapSeason", "_mapStage", "_mapScene" })
+				go.transform.Find(page).gameObject.AddComponent<UIPanel>();
+		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/StoryMapMoneyDobonListPopup", null, typeof(UIPanel));
 		// the money stage's start-point popup: its start and continue buttons
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/MoneyStoryMapSelectStartPointPopup", typeof(csStoryMapMoneySelectStartPointPopup), go => {
 			csStoryMapMoneySelectStartPointPopup popup = go.GetComponent<csStoryMapMoneySelectStartPointPopup>();
@@ -95,6 +102,10 @@ public static partial class Program
 		});
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/ReadyStory/ReadyStoryPage", typeof(csReadyStoryThiefPage));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectSpeeches", typeof(csStoryResultSpeeches));
+		// the money result's advice views: the button that shows once the advice is typed goes on to the ready page
+		foreach (string advice in new[] { "StoryResultMoneyDobonAdvice", "StoryResultMoneyGoodNormalAdvice" })
+			EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/" + advice, null, go =>
+				Field<Transform>(go, "_objBtn").gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csStoryResultMoneyAdviceBase>(), "OnNextProc")));
 		// the season's result: on its panel, the side stories it opens (three items, and the places for one, two or three),
 		// and its buttons, the first result's to the map only
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultThiefSeason", null, go => {

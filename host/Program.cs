@@ -97,7 +97,8 @@ public static partial class Program
 	/// Each title is its own build of the same scripts. This one is the thief's (USE_THIEF; its GameManager's
 	/// csGameInfo holds StoryInfoThief and ItemInfoThief, its TopPage prefab is csTopThiefTopPage); "Money" and
 	/// "Detect" give the GameManager's game info and the TopPage and ReadyStoryPage prefabs as those titles' builds hold them
-	/// (the ready page's button starts the story), and the money build's story page holds its story menu.
+	/// (the ready page's button starts the story); the money build's story page holds its story menu, and its top page's
+	/// start-point popup is the money one.
 	static void Title(string title)
 	{
 		bool money = title == "Money";
@@ -105,6 +106,7 @@ public static partial class Program
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/ReadyStory/ReadyStoryPage", typeof(csReadyStoryMoneyPage), go =>
 			Field<Transform>(go, "_objBtn").gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csReadyStoryMoneyPage>(), "OnMoveStory")));
 		if (money) EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/StoryUserStatusView", null, go => { StoryPage(go); MoneyStoryPage(go); });
+		if (money) EngineLoop.RegisterPrefab("Project/Thief/Prefabs/TopPage/SelectStartPointPopup", typeof(csTopMoneySelectStartPointPopup));
 		csGameInfo info = C.GM().GameInfo;
 		Set(info, "_currentStoryInfo", money ? new StoryInfoMoney() : (StoryInfo)new StoryInfoDetect());
 		Set(info, "_itemInfo", money ? new ItemInfo() : new ItemInfoDetect());

@@ -1,7 +1,7 @@
 // The game server stand-in's answers for the money title (written for this project from the money procs of
 // csStory and the money map; see GameServer.cs and Handlers.cs, whose switch hands these on when Title is
 // "Money"). The money scenes are in data/scenario/Money: a scene's doubt answered wrong leads to the scene
-// its file names as "dobon_sce_master_id", and a route's end scene carries its "clear_flag" and
+// its file names as "dobon_sce_master_id" (a dobon, or another end), and a route's end scene carries its "clear_flag" and
 // "route_end_info" (the result's animation, advice and map message), sent as they are.
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +9,7 @@ using System.Text.Json.Nodes;
 
 public sealed partial class GameServer
 {
-	/// <summary>STEndScene and STEndStage: the next scene is the dobon one when a doubt of the scene was answered wrong.</summary>
+	/// <summary>STEndScene and STEndStage: the next scene is the file's dobon one when a doubt of the scene was answered wrong.</summary>
 	JsonObject MoneyEndScene(Req r)
 	{
 		User u = r.User;

@@ -1,0 +1,198 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The money title's story as a player meets it (the host's title "Money"): a stage of the map and its start point,
+// the ready page, the money scenes from the money server (its doubts decide the route), the route's end told to the
+// server (STEndRoute) and its result (an advice view, or the map page for a good main end), the top page's tap to
+// start for a returning player, and the story's menu.
+public class JobMoneyTests : IDisposable
+{
+	readonly string _dir = Path.Combine(Path.GetTempPath(), "money-" + Guid.NewGuid().ToString("N"));
+	GameServer _server;
+
+	public void Dispose()
+	{
+		EngineLoop.Reset();
+		if (_server != null) _server.Stop();
+		if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
+	}
+
+	// A new player starts Case 1 from the map; the doubts answered decide the route's end, whose result shows the
+	// advice of its kind (dobon, or good/normal), and the advice goes on to the ready page of the scene the server
+	// gives back: the dobon point, or the stage's start.
+	[Theory]
+	[InlineData("OnSelect02", "", "csStoryResultMoneyDobonAdvice", "Never pay a debt that is not yours.", StoryInfoMoney.MoneyNoMapStatus.DobonPoint)]
+	[InlineData("OnSelect01", "OnSelect02", "csStoryResultMoneyGoodNormalAdvice", "A debt is paid by the one who owes it.", StoryInfoMoney.MoneyNoMapStatus.Normal)]
+	public void NewPlayerPlaysCase1ToItsAdvice(string first, string second, string advice, string text, StoryInfoMoney.MoneyNoMapStatus status)
+	{
+		StartCase1();
+		Answer(first);
+		if (second != "") Answer(second);
+		Until(() => Application.loadedLevelName == "StoryResult", Tap);
+		Until(() => GameObject.Find("_objBtn") != null);	// shown once the advice is typed
+
+		csStoryResultMoneyAdviceBase view = Object.FindObjectOfType<csStoryResultMoneyAdviceBase>();
+		Assert.Equal(advice, view.GetType().Name);
+		Assert.Equal(text, view.GetComponentInChildren<TypeEffect>().mText);
+		Program.Command("tap _objBtn");
+		Until(() => Object.FindObjectOfType<csReadyStoryMoneyPage>() != null);
+		Assert.Equal("01_01_01_01_01", C.GM().GameInfo.CurrentStoryInfo.SceMasterId);
+		Assert.Equal(status, C.GM().GameInfo.getCurrentStoryInfo<StoryInfoMoney>().NoMapStatus);
+		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
+	}
+
+	// Both doubts answered right lead to the good main end: its result goes back to the map page, whose stage page
+	// holds Case 1 and whose dobon list names the stage's dobon scene.
+	[Fact]
+	public void NewPlayersGoodMainEndGoesBackToTheMapPageWithItsDobonList()
+	{
+		StartCase1();
+		Answer("OnSelect01");
+		Answer("OnSelect01");
+		Until(() => Object.FindObjectOfType<csStoryMapMoneyMapPage>() != null, Tap);
+		Until(() => Object.FindObjectOfType<csStoryMapMoneyStage>().Panel.alpha == 0);	// the server's map state shown: the season page only
+		Assert.Equal(StoryInfoMoney.MoneyNoMapStatus.GMClear, C.GM().GameInfo.getCurrentStoryInfo<StoryInfoMoney>().NoMapStatus);
+
+		Program.Command("call csStoryMapMoneySeason.NextPage");
+		Until(() => Object.FindObjectsOfType<csStoryMapMoneyStageItem>().Length == 2);
+		Assert.Contains(Object.FindObjectsOfType<csStoryMapMoneyStageItem>(), i => i.CurrentData.Title == "Case 1" && !i.CurrentData.IsLock);
+		Until(() => !Object.FindObjectOfType<csStoryMapMoneyStage>().IsAnimating);
+		Program.Command("call csStoryMapMoneyStage.OnDobonList");
+		Until(() => Object.FindObjectOfType<csStoryMapMoneyDobonListItem>() != null);
+		Assert.Equal(new[] { "01_01_01_99_01" }, Object.FindObjectsOfType<csStoryMapMoneyDobonListItem>().Select(i => i.CurrentData.sceMasterId));
+		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
+	}
+
+	// A locked stage is refused as the map refuses it: no start-point popup.
+	[Fact]
+	public void ALockedStageOpensNoStartPoint()
+	{
+		ToMap();
+		Object.FindObjectsOfType<csStoryMapMoneyStageItem>().Single(i => i.CurrentData.Title == "Case 2").OnItemSelect();
+		Program.Frames(2);
+		Assert.Null(Object.FindObjectOfType<csStoryMapMoneySelectStartPointPopup>());
+		Object.FindObjectsOfType<csStoryMapMoneyStageItem>().Single(i => i.CurrentData.Title == "Case 1").OnItemSelect();
+		Program.Frames(2);
+		Assert.NotNull(Object.FindObjectOfType<csStoryMapMoneySelectStartPointPopup>());
+	}
+
+	// A returning player (the first scene read last time) starts from the top page's tap to start: the popup of the
+	// route point reached, its continue, the ready page of the next scene, and on into it.
+	[Fact]
+	public void ReturningPlayerStartsFromTheTopPage()
+	{
+		StartCase1();
+		Answer("OnSelect01");
+		Until(() => Story().GetStoryDatas<csStoryDatas>().SceneMasterId == "01_01_01_01_02", Tap);
+		EngineLoop.Reset();
+		_server.Stop();
+
+		_server = Program.Start(_dir, "Money");
+		Until(TapToStart);
+		Program.Command("tap _buttonTapToStart");
+		Until(() => Object.FindObjectOfType<csTopMoneySelectStartPointPopup>() != null);	// on the way along the route
+		Assert.Equal(StoryInfoMoney.MoneyNoMapStatus.RoutePoint, C.GM().GameInfo.getCurrentStoryInfo<StoryInfoMoney>().NoMapStatus);
+		Program.Command("call csTopMoneySelectStartPointPopup.OnRetry");
+		Until(() => Object.FindObjectOfType<csReadyStoryMoneyPage>() != null);
+		Until(() => GameObject.Find("_contents") != null);
+		Program.Command("tap _objBtn");
+		Until(() => Story() != null && Story().Row.Idx == 1, Tap);
+		Assert.Equal("01_01_01_01_02", Story().GetStoryDatas<csStoryDatas>().SceneMasterId);
+		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
+	}
+
+	// Inside a money story, the menu opens the character information (memo, persons, a profile) and the history,
+	// and each closes back to the story.
+	[Fact]
+	public void MoneyStorysMenuOpensCharacterInformationAndHistory()
+	{
+		StartCase1();
+		Until(() => Story().Row.Idx == 2, Tap);
+		csStoryMenuMoney menu = Object.FindObjectOfType<csStoryMenuMoney>();
+		Program.Command("call csStoryMenuMoney.OnOpenClose");
+		Program.Frames(20);
+		Program.Command("call csStoryMenuMoney.OnCharInfo");
+		Until(() => Object.FindObjectOfType<csInformationPage>() != null);
+		// TODO memo, persons, a profile
+		Program.Command("call csInformationPage.OnClose");
+		Until(() => Object.FindObjectOfType<csInformationPage>() == null && !menu.IsOpen);
+
+		Program.Command("call csStoryMenuMoney.OnOpenClose");
+		Program.Frames(20);
+		Program.Command("call csStoryMenuMoney.OnHistory");
+		Until(() => Object.FindObjectOfType<csStoryHistory2Popup>() != null);
+		Program.Command("call csStoryHistory2Popup.OnClose");
+		Until(() => Object.FindObjectOfType<csStoryHistory2Popup>() == null && !menu.IsOpen);
+		Tap();
+		Until(() => Story().Row.Idx == 3);
+		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
+	}
+
+	// --- the way there, as a new player goes ---
+
+	// The terms and the login, the top page's map button, the money map built.
+	void ToMap()
+	{
+		_server = Program.Start(_dir, "Money");
+		Until(() => Object.FindObjectOfType<csCheckTermPopup>() != null);
+		Program.Command("tap _toggleCheck");
+		Program.Command("call csCheckTermPopup.OnOK");
+		Until(TapToStart);
+		Program.Command("call csTopMoneyTopPage.OnMap");
+		Until(() => Object.FindObjectsOfType<csStoryMapMoneyStageItem>().Length == 2);
+	}
+
+	// From the map, Case 1's start point, its ready page and its start, into the story's first row (the tutorial's
+	// rows read first).
+	void StartCase1()
+	{
+		ToMap();
+		Object.FindObjectsOfType<csStoryMapMoneyStageItem>().Single(i => i.CurrentData.Title == "Case 1").OnItemSelect();
+		Until(() => GameObject.Find("_objectButtonStart") != null);
+		Program.Command("tap _objectButtonStart");
+		Until(() => Object.FindObjectOfType<csReadyStoryMoneyPage>() != null && GameObject.Find("_contents") != null);
+		Program.Command("tap _objBtn");
+		Until(() => Story() != null && Story().Row.Idx == 1, () => Program.Command(Object.FindObjectOfType<csTutorial>() != null ? "call csTutorial.OnUpdateToStory" : "call csStory.OnUpdateToStory"));
+	}
+
+	// The next doubt of the scenes reached, answered.
+	void Answer(string answer)
+	{
+		Until(() => Story() != null && Story().Row.Page == csStory.PageType.SELECT_DOUBT && Object.FindObjectOfType<csSelectThiefDoubt>() != null, Tap);
+		Program.Frames(20);	// the question's show animation
+		Program.Command("call csSelectThiefDoubt." + answer);
+		Until(() => Story().Row.Page != csStory.PageType.SELECT_DOUBT);
+	}
+
+	// The top page offers its tap to start.
+	static bool TapToStart()
+	{
+		return GameObject.Find("_buttonTapToStart") != null && GameObject.Find("_buttonTapToStart").GetComponent<UIButton>().enabled;
+	}
+
+	static csStory Story()
+	{
+		return Object.FindObjectOfType<csStory>();
+	}
+
+	// The player's tap on the story screen.
+	static void Tap()
+	{
+		if (Story() != null) Program.Command("call csStory.OnUpdateToStory");
+	}
+
+	// Frames until done holds; each, when given, is what the player does every fifteen frames.
+	static void Until(Func<bool> done, Action each = null)
+	{
+		for (int i = 0; i < 900 && !done(); i++)
+		{
+			if (each != null && i % 15 == 14) each();
+			Program.Frames(1);
+		}
+		Assert.True(done());
+	}
+}
