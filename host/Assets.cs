@@ -225,6 +225,22 @@ public static partial class Program
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Help/HelpQuestion", null, go => QuestionPanel(go));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Help/HelpQuestionItem", null, go =>
 			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csHelpQuestionItem>(), "OnSelectItem")));
+		// the character information: the persons' three pages on their scroll view, with a person (a button) on the first
+		// page for each character of the profiles table, and the arrows' panel; the story's history popup on its panel
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/InformationPage", null, go => {
+			go.AddComponent<UIPanel>();
+			csInformationPerson persons = Field<csInformationPerson>(go, "_informationPerson");
+			Field<UIScrollView>(persons.gameObject, "_scrollView").gameObject.AddComponent<UIPanel>();
+			var pages = Enumerable.Range(1, 3).Select(i => Child<Transform>(persons.transform, "PersonPage" + i).gameObject).ToList();
+			Set(persons, "_objPersonPages", pages);
+			Set(persons, "_personItems", new[] { 1 }.Select(no => {
+				csInformationPersonItem item = Part<csInformationPersonItem>(pages[0].transform, "Person" + no);
+				item.charNo = no;
+				item.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(item, "OnTouched"));
+				return item;
+			}).ToList());
+		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/StoryHistory2Popup", null, typeof(UIPanel));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/GemHistoryPopup", null, typeof(UIPanel));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/NoticeList", null, typeof(UIPanel));
 		// the inquiry form: its panels, and its two inputs, which write the e-mail and message labels that it sends

@@ -117,7 +117,14 @@ public class JobMoneyTests : IDisposable
 		Program.Frames(20);
 		Program.Command("call csStoryMenuMoney.OnCharInfo");
 		Until(() => Object.FindObjectOfType<csInformationPage>() != null);
-		// TODO memo, persons, a profile
+		Until(() => Object.FindObjectsOfType<csInformationPersonItem>().Any(i => i.IsClear && i.gameObject.activeInHierarchy));	// shown once the server tells the stages cleared
+		Program.Command("tap Person1");
+		Until(() => Object.FindObjectOfType<csInformationPersonList>() != null);
+		UILabel profile = Object.FindObjectOfType<csInformationPersonList>().transform.Find("_labelProfile").GetComponent<UILabel>();
+		Until(() => profile.text != "");
+		Assert.Equal("Nobody knows who the thief is.", profile.text);
+		Program.Command("call csInformationPersonList.OnClose");
+		Until(() => Object.FindObjectOfType<csInformationPersonList>() == null);
 		Program.Command("call csInformationPage.OnClose");
 		Until(() => Object.FindObjectOfType<csInformationPage>() == null && !menu.IsOpen);
 
