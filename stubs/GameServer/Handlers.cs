@@ -416,8 +416,9 @@ public sealed partial class GameServer
 			"season_state", StageList(u).Any(s => s["sce_stage_id"].ToString().StartsWith(season) && s["stage_status"].ToString() != "locked") ? "unlock" : "locked",
 			"progress", Progress(u, _scenes.Where(s => s.SeasonId == season)))));
 		L(d, "notice_list", new JsonObject[0]);
+		if (Title == "Money") return L(d, "map_user_list", MoneyMapUserList(u));
 		// the stages the player has reached (a scene read, or the next one to play): money and detect maps open these
-		L(d, "map_user_list", Stages().Where(s => s.Any(x => x.Id == u.Scene || u.Read.Contains(x.Id))).Select(s => With(J("sce_stage_id", s[0].StageId, "next_sce_master_id", NextIds(s[0]), "clear_flag", s.All(x => u.Read.Contains(x.Id)) ? "Y" : "N",
+		L(d, "map_user_list", Stages().Where(s => s.Any(x => x.Id == u.Scene || u.Read.Contains(x.Id))).Select(s => With(J("sce_stage_id", s[0].StageId, "next_sce_master_id", Next(s[0]), "clear_flag", s.All(x => u.Read.Contains(x.Id)) ? "Y" : "N",
 			"next_type", "SN", "consumed_suspect_hp", 0, "initial_consumed_hp", s[0]["consumed_hp"], "is_purchased", "Y", "good_end_clear", "N", "scene_thumbnail_url", "", "scene_thumbnail_ver", 0),
 			J("sce_master_id", s[0].Id, "ed_type", s[0]["ed_type"], "consumed_hp", s[0]["consumed_hp"], "scene_thumbnail", s[0]["scene_thumbnail"]))));
 		return d;

@@ -41,6 +41,13 @@ public sealed partial class GameServer
 			"all_end_ani_file", "", "all_end_ani", "", "route_end_info", end == null ? J() : end.DeepClone()));
 	}
 
+	/// <summary>The money map's scenes reached (read, or the one to play): each with the scenes that may follow it and its clear flag.</summary>
+	List<JsonObject> MoneyMapUserList(User u)
+	{
+		return _scenes.Where(s => s.Id == u.Scene || u.Read.Contains(s.Id)).Select(s => J("sce_stage_id", s.StageId, "sce_master_id", s.Id, "next_sce_master_id", NextIds(s),
+			"clear_flag", u.Read.Contains(s.Id) ? "Y" : "N", "consumed_hp", s["consumed_hp"], "scene_thumbnail", s["scene_thumbnail"], "scene_thumbnail_url", "", "scene_thumbnail_ver", 0)).ToList();
+	}
+
 	/// <summary>The scenes that may follow a scene (the map's next ids): the next one and its dobon scene.</summary>
 	string NextIds(Scene scene)
 	{
