@@ -99,8 +99,25 @@ public static partial class Program
 			Field<csStoryMapThiefPlayBtn>(go, "_playBtn")._button.onClick.Add(new EventDelegate(go.GetComponent<csStoryMapThiefViaCoverFlowItem>(), "OnPlayCurrent")));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/MoneyStoryMapFieldGenerator", typeof(csStoryMapMoneyFieldGenerator));
 		EngineLoop.RegisterPrefab("Project/Money/Prefabs/StoryMap/StoryMapMoneyStageLine", typeof(UISprite));
+		// the money map's pages (season, stage, scene), each on its panel, under the page that shows them
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/StoryMapMoneyMapPage", null, go => {
+			BackRefs(go);
+			foreach (string page in new[] { "_mapSeason", "_mapStage", "_mapScene" })
+				go.transform.Find(page).gameObject.AddComponent<UIPanel>();
+		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/StoryMapMoneyDobonListPopup", null, typeof(UIPanel));
+		// the money stage's start-point popup: its start and continue buttons
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/MoneyStoryMapSelectStartPointPopup", typeof(csStoryMapMoneySelectStartPointPopup), go => {
+			csStoryMapMoneySelectStartPointPopup popup = go.GetComponent<csStoryMapMoneySelectStartPointPopup>();
+			Field<Transform>(go, "_objectButtonStart").gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(popup, "OnMoveStartPoint"));
+			Field<Transform>(go, "_objectButtonContinue").gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(popup, "OnContinue"));
+		});
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/ReadyStory/ReadyStoryPage", typeof(csReadyStoryThiefPage));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectSpeeches", typeof(csStoryResultSpeeches));
+		// the money result's advice views: the button that shows once the advice is typed goes on to the ready page
+		foreach (string advice in new[] { "StoryResultMoneyDobonAdvice", "StoryResultMoneyGoodNormalAdvice" })
+			EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/" + advice, null, go =>
+				Field<Transform>(go, "_objBtn").gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csStoryResultMoneyAdviceBase>(), "OnNextProc")));
 		// the season's result: on its panel, the side stories it opens (three items, and the places for one, two or three),
 		// and its buttons, the first result's to the map only
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultThiefSeason", null, go => {
@@ -220,6 +237,22 @@ public static partial class Program
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Help/HelpQuestion", null, go => QuestionPanel(go));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Help/HelpQuestionItem", null, go =>
 			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csHelpQuestionItem>(), "OnSelectItem")));
+		// the character information: the persons' three pages on their scroll view, with a person (a button) on the first
+		// page for each character of the profiles table, and the arrows' panel; the story's history popup on its panel
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/InformationPage", null, go => {
+			go.AddComponent<UIPanel>();
+			csInformationPerson persons = Field<csInformationPerson>(go, "_informationPerson");
+			Field<UIScrollView>(persons.gameObject, "_scrollView").gameObject.AddComponent<UIPanel>();
+			var pages = Enumerable.Range(1, 3).Select(i => Child<Transform>(persons.transform, "PersonPage" + i).gameObject).ToList();
+			Set(persons, "_objPersonPages", pages);
+			Set(persons, "_personItems", new[] { 1 }.Select(no => {
+				csInformationPersonItem item = Part<csInformationPersonItem>(pages[0].transform, "Person" + no);
+				item.charNo = no;
+				item.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(item, "OnTouched"));
+				return item;
+			}).ToList());
+		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/StoryHistory2Popup", null, typeof(UIPanel));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/GemHistoryPopup", null, typeof(UIPanel));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/NoticeList", null, typeof(UIPanel));
 		// the inquiry form: its panels, and its two inputs, which write the e-mail and message labels that it sends
@@ -373,6 +406,17 @@ public static partial class Program
 		BackRefs(go);
 		foreach (string field in new[] { "_story", "_optionMenu", "_optionMoneyMenu" })
 			Unset(go.GetComponent<csStoryUserStatusView>(), field);
+	}
+
+	// The money build's story page: no thief's progress bar, and its story menu (set on the story by the page), whose
+	// open clip tells its start and its end.
+	static void MoneyStoryPage(GameObject go)
+	{
+		Unset(go.GetComponent<csStoryUserStatusView>(), "_progressBar");
+		csStoryMenuMoney menu = Part<csStoryMenuMoney>(go.transform, "_optionMoneyMenu");
+		Unset(menu, "_story");
+		Clip(menu, "_aniOpen", "Menu", 0.5f, "evAniOpenStart", "evAniOpenFinish");
+		Set(go.GetComponent<csStoryUserStatusView>(), "_optionMoneyMenu", menu);
 	}
 
 	// The parts of a prefab that refer back to a part above them, as the asset holds them (the builder gave each
