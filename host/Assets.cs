@@ -88,7 +88,18 @@ public static partial class Program
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/MoneyStoryMapFieldGenerator", typeof(csStoryMapMoneyFieldGenerator));
 		EngineLoop.RegisterPrefab("Project/Money/Prefabs/StoryMap/StoryMapMoneyStageLine", typeof(UISprite));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/ReadyStory/ReadyStoryPage", typeof(csReadyStoryThiefPage));
-		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectSpeeches", typeof(csStoryResultSpeeches));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectSpeeches", typeof(csStoryResultSpeeches), DetectSpeeches);
+		// the detect results: the reinvestigation's cards in a centred grid in its scroll view, each a button; the liars'
+		// clips; the perfect result's places for the packs it opens
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectReinvestigation", null, go => {
+			Transform grid = Field<UIGrid>(go, "_grid").transform;
+			grid.parent = Field<UIScrollView>(go, "_scrollView").transform;
+			Object.DestroyImmediate(Field<UICenterOnChild>(go, "_centerOnChild").gameObject);
+			Set(go.GetComponent<csStoryResultDetectReinvestigation>(), "_centerOnChild", grid.gameObject.AddComponent<UICenterOnChild>());
+		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/DetectReinvestigationItem", typeof(csStoryResultDetectReinvestigationItem), go =>
+			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csStoryResultDetectReinvestigationItem>(), "OnTouchItem")));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/StoryMapDetectProfile", null, typeof(UIPanel));
 		// the season's result: on its panel, the side stories it opens (three items, and the places for one, two or three),
 		// and its buttons, the first result's to the map only
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultThiefSeason", null, go => {
@@ -258,6 +269,17 @@ public static partial class Program
 			camera.AddComponent<UICamera>();
 			Object.Instantiate(Resources.Load("Scenes/" + name)).name = name;
 		});
+	}
+
+	// The detect statements' slots (three), each a button that selects it, and commits it when selected.
+	static void DetectSpeeches(GameObject go)
+	{
+		csStoryResultSpeechesSubList list = go.GetComponentInChildren<csStoryResultSpeechesSubList>();
+		Set(list, "_speechItems", Enumerable.Range(1, 3).Select(i => {
+			csStoryResultSpeechesSubListItem item = Part<csStoryResultSpeechesSubListItem>(list.transform, "Speech" + i);
+			item.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(item, "OnSelectSpeech"));
+			return item;
+		}).ToArray());
 	}
 
 	// The title's top page: its tap-to-start button's target, and the banner's two textures shown by turns.

@@ -1847,6 +1847,7 @@ public class csStory : csSceneBase {
     private void useTicketForReinvetigationDetect( string stageId, int needReinvestigationHp ) {
         if( needReinvestigationHp <= 0 ) {
             csStoryResultSwapData swapData = new csStoryResultSwapData( csGameManager.SceneState.NONE, 0, 0, csStoryResult.StoryResultType.DetectReinvestigation );
+            swapData.DetectData.setReinvestigationStageId( stageId );
             OnMoveToScene( csGameManager.SceneState.STORY_RESULT, swapData, true );
             return;
         }

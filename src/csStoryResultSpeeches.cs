@@ -72,9 +72,6 @@ public class csStoryResultSpeeches : csStoryResultBase {
 						string sceMasterId = jsoUtil.jsoStringRead(json, "res_data", "sce_master_id");
 						string stageTitle = jsoUtil.jsoStringRead(json, "res_data", "stage_title");
 						int needHPTicket = jsoUtil.jsoIntRead(json, "res_data", "consumed_hp");
-						// The consumed_coin value overwrites consumed_hp, so the coin count is
-						// what gets stored and passed on.
-						needHPTicket = jsoUtil.jsoIntRead(json, "res_data", "consumed_coin");
 						GM.GameInfo.CurrentStoryInfo.setSceneMasterId(sceMasterId);
 						GM.GameInfo.CurrentStoryInfo.StageTitle = stageTitle;
 						GM.GameInfo.CurrentStoryInfo.NeedHPTicket = needHPTicket;

@@ -122,7 +122,7 @@ public sealed partial class GameServer
 		case "STGetSideScenario":
 			u = r.User;
 			string id = r["stage_id"].Length > 0 ? r["stage_id"] : r["sce_master_id"];
-			scene = SceneOf(id) ?? (u.Scene.StartsWith(id) && id.Length > 0 ? SceneOf(u.Scene) : _scenes.FirstOrDefault(s => s.StageId == id));
+			scene = (Title == "Detect" ? DetectScene(u, id, r["retry"] == "Y") : null) ?? SceneOf(id) ?? (u.Scene.StartsWith(id) && id.Length > 0 ? SceneOf(u.Scene) : _scenes.FirstOrDefault(s => s.StageId == id));
 			if (scene == null)
 				throw new Fail(2, "This scene does not exist.");
 			return Scenario(u, scene, r["retry"] != "Y");
@@ -150,6 +150,8 @@ public sealed partial class GameServer
 				"scene_list", chapters.Select(s => J("view", u.Read.Contains(s.Id) ? "Y" : "N")));
 		case "STEndScene":
 			u = r.User;
+			if (Title == "Detect")
+				return DetectEndScene(u, r["sce_master_id"]);
 			scene = SceneOf(r["sce_master_id"]);
 			if (scene == null)
 				throw new Fail(2, "This scene does not exist.");
@@ -165,6 +167,9 @@ public sealed partial class GameServer
 				"final_season_flag", Next(scene).Length == 0 ? "Y" : "N", "mission_review_idx", "", "mission_sns_idx", ""),
 				L(J(), "doubt_outcome", new JsonObject[0]), L(J(), "open_ss_list", opened));
 		case "STEndStage":
+			if (Title == "Detect")
+				return DetectEndStage(r.User, r["sce_master_id"]);
+			goto case "STEndRoute";
 		case "STEndRoute":
 			return With(Hp(r.User), SceneInfo(r.User.Scene), Coins(r.User));
 		case "STEndSideScene":
@@ -228,19 +233,14 @@ public sealed partial class GameServer
 			u.FreeCoin += perfect ? DoubtPerfectCoin : 0;
 			return With(Coins(u), J("add_free_coin", perfect ? DoubtPerfectCoin : 0, "doubt_result", perfect ? "perfect" : ""));
 		case "DTGetLiarSelection":
-			return L(L(J("sce_stage_id", r["sce_stage_id"]), "liar_char", new[] { J("char_no", 1, "char_survey", "", "judgement", "", "char_thumb_char", "", "char_thumb_speech", "") }),
-				"liar_speech", new[] { J("speech_id", "1", "char_no", 1, "speech", "I was at home all night.") });
+			return LiarSelection(r["sce_stage_id"]);
 		case "DTGetReinvestigationInfo":
-			scene = SceneOf(r.User.Scene);
-			return L(With(Hp(r.User), J("agent_img", "", "agent_line", "Look again.", "limit", 3, "reinvestigation_read_cnt", 0,
-				"next_sce_master_id", r.User.Scene, "next_consume_hp", scene == null ? "0" : scene["consumed_hp"])), "suspect", new JsonObject[0]);
+			return ReinvestigationInfo(r.User, r["sce_stage_id"]);
 		case "DTEndReinvestigation":
 		case "DTEndReinvestigationStage":
-			return With(Hp(r.User), J("pt", 0, "level", 1), Coins(r.User), UserItems(r.User), SceneInfo(r.User.Scene));
+			return EndReinvestigation(r.User, r["sce_master_id"], type == "DTEndReinvestigation");
 		case "DTEndLiarSelection":
-			scene = SceneOf(r.User.Scene);
-			return J("u_sce_status", "", "sce_master_id", r.User.Scene, "stage_title", scene == null ? "" : scene["stage_title"], "consumed_hp", 0, "consumed_coin", 0,
-				"liar_result", r["liar_char_no"] == "1" ? "Y" : "N", "old_exp", 0, "exp", 0);
+			return EndLiarSelection(r.User, r);
 
 		// ---- gacha and missions ----
 		case "GachaGetLoginGachaStatus":
@@ -390,7 +390,7 @@ public sealed partial class GameServer
 	/// <summary>What csGameManager.jsoParsingUserStatus reads.</summary>
 	JsonObject Status(User u)
 	{
-		return With(Coins(u), UserItems(u), SceneInfo(u.Scene), Hp(u), J("level", 1, "pt", 0, "last_purchase_date", u.LastPurchaseDate, "sce_status", "",
+		return With(Coins(u), UserItems(u), SceneInfo(u.Scene), Hp(u), DetectPoints(u), J("last_purchase_date", u.LastPurchaseDate, "sce_status", "",
 			"first_name", u.FirstName, "last_name", u.LastName, "regist_name", u.NameRegistered ? "Y" : "N", "nick_name", u.FirstName,
 			"loginbonus_bonus_id", "", "loginbonus_daydiff", 0, "loginbonus_dayscount", 0, "loginbonus_content", "", "loginbonus_thumbnail", "",
 			"loginbonus_complete", "N", "loginbonus_itemscount", 0, "loginbonus_itemscount_before", 0));
@@ -413,6 +413,8 @@ public sealed partial class GameServer
 			"season_state", StageList(u).Any(s => s["sce_stage_id"].ToString().StartsWith(season) && s["stage_status"].ToString() != "locked") ? "unlock" : "locked",
 			"progress", Progress(u, _scenes.Where(s => s.SeasonId == season)))));
 		L(d, "notice_list", new JsonObject[0]);
+		if (Title == "Detect")
+			return L(d, "map_user_list", DetectMapList(u));
 		// the stages the player has reached (a scene read, or the next one to play): money and detect maps open these
 		L(d, "map_user_list", Stages().Where(s => s.Any(x => x.Id == u.Scene || u.Read.Contains(x.Id))).Select(s => With(J("sce_stage_id", s[0].StageId, "next_sce_master_id", Next(s[0]), "clear_flag", s.All(x => u.Read.Contains(x.Id)) ? "Y" : "N",
 			"next_type", "SN", "consumed_suspect_hp", 0, "initial_consumed_hp", s[0]["consumed_hp"], "is_purchased", "Y", "good_end_clear", "N", "scene_thumbnail_url", "", "scene_thumbnail_ver", 0),

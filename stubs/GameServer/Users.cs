@@ -8,7 +8,7 @@ using System.Text.Json.Serialization;
 
 public sealed partial class GameServer
 {
-	sealed class User
+	sealed partial class User
 	{
 		public const int MaxHp = 5;
 		static readonly TimeSpan HpEvery = TimeSpan.FromMinutes(30);
