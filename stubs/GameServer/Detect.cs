@@ -162,10 +162,12 @@ public sealed partial class GameServer
 	}
 
 	/// <summary>DTGetReinvestigationInfo: the pack's suspects, each read or not, and the pack's scene that follows.</summary>
-	JsonObject ReinvestigationInfo(User u, string pack)
+	JsonObject ReinvestigationInfo(User u, string pack, bool fromBadEnd)
 	{
 		var suspects = Suspects(pack).ToList();
 		var scenes = PackScenes(pack);
+		if (fromBadEnd)
+			u.AddHp(-Math.Min(u.Hp, int.Parse(PackHp(pack))));	// the retry's cost
 		string next = scenes.Any(s => s.Id == u.Scene) ? u.Scene : scenes.Select(s => s.Id).LastOrDefault() ?? "";
 		return L(With(Hp(u), J("agent_img", "", "agent_line", "Who among them is lying? Look again.", "limit", suspects.Count(s => !u.Read.Contains(Col(s, "sce_master_id"))),
 			"reinvestigation_read_cnt", suspects.Count(s => u.Read.Contains(Col(s, "sce_master_id"))), "next_sce_master_id", next, "next_consume_hp", SceneOf(next) == null ? "0" : SceneOf(next)["consumed_hp"])),

@@ -235,7 +235,7 @@ public sealed partial class GameServer
 		case "DTGetLiarSelection":
 			return LiarSelection(r["sce_stage_id"]);
 		case "DTGetReinvestigationInfo":
-			return ReinvestigationInfo(r.User, r["sce_stage_id"]);
+			return ReinvestigationInfo(r.User, r["sce_stage_id"], r["from_badend"] == "Y");
 		case "DTEndReinvestigation":
 		case "DTEndReinvestigationStage":
 			return EndReinvestigation(r.User, r["sce_master_id"], type == "DTEndReinvestigation");

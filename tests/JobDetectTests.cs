@@ -1,0 +1,233 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The detect title as a player meets it (its build: the host's title "Detect"): the first tap of a new player, the
+// map of packs of a returning one, and a pack continued to its end, where the player reinvestigates the suspects,
+// chooses the liar and one of their statements, and sees the result of the choice.
+public class JobDetectTests : IDisposable
+{
+	string _dir = Path.Combine(Path.GetTempPath(), "detect-" + Guid.NewGuid().ToString("N"));
+	GameServer _server;
+
+	public void Dispose()
+	{
+		EngineLoop.Reset();
+		if (_server != null) _server.Stop();
+		if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
+	}
+
+	// A new player's tap to start: the terms, then the first scene, whose end leads on into the next.
+	[Fact]
+	public void NewPlayerTapsToStartAndPlaysTheFirstScene()
+	{
+		EngineLoop.Reset();
+		_server = Program.Start(_dir, "Detect");
+		Terms();
+		GameRun.Until(() => Tappable());
+		Program.Command("tap _buttonTapToStart");
+		Terms();
+		Read(() => Scene() == "01_01_01_01_02");
+		NoException();
+	}
+
+	// A returning player's map: the packs reached and not, the new mark, the Sub tab's pack, a character's profile.
+	[Fact]
+	public void ReturningPlayerOpensTheMapItsSubTabAndAProfile()
+	{
+		StartAtMap();
+		var packs = Packs();
+		Assert.Equal(new[] { "01_01_01", "01_01_02" }, packs.Select(d => d.StageID));
+		Assert.Equal(new[] { DetectClearStatus.Reading, DetectClearStatus.Unread }, packs.Select(d => d.Status));
+		Assert.True(GameObject.Find("_objTabNewMain").activeSelf);
+
+		Program.Command("call csStoryMapDetectMapPage.OnSubStory");
+		GameRun.Until(() => Packs().Select(d => d.StageID).SequenceEqual(new[] { "01_02_01" }));
+		Assert.Equal(DetectPageGroupKind.Sub, Packs().Single().PageGroup);
+
+		Program.Command("call csStoryMapDetectMapPage.OnProfile");
+		GameRun.Until(() => Object.FindObjectOfType<csStoryMapDetectProfile>() != null);
+		GameRun.Until(() => Object.FindObjectsOfType<csStoryMapDetectProfileButton>().Length == 2);	// a button for each character
+		NoException();
+	}
+
+	// The pack continued: its scene, the reinvestigation where a suspect's scene is read, the pack's last scene, the
+	// liar and their lie: the good end and the perfect result, and back to the map, where the pack is solved.
+	[Fact]
+	public void ReturningPlayerFindsTheLiarAndSeesThePerfectResult()
+	{
+		ToReinvestigation();
+		ReadSuspect();
+		ToLiars();
+		Choose("OnSelect01", "Speech2");
+		Read(() => Result<csStoryResultDetectPerfect>());
+		Assert.Equal("01_01_01_02_01", C.GM().GameInfo.CurrentStoryInfo.SceMasterId);	// the good end was played
+		Assert.Equal(10, C.GM().GameInfo.StatusInfo.KitaPoint);
+
+		Program.Command("call csStoryResultDetectPerfect.OnMoveHome");
+		GameRun.Until(() => Packs().Count == 2);
+		Assert.Equal(DetectClearStatus.Clear, Packs()[0].Status);
+		NoException();
+	}
+
+	// A wrong liar: the bad end and the fail result, whose retry goes back to the reinvestigation while a suspect's
+	// scene is unread; its end leads to the liar again.
+	[Fact]
+	public void ReturningPlayerAccusesTheWrongSuspectAndRetriesAtTheReinvestigation()
+	{
+		ToReinvestigation();
+		Program.Command("call csStoryResultDetectReinvestigation.OnDone");
+		ToLiars();
+		Choose("OnSelect02", "Speech1");
+		Read(() => Result<csStoryResultDetectFail>());
+		Assert.Equal("01_01_01_02_02", C.GM().GameInfo.CurrentStoryInfo.SceMasterId);	// the bad end was played
+
+		int hp = C.GM().GameInfo.StatusInfo.HP;
+		Program.Command("call csStoryResultDetectFail.OnRetry");
+		GameRun.Until(() => Result<csStoryResultDetectReinvestigation>() && Object.FindObjectsOfType<csStoryResultDetectReinvestigationItem>().Length == 2);
+		Assert.Equal(hp - 1, C.GM().GameInfo.StatusInfo.HP);	// the retry's cost (the pack's HP)
+		ReadSuspect();
+		ToLiars();
+		NoException();
+	}
+
+	// The right suspect with a statement that is no lie fails too; once every suspect's scene is read, the retry goes
+	// straight back to the liar.
+	[Fact]
+	public void TheLiarsTrueStatementFailsAndWithEverySuspectReadTheRetryIsTheLiar()
+	{
+		ToReinvestigation();
+		ReadSuspect();
+		ReadSuspect("OnBtnNext", "OnBtnPrev");
+		ToLiars();
+		Choose("OnSelect01", "Speech1");
+		Read(() => Result<csStoryResultDetectFail>());
+
+		Program.Command("call csStoryResultDetectFail.OnRetry");
+		GameRun.Until(() => Result<csStoryResultDetectLiars>() || Result<csStoryResultDetectReinvestigation>());
+		Program.Frames(2);
+		Assert.NotNull(Object.FindObjectOfType<csStoryResultDetectLiars>());
+		Assert.Null(Object.FindObjectOfType<csStoryResultDetectReinvestigation>());
+		NoException();
+	}
+
+	// --- the way there ---
+
+	// A returning player's start, at the detect map (the top page's tap).
+	void StartAtMap()
+	{
+		_dir = GameRun.ReturningPlayerDir();
+		EngineLoop.Reset();
+		_server = Program.Start(_dir, "Detect");
+		GameRun.Until(() => Tappable());
+		Program.Command("tap _buttonTapToStart");
+		GameRun.Until(() => Packs().Count == 2);
+	}
+
+	// The map's pack continued to the reinvestigation that comes before its last scene.
+	void ToReinvestigation()
+	{
+		StartAtMap();
+		Object.FindObjectsOfType<csStoryMapDetectItem>().Single(i => i.CurrentData.StageID == "01_01_01").OnItemSelect();
+		Program.Command("call csStoryMapDetectPlayMenu.OnPlayContinue");
+		Read(() => Result<csStoryResultDetectReinvestigation>() && Object.FindObjectsOfType<csStoryResultDetectReinvestigationItem>().Length == 2);
+	}
+
+	// A suspect's card brought to the centre by the arrows (the second: next; the first: next, then back) and read,
+	// back to the reinvestigation.
+	static void ReadSuspect(params string[] arrows)
+	{
+		foreach (string arrow in arrows.DefaultIfEmpty("OnBtnNext"))
+			Program.Command("call csStoryResultDetectReinvestigation." + arrow);
+		Program.Frames(2);
+		Object.FindObjectOfType<UICenterOnChild>().centeredObject.SendMessage("OnClick");
+		Read(() => Application.loadedLevelName == "Story");
+		Read(() => Result<csStoryResultDetectReinvestigation>() && Object.FindObjectsOfType<csStoryResultDetectReinvestigationItem>().Length == 2);
+	}
+
+	// Done with the reinvestigation: the pack's last scene, then the liar.
+	static void ToLiars()
+	{
+		Program.Command("call csStoryResultDetectReinvestigation.OnDone");
+		Read(() => Result<csStoryResultDetectLiars>() && C.GM().CheckSwapData<csStoryResultSwapData>().LiarList != null);
+	}
+
+	// The suspect chosen, then their statement tapped twice (selected, then committed).
+	static void Choose(string suspect, string statement)
+	{
+		Program.Frames(30);	// the liars' opening animation
+		Program.Command("call csStoryResultDetectLiars." + suspect);
+		GameRun.Until(() => Object.FindObjectOfType<csStoryResultSpeeches>() != null);
+		Program.Command("tap " + statement);
+		Program.Command("tap " + statement);
+	}
+
+	// The story read on (a tap every few frames; the name asked for and the doubt answered as offered) until done.
+	static void Read(Func<bool> done)
+	{
+		for (int i = 0; i < 1500 && !done(); i++)
+		{
+			Program.Frames(1);
+			if (i % 10 != 9 || done()) continue;
+			csStory story = Object.FindObjectOfType<csStory>();
+			if (Object.FindObjectOfType<csRegistNamePopup>() != null)
+				Program.Command("call csRegistNamePopup.OnOk");
+			else if (story != null && story.Row != null && story.Row.Page == csStory.PageType.SELECT_DOUBT)
+				Program.Command("call csSelectThiefDoubt.OnSelect01");
+			else if (GameObject.Find("Select01") != null)
+				Program.Command("tap Select01");
+			else if (GameObject.Find("imgbtnYes") != null)
+				Program.Command("tap imgbtnYes");
+			else if (Object.FindObjectOfType<csTutorial>() != null)
+				Program.Command("call csTutorial.OnUpdateToStory");
+			else if (story != null && story.Row != null && story.Row.Idx > 0)	// once its rows are loaded
+				Program.Command("call csStory.OnUpdateToStory");
+		}
+		Assert.True(done(), State());
+	}
+
+	static string State()
+	{
+		csStory story = Object.FindObjectOfType<csStory>();
+		return Application.loadedLevelName + " " + Scene() + " " + (story == null || story.Row == null ? "" : story.Row.Idx + " " + story.Row.Page) + " | "
+			+ string.Join(",", Object.FindObjectsOfType<MonoBehaviour>().Where(m => m.GetType().Name.StartsWith("csStoryResult") || m.GetType().Name.Contains("Popup")).Select(m => m.GetType().Name))
+			+ " | " + string.Join(" / ", EngineLoop.Log.Skip(Math.Max(0, EngineLoop.Log.Count - 5)));
+	}
+
+	static void Terms()
+	{
+		GameRun.Until(() => Object.FindObjectOfType<csCheckTermPopup>() != null);
+		Program.Command("tap _toggleCheck");
+		Program.Command("call csCheckTermPopup.OnOK");
+	}
+
+	static bool Tappable()
+	{
+		GameObject tap = GameObject.Find("_buttonTapToStart");
+		return tap != null && tap.GetComponent<UIButton>().enabled;
+	}
+
+	static bool Result<T>() where T : Component
+	{
+		return Application.loadedLevelName == "StoryResult" && Object.FindObjectOfType<T>() != null;
+	}
+
+	static string Scene()
+	{
+		csStory story = Object.FindObjectOfType<csStory>();
+		return story == null || story.GetStoryDatas<csStoryDatas>() == null ? "" : story.GetStoryDatas<csStoryDatas>().SceneMasterId;
+	}
+
+	static System.Collections.Generic.List<DetectStageData> Packs()
+	{
+		return Object.FindObjectsOfType<csStoryMapDetectItem>().Select(i => i.CurrentData).OrderBy(d => d.StageID).ToList();
+	}
+
+	static void NoException()
+	{
+		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception") || line.StartsWith("Error"));
+	}
+}
