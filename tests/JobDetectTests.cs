@@ -34,7 +34,8 @@ public class JobDetectTests : IDisposable
 		NoException();
 	}
 
-	// A returning player's map: the packs reached and not, the new mark, the Sub tab's pack, a character's profile.
+	// A returning player's map: the packs reached and not, the new mark, home (this map again), the Sub tab's pack, a
+	// character's profile.
 	[Fact]
 	public void ReturningPlayerOpensTheMapItsSubTabAndAProfile()
 	{
@@ -42,7 +43,14 @@ public class JobDetectTests : IDisposable
 		var packs = Packs();
 		Assert.Equal(new[] { "01_01_01", "01_01_02" }, packs.Select(d => d.StageID));
 		Assert.Equal(new[] { DetectClearStatus.Reading, DetectClearStatus.Unread }, packs.Select(d => d.Status));
-		Assert.True(GameObject.Find("_objTabNewMain").activeSelf);
+		Assert.True(GameObject.Find("_objTabNewMain").activeSelf);	// packs not seen before
+		Assert.True(C.GM().GameInfo.getCurrentStoryInfo<StoryInfoDetect>().getCheckStageItem("01_01_02"));
+
+		// close goes home, which in this build is the detect map again; the mark is not shown twice
+		csStoryMapDetectMapPage map = Object.FindObjectOfType<csStoryMapDetectMapPage>();
+		Program.Command("call csStoryMapDetectMapPage.OnClose");
+		GameRun.Until(() => map == null && Packs().Count == 2);
+		Assert.Null(GameObject.Find("_objTabNewMain"));	// not active
 
 		Program.Command("call csStoryMapDetectMapPage.OnSubStory");
 		GameRun.Until(() => Packs().Select(d => d.StageID).SequenceEqual(new[] { "01_02_01" }));

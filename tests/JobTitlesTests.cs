@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The money and detect titles as a player reaches them: each is its own build (the host's title), whose top page
-// comes up after the login and leads to that title's story map, filled from the master tables and the server's
-// map state.
+// The money title as a player reaches it: its own build (the host's title), whose top page comes up after the login
+// and leads to that title's story map, filled from the master tables and the server's map state (the detect title's:
+// JobDetectTests).
 public class JobTitlesTests
 {
 	[Fact]
@@ -23,32 +23,6 @@ public class JobTitlesTests
 			Assert.Equal(new[] { false, true }, stages.Select(d => d.IsLock));	// only the stage reached is open
 			Assert.Equal("01_01_01_01_01", C.GM().GameInfo.CurrentStoryInfo.SceMasterId);
 			Assert.Equal(StoryInfoMoney.MoneyNoMapStatus.Normal, C.GM().GameInfo.getCurrentStoryInfo<StoryInfoMoney>().NoMapStatus);
-		});
-	}
-
-	[Fact]
-	public void Detect_TopPageTapShowsThePacksWhoseContinueLoadsTheStory()
-	{
-		Run("Detect", () => {
-			Assert.NotNull(Object.FindObjectOfType<csTopDetectTopPage>());
-			// a returning player (the login reply of one who has read a scene leaves this false)
-			C.GM().GameInfo.UserInfo.IsFirstTimePlay = false;
-			Program.Command("tap _buttonTapToStart");
-			Until(() => Object.FindObjectsOfType<csStoryMapDetectItem>().Length == 2);
-			Assert.True(GameObject.Find("_objTabNewMain").activeSelf);	// packs not seen before
-			Assert.True(C.GM().GameInfo.getCurrentStoryInfo<StoryInfoDetect>().getCheckStageItem("01_01_02"));
-
-			// close goes home, which in this build is the detect map again
-			csStoryMapDetectMapPage map = Object.FindObjectOfType<csStoryMapDetectMapPage>();
-			Program.Command("call csStoryMapDetectMapPage.OnClose");
-			Until(() => map == null && Object.FindObjectsOfType<csStoryMapDetectItem>().Length == 2);
-
-			var packs = Object.FindObjectsOfType<csStoryMapDetectItem>().OrderBy(i => i.CurrentData.StageID).ToList();
-			Assert.Equal(new[] { DetectClearStatus.Reading, DetectClearStatus.Unread }, packs.Select(i => i.CurrentData.Status));	// the pack reached
-			packs[0].OnItemSelect();
-			Program.Command("call csStoryMapDetectPlayMenu.OnPlayContinue");
-			Assert.Equal(csGameManager.SceneState.LOAD_STORY, C.GM().eSceneState);
-			Assert.Equal("01_01_01", C.GM().CheckSwapData<csLoadStorySwapData>().SceMasterId);
 		});
 	}
 
