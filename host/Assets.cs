@@ -100,6 +100,8 @@ public static partial class Program
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/DetectReinvestigationItem", typeof(csStoryResultDetectReinvestigationItem), go =>
 			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csStoryResultDetectReinvestigationItem>(), "OnTouchItem")));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/StoryMapDetectProfile", null, typeof(UIPanel));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/StoryMapDetectItem", null, go =>
+			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csStoryMapDetectItem>(), "OnItemSelect")));
 		// the season's result: on its panel, the side stories it opens (three items, and the places for one, two or three),
 		// and its buttons, the first result's to the map only
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultThiefSeason", null, go => {

@@ -139,7 +139,7 @@ public class JobDetectTests : IDisposable
 	void ToReinvestigation()
 	{
 		StartAtMap();
-		Object.FindObjectsOfType<csStoryMapDetectItem>().Single(i => i.CurrentData.StageID == "01_01_01").OnItemSelect();
+		Program.Command("tap StoryMapDetectItem001");	// the first pack (its sort)
 		Program.Command("call csStoryMapDetectPlayMenu.OnPlayContinue");
 		Read(() => Result<csStoryResultDetectReinvestigation>() && Object.FindObjectsOfType<csStoryResultDetectReinvestigationItem>().Length == 2);
 	}
