@@ -4,7 +4,8 @@
 // the reinvestigation comes before its last scene, where each suspect's scene (data/scenario/detect) may be read, and
 // its last scene leads to the liar: a suspect and one of their statements (t_detect) are chosen, and the pack's good
 // end (ed_type GG, data/scenario/detect) follows when they are the marked liar and lie, else its bad end. A failed
-// pack is retried at the liar once every suspect's scene is read, else at the reinvestigation.
+// pack is retried at the liar once every suspect's scene is read, else at the reinvestigation for the pack's HP
+// (charged when the reinvestigation is asked for from the bad end: the only retry that the server is told of).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -116,7 +117,7 @@ public sealed partial class GameServer
 		u.DetectNext[pack] = perfect ? "scene" : toLiar ? "liar" : "suspect";
 		// a first good end opens the packs whose condition it fulfils
 		var opened = perfect && Solved(u) > solved ? Table("t_sce_stage").Where(s => Col(s, "condition_01") == "clear:" + pack || Col(s, "condition_02") == "clear:" + pack) : new JsonObject[0];
-		return L(With(Hp(u), Coins(u), DetectPoints(u), J("liar_result", perfect ? "Y" : "N", "consumed_return_hp", PackHp(pack), "retry_to_liar", toLiar ? "Y" : "N", "sce_sub_attribute_idx", "")),
+		return L(With(Hp(u), Coins(u), DetectPoints(u), J("liar_result", perfect ? "Y" : "N", "consumed_return_hp", toLiar ? "0" : PackHp(pack), "retry_to_liar", toLiar ? "Y" : "N", "sce_sub_attribute_idx", "")),
 			"liberation_stage", opened.Select(s => J("sce_stage_id", Col(s, "sce_stage_id"), "thumbnail", Col(s, "thumbnail"))));
 	}
 
@@ -132,7 +133,7 @@ public sealed partial class GameServer
 			string pack = s[0].StageId, next = u.DetectNext.GetValueOrDefault(pack, "scene");
 			var scene = s.FirstOrDefault(x => x.Id == u.Scene) ?? s[0];
 			return With(J("sce_stage_id", pack, "sce_master_id", scene.Id, "ed_type", u.DetectEd.GetValueOrDefault(pack, ""), "next_type", next, "consumed_hp", scene["consumed_hp"],
-				"consumed_suspect_hp", u.DetectEd.ContainsKey(pack) ? PackHp(pack) : "0", "initial_consumed_hp", PackHp(pack), "is_purchased", "Y",
+				"consumed_suspect_hp", 0, "initial_consumed_hp", PackHp(pack), "is_purchased", "Y",
 				"good_end_clear", u.DetectEd.GetValueOrDefault(pack) == "GG" ? "Y" : "N", "scene_thumbnail_url", "", "scene_thumbnail_ver", 0, "scene_thumbnail", scene["scene_thumbnail"]));
 		});
 	}
