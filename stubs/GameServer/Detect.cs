@@ -26,7 +26,7 @@ public sealed partial class GameServer
 
 	List<Scene> _detectScenes;
 
-	/// <summary>The scenes of data/scenario/detect: the suspects' scenes and the packs' ends.</summary>
+	/// <summary>The scenes of data/scenario/detect: the suspects' scenes and the packs' ends (SceneOf finds them in the detect title).</summary>
 	List<Scene> DetectScenes()
 	{
 		if (_detectScenes != null)
@@ -77,7 +77,7 @@ public sealed partial class GameServer
 			u.DetectLiar.Remove(id);
 			u.DetectPlay = "";
 		}
-		return u.DetectPlay.StartsWith(id) ? DetectScenes().FirstOrDefault(s => s.Id == u.DetectPlay) : null;
+		return u.DetectPlay.StartsWith(id) ? SceneOf(u.DetectPlay) : null;
 	}
 
 	/// <summary>STEndScene of the detect title: a main scene leads to the next, to the reinvestigation before the pack's last, or to the liar after it; a suspect's scene back to the reinvestigation.</summary>
@@ -86,7 +86,7 @@ public sealed partial class GameServer
 		string pack = id.Length == 14 ? id.Substring(0, 8) : "";
 		var scenes = PackScenes(pack);
 		int at = scenes.FindIndex(s => s.Id == id);
-		if (at < 0 && DetectScenes().All(s => s.Id != id))
+		if (SceneOf(id) == null)
 			throw new Fail(2, "This scene does not exist.");
 		u.Read.Add(id);
 		string next = "suspect";
@@ -179,7 +179,7 @@ public sealed partial class GameServer
 	/// <summary>DTEndReinvestigation (a suspect's scene is played next) and DTEndReinvestigationStage (the pack's next scene).</summary>
 	JsonObject EndReinvestigation(User u, string id, bool suspect)
 	{
-		if (suspect ? DetectScenes().All(s => s.Id != id) : SceneOf(id) == null)
+		if (SceneOf(id) == null)
 			throw new Fail(2, "This scene does not exist.");
 		u.DetectPlay = suspect ? id : "";
 		if (!suspect)

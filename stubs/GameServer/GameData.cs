@@ -82,6 +82,6 @@ public sealed partial class GameServer
 
 	Scene SceneOf(string id)
 	{
-		return _scenes.FirstOrDefault(s => s.Id == id);
+		return _scenes.FirstOrDefault(s => s.Id == id) ?? (Title == "Detect" ? DetectScenes().FirstOrDefault(s => s.Id == id) : null);
 	}
 }
