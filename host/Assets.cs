@@ -113,7 +113,20 @@ public static partial class Program
 			Field<Transform>(go, "_objectButtonContinue").gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(popup, "OnContinue"));
 		});
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/ReadyStory/ReadyStoryPage", typeof(csReadyStoryThiefPage));
-		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectSpeeches", typeof(csStoryResultSpeeches));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectSpeeches", typeof(csStoryResultSpeeches), DetectSpeeches);
+		// the detect results: the reinvestigation's cards in a centred grid in its scroll view, each a button; the liars'
+		// clips; the perfect result's places for the packs it opens
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectReinvestigation", null, go => {
+			Transform grid = Field<UIGrid>(go, "_grid").transform;
+			grid.parent = Field<UIScrollView>(go, "_scrollView").transform;
+			Object.DestroyImmediate(Field<UICenterOnChild>(go, "_centerOnChild").gameObject);
+			Set(go.GetComponent<csStoryResultDetectReinvestigation>(), "_centerOnChild", grid.gameObject.AddComponent<UICenterOnChild>());
+		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/DetectReinvestigationItem", typeof(csStoryResultDetectReinvestigationItem), go =>
+			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csStoryResultDetectReinvestigationItem>(), "OnTouchItem")));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/StoryMapDetectProfile", null, typeof(UIPanel));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/StoryMapDetectItem", null, go =>
+			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csStoryMapDetectItem>(), "OnItemSelect")));
 		// the money result's advice views: the button that shows once the advice is typed goes on to the ready page
 		foreach (string advice in new[] { "StoryResultMoneyDobonAdvice", "StoryResultMoneyGoodNormalAdvice" })
 			EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/" + advice, null, go =>
@@ -303,6 +316,17 @@ public static partial class Program
 			camera.AddComponent<UICamera>();
 			Object.Instantiate(Resources.Load("Scenes/" + name)).name = name;
 		});
+	}
+
+	// The detect statements' slots (three), each a button that selects it, and commits it when selected.
+	static void DetectSpeeches(GameObject go)
+	{
+		csStoryResultSpeechesSubList list = go.GetComponentInChildren<csStoryResultSpeechesSubList>();
+		Set(list, "_speechItems", Enumerable.Range(1, 3).Select(i => {
+			csStoryResultSpeechesSubListItem item = Part<csStoryResultSpeechesSubListItem>(list.transform, "Speech" + i);
+			item.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(item, "OnSelectSpeech"));
+			return item;
+		}).ToArray());
 	}
 
 	// The title's top page: its tap-to-start button's target, and the banner's two textures shown by turns.
