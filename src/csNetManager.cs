@@ -183,10 +183,11 @@ public class csNetManager : MonoBehaviour
 			isValid = onReceive(type, www.text);
 		}
 
-		// 有効な返事がなかった（通信エラー）
+		// 有効な返事がなかった（通信エラー、またはサーバーが断った：その理由を出す）
 		if (!isValid && isForeground)
 		{
-			csPopup.showPopup(ePOPUP_TYPE.OK, csGameManager.GetLocalString("ER000001"), csGameManager.GetLocalString("ER000002"));
+			string reason = string.IsNullOrEmpty(www.error) ? jsoUtil.jsoStringRead(new JSONObject(www.text), "res_message") : "";
+			csPopup.showPopup(ePOPUP_TYPE.OK, csGameManager.GetLocalString("ER000001"), reason.Length > 0 ? reason : csGameManager.GetLocalString("ER000002"));
 		}
 	}
 }

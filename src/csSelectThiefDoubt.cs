@@ -199,8 +199,7 @@ public class csSelectThiefDoubt : MonoBehaviour
     {
         string name;
 
-        // The correct animation plays only when the first answer was chosen.
-        if (_answer01Data.Equals(_selectedData))
+        if (_selectedData.isCorrect)
         {
             name = "DoubtSelectCorrect";
         }
@@ -222,8 +221,7 @@ public class csSelectThiefDoubt : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns false only for an empty reply; a reply that fails the result check returns true but
-    /// plays no animation, so the screen stays locked.
+    /// Returns false for an empty reply or one that fails the result check, so that the error popup shows.
     /// </summary>
     bool receiveData(csNetManager.Url_Type type, string jsonStr)
     {
@@ -246,8 +244,9 @@ public class csSelectThiefDoubt : MonoBehaviour
 
                     break;
             }
+            return true;
         }
 
-        return true;
+        return false;
     }
 }

@@ -29,21 +29,24 @@ public class JobDoubtTests : IDisposable
 		Directory.Delete(_dir, true);
 	}
 
-	// The right answer earns a coin and the group's perfect result three more; the wrong one earns nothing, and
-	// the group result closes at once. Either way the story goes on along the answer's link, then past the result.
+	// The right answer (the second) plays its animation and earns a coin and the group's perfect result three more;
+	// the wrong one plays its own and earns nothing, and the group result closes at once. Either way the story goes on
+	// along the answer's link, then past the result.
 	[Theory]
-	[InlineData("OnSelect01", "The guard's keys were still warm in his pocket.", 104)]
-	[InlineData("OnSelect02", "The curator only shook her head; she had been away all night.", 100)]
-	public void NewPlayerAnswersTheStorysDoubt(string answer, string nextRow, int coins)
+	[InlineData("OnSelect02", "DoubtSelectCorrect", "The guard's keys were still warm in his pocket.", 104)]
+	[InlineData("OnSelect01", "DoubtSelectInCorrect", "The curator only shook her head; she had been away all night.", 100)]
+	public void NewPlayerAnswersTheStorysDoubt(string answer, string clip, string nextRow, int coins)
 	{
 		ToDoubtScene();
 		Program.Command("call csRegistNamePopup.OnOk");	// the guest name the popup offers
 		Until(() => Story().Row.Page == csStory.PageType.SELECT_DOUBT, Tap);
 		csSelectThiefDoubt doubt = Object.FindObjectOfType<csSelectThiefDoubt>();
-		Assert.Equal(new[] { "Who let the thief into the gallery?", "The guard", "The curator" }, Labels(doubt, "_labelQuestion", "LabelSelect01", "LabelSelect02"));
+		Assert.Equal(new[] { "Who let the thief into the gallery?", "The curator", "The guard" }, Labels(doubt, "_labelQuestion", "LabelSelect01", "LabelSelect02"));
 
 		Program.Frames(20);	// the question's show animation
 		Program.Command("call csSelectThiefDoubt." + answer);
+		Until(() => ShownClip(doubt) != "DoubtSelectShow");
+		Assert.Equal(clip, ShownClip(doubt));
 		Until(() => Story().Row.Content == nextRow);
 		Until(() => Story().Row.Page == csStory.PageType.DOUBT_GROUP_RESULT, Tap);
 		Until(() => Story().Row.SmallId == "8");
@@ -51,6 +54,24 @@ public class JobDoubtTests : IDisposable
 		Assert.Equal(coins, C.GM().GameInfo.StatusInfo.Coin);
 		Assert.Null(Object.FindObjectOfType<csSelectThiefDoubtResult>());
 		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
+	}
+
+	// An answer the server refuses (the staff have moved the player's story on meanwhile) is told with the server's
+	// message, and no answer animation plays.
+	[Fact]
+	public void RefusedAnswerShowsTheServersMessage()
+	{
+		ToDoubtScene();
+		Program.Command("call csRegistNamePopup.OnOk");
+		Until(() => Story().Row.Page == csStory.PageType.SELECT_DOUBT, Tap);
+		csSelectThiefDoubt doubt = Object.FindObjectOfType<csSelectThiefDoubt>();
+		Program.Frames(20);
+		Post("StaffJumpScene", "sce_master_id", "01_01_01_01_01");
+		Program.Command("call csSelectThiefDoubt.OnSelect02");
+		Until(() => GameRun.Popups().Length == 1);
+
+		Assert.Equal("This question is not in the scene you are reading.", GameRun.Popups()[0].lbMessage.GetComponent<UILabel>().text);
+		Assert.Equal("DoubtSelectShow", ShownClip(doubt));
 	}
 
 	// A new player's name: the popup the story opens refuses a name that is not Japanese, then registers one that
@@ -175,6 +196,11 @@ public class JobDoubtTests : IDisposable
 	static void Type<T>(string field, string text) where T : Component
 	{
 		((UIInput)typeof(T).GetField(field).GetValue(Object.FindObjectOfType<T>())).value = text;
+	}
+
+	static string ShownClip(csSelectThiefDoubt doubt)
+	{
+		return ((Animation)typeof(csSelectThiefDoubt).GetField("_showAnimation", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(doubt)).clip.name;
 	}
 
 	// The alert label of the open popup.

@@ -214,6 +214,8 @@ public sealed partial class GameServer
 				.FirstOrDefault(x => Col(x.Select, "choice_info_master_id") == r["choice_info_master_id"]);
 			if (choice == null)
 				throw new Fail(4, "This question does not exist.");
+			if (choice.Scene.Id != u.Scene && !u.Read.Contains(choice.Scene.Id))
+				throw new Fail(21, "This question is not in the scene you are reading.");
 			bool right = Col(choice.Select, "is_correct") == "Y";
 			u.DoubtAnswers[choice.Scene.Id + "|" + Col(choice.Select, "choice_local_id")] = right;
 			u.FreeCoin += right ? DoubtCoin : 0;
