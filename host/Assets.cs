@@ -302,9 +302,9 @@ public static partial class Program
 		Clip(doubt, "_showAnimation", "DoubtSelectCorrect", 0.5f, "finishedHideAnimation");
 		Clip(doubt, "_showAnimation", "DoubtSelectInCorrect", 0.5f, "finishedHideAnimation");
 		Set(doubt, "_prefabEffect", Resources.Load("Project/Thief/Prefabs/Story/SelectThiefDoubtSemiResult"));
-		// not in the asset: the page's parts are the page's (csStory.Awake takes them), the reload and the money
-		// title's page are loaded when needed
-		foreach (string field in new[] { "_userStatusView", "_reloadStory", "_moneyReload", "_downloadManager" })
+		// not in the asset: the page's parts are the page's (csStory.Awake takes them, its menu too), the reload and
+		// the money title's page are loaded when needed
+		foreach (string field in new[] { "_userStatusView", "_optionMenu", "_reloadStory", "_moneyReload", "_downloadManager" })
 			Unset(go.GetComponent<csStory>(), field);
 		// the touches on the story go to the story as its messages (the checker is the story's, not the choices')
 		csStoryTouchChecker touch = go.GetComponentInChildren<csStoryTouchChecker>();
@@ -350,13 +350,19 @@ public static partial class Program
 			view.transform.parent = draw.transform;
 	}
 
-	// The story's page: the story sets itself on it; the thief's has no money menu.
+	// The story's page: the story sets itself on it; the thief's has no money menu. Its menu is the thief's, on its
+	// panel, with its "Menu" clip (opening starts at the clip's start and finishes at its end; closing plays it back).
 	static void StoryPage(GameObject go)
 	{
 		go.AddComponent<UIPanel>();	// the status view's panel (csStoryUserStatusView.Start takes it; Show/HideStatusView fade it)
 		BackRefs(go);
 		foreach (string field in new[] { "_story", "_optionMenu", "_optionMoneyMenu" })
 			Unset(go.GetComponent<csStoryUserStatusView>(), field);
+		csStoryMenuThief menu = Child<csStoryMenuThief>(go.transform, "_optionMenu");
+		Set(go.GetComponent<csStoryUserStatusView>(), "_optionMenu", menu);
+		Set(menu, "_panel", Child<UIPanel>(menu.transform, "_panel"));
+		Clip(menu, "_aniOpen", "Menu", 0.5f);
+		menu.animation.GetClip("Menu").events = new[] { new AnimationEvent { functionName = "evAniOpenStart", time = 0f }, new AnimationEvent { functionName = "evAniOpenFinish", time = 0.5f } };
 	}
 
 	// The parts of a prefab that refer back to a part above them, as the asset holds them (the builder gave each

@@ -5,7 +5,8 @@
 // name the game asks for; clips made here have length 0, so their play ends at the next frame. A clip that the
 // prefab's asset holds (Animation.AddClip in a prefab setup) has its length and its animation events: as a
 // playing state's time passes an event, the event's function is sent (SendMessage) to the animation's object,
-// in the frame's animation step (EngineLoop.RunFrame calls Animation.Tick after the coroutines).
+// in the frame's animation step (EngineLoop.RunFrame calls Animation.Tick after the coroutines); played backwards,
+// as its time passes the event going down.
 using System;
 using System.Collections.Generic;
 namespace UnityEngine
@@ -55,7 +56,7 @@ namespace UnityEngine
 				float from = _time;
 				_time += (Time.time - _syncedAt) * _speed;
 				foreach (AnimationEvent e in clip.events)
-					if (e.time <= _time && (e.time > from || e.time == 0f && from == 0f && !started)) passed.Add(e.functionName);
+					if (_speed < 0f ? e.time >= _time && e.time < from : e.time <= _time && (e.time > from || e.time == 0f && from == 0f && !started)) passed.Add(e.functionName);
 				started = true;
 				if (wrapMode != WrapMode.Loop && (_time > clip.length || _time < 0f))
 				{
