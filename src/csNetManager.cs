@@ -133,6 +133,10 @@ public class csNetManager : MonoBehaviour
 		}
 		// ユーザー識別（リクエストが自分で送るものはそのまま）
 		UserInfo user = C.GM().GameInfo.UserInfo;
+		if (string.IsNullOrEmpty(user.Uuid))
+		{
+			user.Uuid = PlayerPrefs.GetString("ID");	// 機種変更で消された後も端末のID（csGameInfo.getGUID が保存したもの）
+		}
 		string[] identity = { "user_id", user.UserID, "uuid", user.Uuid, "device", C.getDevice(), "app_version", Extras.GetAppVersion() };
 		for (int i = 0; i < identity.Length; i += 2)
 		{

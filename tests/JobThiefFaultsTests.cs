@@ -41,6 +41,43 @@ public class JobThiefFaultsTests : IDisposable
 		NoException();
 	}
 
+	// The old device issues its transfer code; a new device (on the same server) enters it and, in the same run,
+	// logs in again as the old device's user.
+	[Fact]
+	public void MovedDeviceLogsInAsTheMovedUser()
+	{
+		NewPlayer();
+		ToHelp();
+		string oldUser = C.GM().GameInfo.UserInfo.UserID;
+		Program.Command("call csHelpPage.OnMoveDevice");
+		Type<csMoveDevicePage>("inputAuthPass", "1234");
+		Program.Command("call csMoveDevicePage.OnOk");
+		GameRun.Until(() => GameRun.Popups().Any(p => p.lbMessage.GetComponent<UILabel>().text == "Copied."));
+		EngineLoop.Reset();
+		_server.Stop();	// the server keeps its users for the next device
+
+		string oldDir = _dir;
+		_dir = Path.Combine(Path.GetTempPath(), "thief-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(_dir);
+		File.Copy(Path.Combine(oldDir, "server.json"), Path.Combine(_dir, "server.json"));
+		Directory.Delete(oldDir, true);
+		NewPlayer();
+		ToHelp();
+		Assert.NotEqual(oldUser, C.GM().GameInfo.UserInfo.UserID);
+		Program.Command("call csHelpPage.OnMoveDeviceTop");
+		Program.Command("call csMoveDeviceTop.OnMoveDevicePopup");
+		Type<csMoveDevicePopup>("inputAuthCode", (long.Parse(oldUser) + 666666666).ToString());
+		Type<csMoveDevicePopup>("inputAuthPass", "1234");
+		Program.Command("call csMoveDevicePopup.OnOk");
+		GameRun.Until(() => GameRun.Popups().Length == 1 && GameRun.Popups()[0].lbMessage.GetComponent<UILabel>().text == "Move the data to this device?");
+		Program.Command("tap imgbtnOk");
+		GameRun.Until(() => Application.loadedLevelName == "Login");
+		GameRun.Until(() => C.GM().GameInfo.UserInfo.UserID != "");
+
+		Assert.Equal(oldUser, C.GM().GameInfo.UserInfo.UserID);
+		NoException();
+	}
+
 	// --- the way there ---
 
 	// A new player: the terms agreed, on into the first story.
@@ -51,6 +88,20 @@ public class JobThiefFaultsTests : IDisposable
 		GameRun.Until(() => Object.FindObjectOfType<csCheckTermPopup>() != null);
 		Program.Command("tap _toggleCheck");
 		Program.Command("call csCheckTermPopup.OnOK");
+	}
+
+	// From the story's menu, the help scene.
+	static void ToHelp()
+	{
+		GameRun.Until(() => Application.loadedLevelName == "Story");
+		Program.Command("call csStory.OnHelp");
+		GameRun.Until(() => Object.FindObjectOfType<csHelpPage>() != null);
+	}
+
+	// The player types into the popup's input field.
+	static void Type<T>(string field, string text) where T : Component
+	{
+		((UIInput)typeof(T).GetField(field).GetValue(Object.FindObjectOfType<T>())).value = text;
 	}
 
 	static void NoException()
