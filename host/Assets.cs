@@ -135,6 +135,8 @@ public static partial class Program
 		});
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/ThiefGachaStardustPlusEffect", null, typeof(csStoryTranslate));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/SharePopup", null, typeof(UIPanel));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/ShareSnsPopup", null, typeof(UIPanel));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/ReviewPleasePopup", null, typeof(UIPanel));
 		// the age asked before the first purchase: its year and month wheels, each a wrap of rows that it centres
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/SelectAgePopup", null, go => {
 			foreach (string wheel in new[] { "01", "02" }) {
@@ -351,10 +353,11 @@ public static partial class Program
 	}
 
 	// The story's page: the story sets itself on it; the thief's has no money menu. Its menu is the thief's, on its
-	// panel, with its "Menu" clip (opening starts at the clip's start and finishes at its end; closing plays it back).
+	// panel, with its "Menu" clip (opening starts at the clip's start and finishes at its end; closing plays it back),
+	// one of the page's menu objects, shown with the page (a popup shown holds the story's rows back).
 	static void StoryPage(GameObject go)
 	{
-		go.AddComponent<UIPanel>();	// the status view's panel (csStoryUserStatusView.Start takes it; Show/HideStatusView fade it)
+		go.AddComponent<UIPanel>().alpha = 0f;	// the status view's panel (csStoryUserStatusView.Start takes it; Show/HideStatusView fade it), hidden until a row shows it
 		BackRefs(go);
 		foreach (string field in new[] { "_story", "_optionMenu", "_optionMoneyMenu" })
 			Unset(go.GetComponent<csStoryUserStatusView>(), field);
@@ -362,6 +365,8 @@ public static partial class Program
 		Set(go.GetComponent<csStoryUserStatusView>(), "_optionMenu", menu);
 		Set(menu, "_panel", Child<UIPanel>(menu.transform, "_panel"));
 		Clip(menu, "_aniOpen", "Menu", 0.5f);
+		Set(go.GetComponent<csStoryUserStatusView>(), "_objMenuObjs", new[] { menu.gameObject });
+		menu.gameObject.SetActive(false);
 		menu.animation.GetClip("Menu").events = new[] { new AnimationEvent { functionName = "evAniOpenStart", time = 0f }, new AnimationEvent { functionName = "evAniOpenFinish", time = 0.5f } };
 	}
 

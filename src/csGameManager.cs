@@ -524,6 +524,9 @@ public class csGameManager : SingletonMonoBehaviour<csGameManager>
 		user.LastName = jsoUtil.jsoStringRead(jso, "res_data", "last_name");
 		user.RegistName = jsoUtil.jsoStringRead(jso, "res_data", "regist_name");
 		user.NickName = jsoUtil.jsoStringRead(jso, "res_data", "nick_name");
+		// the age given before the first purchase, kept by the server (empty until then)
+		user.Age = jsoUtil.jsoStringRead(jso, "res_data", "age");
+		user.PayPossibleLimit = jsoUtil.jsoIntRead(jso, "res_data", "paypossible");
 
 		// ログインボーナス (an empty id means none is due)
 		LoginBonusInfo bonus = gameInfo.LoginbonusInfo;

@@ -418,6 +418,13 @@ public class csStoryMapThiefSideStoryPage : csStoryMapThiefMapBase
 			bool isRead = jsoUtil.jsoStringRead(jso, "res_data", "ss_list", i, "read_flag").Equals("Y");
 			int consumeCoin = jsoUtil.jsoIntRead(jso, "res_data", "ss_list", i, "consumed_coin");
 			bool isPurchased = jsoUtil.jsoStringRead(jso, "res_data", "ss_list", i, "is_purchased").Equals("Y");
+			if (!string.IsNullOrEmpty(investigationTimeStr))
+			{
+				flag = true;
+				StoryInfoThief storyInfo = this.GM.GameInfo.getCurrentStoryInfo<StoryInfoThief>();
+				storyInfo.InvestigationSceMasterId = refreshMasterId;
+				storyInfo.InvestigationTimeStr = investigationTimeStr;
+			}
 			using (List<GameObject>.Enumerator enumerator = this._itemList.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
@@ -431,7 +438,6 @@ public class csStoryMapThiefSideStoryPage : csStoryMapThiefMapBase
 				}
 			}
 		}
-		// The flag is never set here, so the stored investigation id and time are always cleared.
 		if (!flag)
 		{
 			StoryInfoThief currentStoryInfo = this.GM.GameInfo.getCurrentStoryInfo<StoryInfoThief>();

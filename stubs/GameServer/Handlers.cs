@@ -12,9 +12,9 @@ using System.Xml.Linq;
 
 public sealed partial class GameServer
 {
-	// The client's HP charge buys this item id directly (csHpChargePopupBase), priced per HP.
+	// The client's HP charge buys this item id directly (csHpChargePopupBase), priced per HP as the client shows it: a coin each.
 	const string HpChargeItem = "10000";
-	const int HpChargePrice = 20;
+	const int HpChargePrice = 1;
 	// n_idx, notice_type, title, content, item_id
 	static readonly string[][] Notices = {
 		new[] { "1", "N", "Welcome", "Thank you for playing.", "" },
@@ -122,7 +122,7 @@ public sealed partial class GameServer
 		case "STGetSideScenario":
 			u = r.User;
 			string id = r["stage_id"].Length > 0 ? r["stage_id"] : r["sce_master_id"];
-			scene = SceneOf(id) ?? (u.Scene.StartsWith(id) && id.Length > 0 ? SceneOf(u.Scene) : _scenes.FirstOrDefault(s => s.StageId == id));
+			scene = SceneOf(id) ?? (u.Scene.StartsWith(id) && id.Length > 0 ? SceneOf(u.Scene) : _scenes.FirstOrDefault(s => s.StageId == id)) ?? SideSceneOf(u, id);
 			if (scene == null)
 				throw new Fail(2, "This scene does not exist.");
 			return Scenario(u, scene, r["retry"] != "Y");
@@ -162,14 +162,14 @@ public sealed partial class GameServer
 				? Table("t_sce_stage").Where(s => Col(s, "page_group") == "S" && Col(s, "sce_stage_id").StartsWith(scene.SeasonId)).Select(s => J("sce_stage_id", Col(s, "sce_stage_id")))
 				: new JsonObject[0];
 			return With(Hp(u), SceneInfo(u.Scene), Coins(u), J("moviereward_view_limit", 3 - u.MovieRewards, "season_clear_cnt", u.PlayCount[scene.Id],
-				"final_season_flag", Next(scene).Length == 0 ? "Y" : "N", "mission_review_idx", "", "mission_sns_idx", ""),
+				"final_season_flag", Next(scene).Length == 0 ? "Y" : "N", "mission_review_idx", opened.Any() ? scene.SeasonId : "",
+				"mission_sns_idx", opened.Any() ? Id(Missions().First(m => Col(m, "mission_type") == "share")) : ""),
 				L(J(), "doubt_outcome", new JsonObject[0]), L(J(), "open_ss_list", opened));
 		case "STEndStage":
 		case "STEndRoute":
 			return With(Hp(r.User), SceneInfo(r.User.Scene), Coins(r.User));
 		case "STEndSideScene":
-			r.User.Read.Add(r["sce_master_id"]);
-			return J("certify_cnt", 0, "charainfo_cnt", 0, "remember_cnt", 0, "item_id", "", "item_cnt", 0);
+			return EndSideScene(r.User, r["sce_master_id"]);
 		case "STDoOverAgain":
 			u = r.User;
 			scene = SceneOf(u.Scene);
@@ -189,7 +189,7 @@ public sealed partial class GameServer
 
 		// ---- side story ----
 		case "SSStoryState":
-			return L(J("mission_flag", "N", "unread_notice_cnt", UnreadNotices(r.User)), "ss_list", new JsonObject[0]);
+			return SideStoryState(r.User);
 		case "SSInquireToMoe":
 			return J("remain_time", 0);
 
@@ -254,8 +254,9 @@ public sealed partial class GameServer
 			if (u.LoginGachaDay == Today())
 				throw new Fail(6, "The login gacha has already been drawn today.");
 			u.LoginGachaDay = Today();
-			u.FreeCoin += 1;
-			return With(Coins(u), J("tarot_id", 1, "text", "A small fortune.", "coin", 1));
+			int drawn = LoginDrawCoin(u);
+			u.FreeCoin += drawn;
+			return With(Coins(u), J("tarot_id", 1, "text", "A small fortune.", "coin", drawn));
 		case "GachaDoStardustGacha":
 			u = r.User;
 			int bet = r["bet"] == "10" ? 10 : 1;
@@ -305,7 +306,8 @@ public sealed partial class GameServer
 			if (!DateTime.TryParseExact(r["birth_year"], "yyyyMMdd", null, System.Globalization.DateTimeStyles.None, out birth))
 				throw new Fail(14, "Please choose your birthday.");
 			int age = DateTime.Today.Year - birth.Year - (DateTime.Today.DayOfYear < birth.DayOfYear ? 1 : 0);
-			return J("age", age, "paypossible", age < 16 ? 5000 : age < 20 ? 10000 : 1000000);
+			r.User.Age = age.ToString();
+			return J("age", age, "paypossible", PayPossible(r.User));
 		case "PaymentCoinRecord":
 			u = r.User;
 			return L(J("current_user_coin", u.FreeCoin + u.ChargeCoin, "coin_record_cnt", u.CoinRecords.Count), "total_coin_record_cnt", "coin_record",
@@ -393,7 +395,7 @@ public sealed partial class GameServer
 	JsonObject Status(User u)
 	{
 		return With(Coins(u), UserItems(u), SceneInfo(u.Scene), Hp(u), J("level", 1, "pt", 0, "last_purchase_date", u.LastPurchaseDate, "sce_status", "",
-			"first_name", u.FirstName, "last_name", u.LastName, "regist_name", u.NameRegistered ? "Y" : "N", "nick_name", u.FirstName,
+			"age", u.Age, "paypossible", PayPossible(u), "first_name", u.FirstName, "last_name", u.LastName, "regist_name", u.NameRegistered ? "Y" : "N", "nick_name", u.FirstName,
 			"loginbonus_bonus_id", "", "loginbonus_daydiff", 0, "loginbonus_dayscount", 0, "loginbonus_content", "", "loginbonus_thumbnail", "",
 			"loginbonus_complete", "N", "loginbonus_itemscount", 0, "loginbonus_itemscount_before", 0));
 	}
@@ -404,13 +406,11 @@ public sealed partial class GameServer
 		var current = SceneOf(u.Scene);
 		var d = With(Status(u), J("investigation_sce_id", "", "investigation_time", "", "unread_notice_cnt", UnreadNotices(u),
 			"badge_gacha_login_cnt", u.LoginGachaDay == Today() ? 0 : 1, "badge_gacha_stardust_cnt", u.StardustTicket > 0 ? 1 : 0,
-			"badge_gacha_mission_cnt", MissionsToReceive(u), "focus_stage_id", current == null ? "" : current.StageId, "focus_ss_stage_id", "",
-			"moviereward_view_limit", 3 - u.MovieRewards, "new_sidestory_flag", "N", "map_first_time", u.Read.Count == 0 ? "Y" : "N"),
+			"badge_gacha_mission_cnt", MissionsToReceive(u), "focus_stage_id", current == null ? "" : current.StageId,
+			"moviereward_view_limit", 3 - u.MovieRewards, "map_first_time", u.Read.Count == 0 ? "Y" : "N"),
 			MissionPopup(u));
 		L(d, "stage_list", StageList(u));
-		L(d, "side_info", new JsonObject[0]);
-		L(d, "side_pickup_info", new JsonObject[0]);
-		L(d, "pickup_side", new JsonObject[0]);
+		SideViews(u, d);
 		L(d, "season_list", _scenes.Select(s => s.SeasonId).Distinct().Select(season => J("sce_season_id", season, "is_purchased", "Y",
 			"season_state", StageList(u).Any(s => s["sce_stage_id"].ToString().StartsWith(season) && s["stage_status"].ToString() != "locked") ? "unlock" : "locked",
 			"progress", Progress(u, _scenes.Where(s => s.SeasonId == season)))));
@@ -542,7 +542,7 @@ public sealed partial class GameServer
 	JsonObject MissionPopup(User u)
 	{
 		var cleared = Missions().Where(m => Cleared(u, m) && u.AnnouncedMissions.Add(Id(m))).Select(m => J("id", Id(m), "title", Col(m, "title"))).ToList();
-		return L(J("pop_id", "", "pop_kind", ""), "mission_cnt", "mission", cleared);
+		return L(cleared.Count == 0 ? Offer(u) : J("pop_id", "", "pop_kind", ""), "mission_cnt", "mission", cleared);
 	}
 
 	static int UnreadNotices(User u)

@@ -16,7 +16,8 @@ public sealed partial class GameServer
 		public string Id, FirstName = "", LastName = "", FavoCharNo = "0", PushStatus = "1", LastPurchaseDate = "";
 		public int FreeCoin = 100, ChargeCoin, ShareCount, MovieRewards;
 		public bool TutorialDone, NameRegistered;
-		public string LoginGachaDay = "";
+		public string LoginGachaDay = "", Age = "";
+		public int LoginDraws;
 		public readonly Dictionary<string, int> Items = new Dictionary<string, int>(), Packages = new Dictionary<string, int>();
 		public readonly HashSet<string> NonConsumables = new HashSet<string>();
 		public int StardustTicket, DoubtChain;
@@ -30,6 +31,8 @@ public sealed partial class GameServer
 		public readonly List<string[]> Sioris = new List<string[]>();
 		public readonly HashSet<string> ReceivedMissions = new HashSet<string>(), AnnouncedMissions = new HashSet<string>();
 		public readonly HashSet<string> ReceivedNotices = new HashSet<string>();
+		/// <summary>The map's offers made (pop_kind: SNS, REVIEW), once each.</summary>
+		public readonly HashSet<string> Offers = new HashSet<string>();
 		public readonly List<string[]> CoinRecords = new List<string[]>();
 
 		[JsonInclude] int _hp = MaxHp;
