@@ -171,6 +171,14 @@ public static partial class Program
 			Clip(effect, "_anim", "DoubtSelectSemiResultGood", 1.5f, "evAniFinished");
 			Clip(effect, "_anim", "DoubtSelectSemiResultFault", 1.5f, "evAniFinished");
 		});
+		// what a side story's end unlocked: on its panel, shown by its own clip, whose end closes it
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/GetCharaInfoPopup", typeof(csStoryThiefCharaInfoGetPopup), go => {
+			go.AddComponent<UIPanel>();
+			Animation anim = go.AddComponent<Animation>();
+			anim.AddClip(new AnimationClip { length = 1.5f, events = new[] { new AnimationEvent { functionName = "evAniFinished", time = 1.5f } } }, "GetInfo");
+			anim.clip = anim.GetClip("GetInfo");
+			anim.playAutomatically = true;
+		});
 		// the name, serial code and move-device popups: their panels, and the labels their inputs write and their alerts
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/RegistNamePopup", null, go => {
 			go.AddComponent<UIPanel>();

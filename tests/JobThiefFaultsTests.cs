@@ -104,9 +104,10 @@ public class JobThiefFaultsTests : IDisposable
 		Program.Command("call csAnotherStoryListItem.OnPressedThumbnailPlayButton");
 		GameRun.Until(() => Story() != null && Story().Row.Idx == 1);
 		Assert.Equal("The night before the theft, the thief walked past the gallery twice.", Story().Row.Content);
-		Until(() => Object.FindObjectOfType<csStoryThiefCharaInfoGetPopup>() != null, Tap);
-		Program.Command("call csStoryThiefCharaInfoGetPopup.OnClose");
-		GameRun.Until(() => Object.FindObjectOfType<csAnotherStoryListItem>() != null);
+		Until(() => Object.FindObjectOfType<csStoryThiefCharaInfoGetPopup>() != null, Tap);	// the end: what it unlocked
+		GameRun.Until(() => Object.FindObjectOfType<csStoryThiefCharaInfoGetPopup>().transform.Find("_labelTestimony").GetComponent<UILabel>().text != "");
+		Assert.Equal(csGameManager.GetString("ST000031").Replace("@d", "1"), Object.FindObjectOfType<csStoryThiefCharaInfoGetPopup>().transform.Find("_labelTestimony").GetComponent<UILabel>().text);
+		GameRun.Until(() => Application.loadedLevelName == "StoryMap" && Object.FindObjectOfType<csAnotherStoryListItem>() != null);	// the map's side view again
 
 		Assert.False(Object.FindObjectOfType<csAnotherStoryListItem>().AnotherMasterData.IsUnRead);
 		NoException();
@@ -135,6 +136,7 @@ public class JobThiefFaultsTests : IDisposable
 		_server = Program.Start(_dir);	// the player comes back, into that scene
 		GameRun.Until(() => Story() != null && Story().Row.Idx == 1);
 		Until(() => Object.FindObjectOfType<csStoryResultThiefSeason>() != null, Tap);
+		Program.Frames(2);	// its fade-in starts
 		GameRun.Until(() => Object.FindObjectOfType<csStoryResultThiefSeason>().GetComponent<UIPanel>().alpha == 1);
 		Program.Frames(2);	// its fade-in ends, and its buttons take taps
 	}

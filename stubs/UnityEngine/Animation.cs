@@ -88,6 +88,9 @@ namespace UnityEngine
 		}
 
 		public WrapMode wrapMode { get; set; }
+		/// Plays the default clip once its object is first active (off unless the prefab's asset sets it; EngineLoop starts it).
+		public bool playAutomatically { get; set; }
+		[NonSerialized] internal bool autoPlayed;
 
 		public AnimationState this[string name] { get { return State(name); } }
 

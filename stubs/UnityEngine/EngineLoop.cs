@@ -174,6 +174,8 @@ namespace UnityEngine
 			bool active = go.activeInHierarchy;
 			foreach (Component c in go.components.ToArray())
 			{
+				var anim = c as Animation;
+				if (anim != null && active && anim.playAutomatically && !anim.autoPlayed) { anim.autoPlayed = true; anim.Play(); }
 				var b = c as MonoBehaviour;
 				if (b == null || b.destroyed) continue;
 				if (active && go.activeInHierarchy)
