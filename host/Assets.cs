@@ -362,10 +362,10 @@ public static partial class Program
 
 	// The story's page: the story sets itself on it; the thief's has no money menu. Its menu is the thief's, on its
 	// panel, with its "Menu" clip (opening starts at the clip's start and finishes at its end; closing plays it back),
-	// one of the page's menu objects, shown with the page (a popup shown holds the story's rows back).
+	// hidden while closed: the page's menu button shows it and opens it, and it hides once closed.
 	static void StoryPage(GameObject go)
 	{
-		go.AddComponent<UIPanel>().alpha = 0f;	// the status view's panel (csStoryUserStatusView.Start takes it; Show/HideStatusView fade it), hidden until a row shows it
+		go.AddComponent<UIPanel>();	// the status view's panel (csStoryUserStatusView.Start takes it; Show/HideStatusView fade it)
 		BackRefs(go);
 		foreach (string field in new[] { "_story", "_optionMenu", "_optionMoneyMenu" })
 			Unset(go.GetComponent<csStoryUserStatusView>(), field);
@@ -373,9 +373,14 @@ public static partial class Program
 		Set(go.GetComponent<csStoryUserStatusView>(), "_optionMenu", menu);
 		Set(menu, "_panel", Child<UIPanel>(menu.transform, "_panel"));
 		Clip(menu, "_aniOpen", "Menu", 0.5f);
-		Set(go.GetComponent<csStoryUserStatusView>(), "_objMenuObjs", new[] { menu.gameObject });
-		menu.gameObject.SetActive(false);
 		menu.animation.GetClip("Menu").events = new[] { new AnimationEvent { functionName = "evAniOpenStart", time = 0f }, new AnimationEvent { functionName = "evAniOpenFinish", time = 0.5f } };
+		menu.gameObject.SetActive(false);
+		UIPlayAnimation button = Child<UIPlayAnimation>(go.transform, "BtnMenu");
+		button.target = menu.animation;
+		button.clipName = "Menu";
+		button.ifDisabledOnPlay = AnimationOrTween.EnableCondition.EnableThenPlay;
+		button.disableWhenFinished = AnimationOrTween.DisableCondition.DisableAfterReverse;
+		button.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(menu, "OnOpenClose"));
 	}
 
 	// The parts of a prefab that refer back to a part above them, as the asset holds them (the builder gave each

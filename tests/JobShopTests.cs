@@ -19,8 +19,8 @@ public class JobShopTests : IDisposable
 		Directory.Delete(_dir, true);
 	}
 
-	// The shop lists the server's coin packs; the tickets are bought with coins that the server charges. With
-	// too few coins left, a second try offers the coin tab instead, where buying coins asks the age first and
+	// The shop lists the server's coin packs; the tickets are bought with coins that the server charges. When
+	// the coins run short, the next try offers the coin tab instead, where buying coins asks the age first and
 	// then the store, which answers unpaid: nothing is credited.
 	[Fact]
 	public void ShopSellsTheTicketsForCoins()
@@ -33,21 +33,24 @@ public class JobShopTests : IDisposable
 
 		Program.Command("call csShopPage.OnTabItem");
 		GameRun.Until(() => GameObject.Find("ItemItem0000") != null);
-		Assert.Equal(101, C.GM().GameInfo.StatusInfo.Coin);	// 100, and 1 from the map's login draw
-		Program.Command("tap ItemItem0000");	// "5 tickets" for 100 coins
-		Program.Command("call csPopup.OnYes");
-		GameRun.Until(() => C.GM().GameInfo.StatusInfo.Coin != 101);
-		Assert.Equal(1, C.GM().GameInfo.StatusInfo.Coin);
+		Assert.Equal(200, C.GM().GameInfo.StatusInfo.Coin);	// 100, and 100 from the map's login draw
+		foreach (int left in new[] { 100, 0 })
+		{
+			Program.Command("tap ItemItem0000");	// "5 tickets" for 100 coins
+			Program.Command("call csPopup.OnYes");
+			GameRun.Until(() => C.GM().GameInfo.StatusInfo.Coin == left);
+			Assert.Equal(left, C.GM().GameInfo.StatusInfo.Coin);
 
-		Program.Frames(10);	// the question closes
-		Program.Command("call csPopup.OnOk");	// the thanks
-		GameRun.Until(() => GameRun.Popups().Length == 0 && GameObject.Find("ItemItem0000") != null);
+			Program.Frames(10);	// the question closes
+			Program.Command("call csPopup.OnOk");	// the thanks
+			GameRun.Until(() => GameRun.Popups().Length == 0 && GameObject.Find("ItemItem0000") != null);
+		}
 		Program.Command("tap ItemItem0000");
 		Program.Command("call csPopup.OnYes");	// "not enough coins: buy some?"
 		Assert.NotNull(Object.FindObjectOfType<csShopGem>());	// the coin tab instead
 		Assert.Null(Object.FindObjectOfType<csShopItem>());
 		Program.Frames(30);
-		Assert.Equal(1, C.GM().GameInfo.StatusInfo.Coin);
+		Assert.Equal(0, C.GM().GameInfo.StatusInfo.Coin);
 
 		Program.Command("tap GemItem0001");	// 100 coins
 		Program.Command("call csAgeVerificationPopup.OnSelectYear");
@@ -61,7 +64,7 @@ public class JobShopTests : IDisposable
 		Program.Command("tap GemItem0001");
 		Assert.True(C.GM().BuyCoin.IsWorking);
 		GameRun.Until(() => !C.GM().BuyCoin.IsWorking);
-		Assert.Equal(1, C.GM().GameInfo.StatusInfo.Coin);
+		Assert.Equal(0, C.GM().GameInfo.StatusInfo.Coin);
 		Assert.False(PaymentChacker.ProductInfoCheck());	// no receipt to send
 		NoException();
 	}
@@ -99,7 +102,7 @@ public class JobShopTests : IDisposable
 		GameRun.Until(() => draw == null);
 
 		Assert.Equal(0, items.StardustTicket);
-		Assert.Equal(102, C.GM().GameInfo.StatusInfo.Coin);	// 100, the login draw's 1, this draw's 1
+		Assert.Equal(201, C.GM().GameInfo.StatusInfo.Coin);	// 100, the login draw's 100, this draw's 1
 		NoException();
 	}
 

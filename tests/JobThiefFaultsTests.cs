@@ -19,29 +19,26 @@ public class JobThiefFaultsTests : IDisposable
 		Directory.Delete(_dir, true);
 	}
 
-	// The story's menu, on the page's header that a row shows (the story waits there): it opens, closes again, and its
-	// map button takes the player to the map.
+	// The story's menu: the page's menu button shows and opens it (the story waits while it is open), it closes and
+	// hides again, and its map button takes the player to the map.
 	[Fact]
 	public void StorysMenuOpensClosesAndGoesToTheMap()
 	{
-		_dir = GameRun.ReturningPlayerDir();
-		_server = GameRun.StartAtStoryMap(_dir);
-		GameRun.Until(() => Object.FindObjectOfType<csCenterOnChildScale>().centeredObject != null);
-		Object.FindObjectOfType<csCenterOnChildScale>().centeredObject.GetComponent<csStoryMapThiefViaCoverFlowItem>()._playBtn._button.SendMessage("OnClick");
+		NewPlayer();
 		GameRun.Until(() => Story() != null && Story().Row.Idx == 1);
-		Until(() => Story().Row.Content == "Behind it, someone has left a small brass key.", Tap);	// the row that shows the header
-		GameRun.Until(() => Object.FindObjectOfType<csStoryMenuThief>() != null);
+		Program.Command("tap BtnMenu");
 		csStoryMenuThief menu = Object.FindObjectOfType<csStoryMenuThief>();
-		Assert.False(Story().checkUpdateActionEnable());	// the story waits under its header
-
-		Program.Command("call csStoryMenuThief.OnOpenClose");
 		Assert.True(Story().OptionMenu.IsOpen);
-		Assert.Equal(2, menu.transform.Find("_panel").GetComponent<UIPanel>().depth);
+		Assert.False(Story().checkUpdateActionEnable());
 		GameRun.Until(() => !menu.animation.isPlaying);
-		Program.Command("call csStoryMenuThief.OnOpenClose");
-		GameRun.Until(() => !menu.IsOpen);
-		Assert.Equal(-2, menu.transform.Find("_panel").GetComponent<UIPanel>().depth);
 
+		Program.Command("tap BtnMenu");
+		GameRun.Until(() => Object.FindObjectOfType<csStoryMenuThief>() == null);
+		Assert.False(menu.IsOpen);
+		Assert.Equal(-2, menu.transform.Find("_panel").GetComponent<UIPanel>().depth);
+		Assert.True(Story().checkUpdateActionEnable());
+
+		Program.Command("tap BtnMenu");
 		Program.Command("call csStoryMenuThief.OnMap");
 		GameRun.Until(() => Application.loadedLevelName == "StoryMap");
 		Assert.Equal("StoryMap", Application.loadedLevelName);
@@ -113,6 +110,100 @@ public class JobThiefFaultsTests : IDisposable
 		NoException();
 	}
 
+	// HP bought with coins from the shop: the server charges what the popup shows, a coin a ticket, so both sides
+	// keep the same coins (the returning player's 100 and the login draw's 100, less 5).
+	[Fact]
+	public void HpBoughtWithCoinsCostsWhatThePopupShows()
+	{
+		ToShop();
+		Program.Command("call csShopPage.RepairHp");
+		GameRun.Until(() => Object.FindObjectOfType<csCoinToHpFromShopPopup>() != null);
+		Program.Frames(2);
+		Program.Command("call csCoinToHpFromShopPopup.OnChange");
+		Program.Command("call csPopup.OnYes");
+		GameRun.Until(() => C.GM().GameInfo.StatusInfo.Coin != 200);
+
+		Assert.Equal(195, C.GM().GameInfo.StatusInfo.Coin);
+		Assert.Contains("\"free_coin\":\"195\"", Post("MyGetHp"));
+		NoException();
+	}
+
+	// The map offers the share once and the review once (the server's offers by the player's progress): the share
+	// popup shares and closes, the review popup is put off, and the map offers nothing more.
+	[Fact]
+	public void MapOffersShareAndReviewOnceEach()
+	{
+		ToSeasonResult();
+		Program.Command("tap BtnStoryMap");
+		GameRun.Until(() => Object.FindObjectOfType<csShareSnsPopup>() != null || csThiefStarLoginPopop.IsActive);
+		if (csThiefStarLoginPopop.IsActive)
+			GameRun.LoginDraw();
+		GameRun.Until(() => Object.FindObjectOfType<csShareSnsPopup>() != null);
+		Program.Frames(2);
+		Program.Command("call csShareSnsPopup.OnLine");	// LINE reports no result on Android: taken as shared
+		GameRun.Until(() => Object.FindObjectOfType<csShareSnsPopup>() == null);
+
+		ReenterMap();
+		GameRun.Until(() => Object.FindObjectOfType<csReviewPleasePopup>() != null);
+		Program.Frames(2);
+		Program.Command("call csReviewPleasePopup.OnNoReview");
+		GameRun.Until(() => Object.FindObjectOfType<csReviewPleasePopup>() == null);
+
+		ReenterMap();
+		Program.Frames(30);
+		Assert.Null(Object.FindObjectOfType<csShareSnsPopup>());
+		Assert.Null(Object.FindObjectOfType<csReviewPleasePopup>());
+		NoException();
+	}
+
+	// The login draw's title shows the coins drawn as its card does, in hundreds.
+	[Fact]
+	public void LoginDrawTitleShowsItsAmount()
+	{
+		_dir = GameRun.ReturningPlayerDir();
+		EngineLoop.Reset();
+		_server = Program.Start(_dir);
+		Until(() => Object.FindObjectOfType<csThiefStarLoginPopop>() != null, () => Program.Command("tap imgbtnOk"));	// OK on the top page's notices
+		csThiefStarLoginPopop draw = Object.FindObjectOfType<csThiefStarLoginPopop>();
+		GameRun.Until(() => draw.transform.Find("_spriteHowToMessageFrame").GetComponent<UISprite>().alpha > 0);
+		Program.Command("call csThiefStarLoginPopop.OnSkipHowTo");
+		GameRun.Until(() => draw.transform.Find("_labelCardMessage").GetComponent<UILabel>().alpha == 1);
+		Program.Command("tap StarLoginCard1");
+		GameRun.Until(() => draw.transform.Find("_objectKira").childCount > 0);
+
+		Assert.Equal("1", draw.transform.Find("_labelCardResultTitle").GetComponent<UILabel>().text);
+		Program.Command("tap _buttonCardResultReceive");
+		Assert.Equal(200, C.GM().GameInfo.StatusInfo.Coin);
+		NoException();
+	}
+
+	// The age asked before the first purchase of coins is kept by the server: after a restart the coins go straight
+	// to the store.
+	[Fact]
+	public void AgeIsAskedOnce()
+	{
+		ToShop();
+		GameRun.Until(() => GameObject.Find("GemItem0001") != null);
+		Program.Command("tap GemItem0001");
+		Program.Command("call csAgeVerificationPopup.OnSelectYear");
+		Program.Frames(2);
+		Program.Command("call csSelectAgePopup.OnSelected");	// the wheels' first rows: January 1985
+		Program.Command("call csAgeVerificationPopup.OnOK");
+		GameRun.Until(() => C.GM().GameInfo.UserInfo.Age != "");
+
+		EngineLoop.Reset();
+		_server.Stop();
+		_server = GameRun.StartAtStoryMap(_dir);	// the next start
+		Assert.NotEqual("", C.GM().GameInfo.UserInfo.Age);
+		Program.Command("call csStoryMapThiefViaCoverFlowController.OnMoveShop");
+		GameRun.Until(() => GameObject.Find("GemItem0001") != null);
+		Program.Command("tap GemItem0001");
+
+		Assert.Null(Object.FindObjectOfType<csAgeVerificationPopup>());
+		Assert.True(C.GM().BuyCoin.IsWorking);	// on to the store
+		NoException();
+	}
+
 	// --- the way there ---
 
 	// A new player: the terms agreed, on into the first story.
@@ -123,6 +214,25 @@ public class JobThiefFaultsTests : IDisposable
 		GameRun.Until(() => Object.FindObjectOfType<csCheckTermPopup>() != null);
 		Program.Command("tap _toggleCheck");
 		Program.Command("call csCheckTermPopup.OnOK");
+	}
+
+	// A returning player in the shop, from the map's button.
+	void ToShop()
+	{
+		_dir = GameRun.ReturningPlayerDir();
+		_server = GameRun.StartAtStoryMap(_dir);
+		Program.Command("call csStoryMapThiefViaCoverFlowController.OnMoveShop");
+		GameRun.Until(() => Application.loadedLevelName == "Shop");
+	}
+
+	// Away from the map (to the shop) and back to it: the map asks the server for its state again.
+	static void ReenterMap()
+	{
+		Program.Command("call csStoryMapThiefViaCoverFlowController.OnMoveShop");
+		GameRun.Until(() => Application.loadedLevelName == "Shop");
+		Program.Frames(10);
+		Program.Command("call csShopPage.OnPrev");
+		GameRun.Until(() => Application.loadedLevelName == "StoryMap" && Object.FindObjectOfType<csStoryMapThiefViaCoverFlowPage>() != null);
 	}
 
 	// A new player whom the staff move on to the season's end scene, read to its end: the season's result.
@@ -162,14 +272,14 @@ public class JobThiefFaultsTests : IDisposable
 		Program.Command(Object.FindObjectOfType<csTutorial>() != null ? "call csTutorial.OnUpdateToStory" : "call csStory.OnUpdateToStory");
 	}
 
-	// A request of the player's to the server (as the staff's tools send it).
-	void Post(string type, params string[] keyValues)
+	// A request of the player's to the server (as the staff's tools send it), answered with its JSON.
+	string Post(string type, params string[] keyValues)
 	{
 		var form = new System.Collections.Generic.Dictionary<string, string> { { "user_id", C.GM().GameInfo.UserInfo.UserID } };
 		for (int i = 0; i < keyValues.Length; i += 2)
 			form[keyValues[i]] = keyValues[i + 1];
 		using (var http = new System.Net.Http.HttpClient())
-			http.PostAsync(_server.Url + type, new System.Net.Http.FormUrlEncodedContent(form)).Result.EnsureSuccessStatusCode();
+			return http.PostAsync(_server.Url + type, new System.Net.Http.FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
 	}
 
 	// From the story's menu, the help scene.
