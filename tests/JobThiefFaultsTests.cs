@@ -25,7 +25,7 @@ public class JobThiefFaultsTests : IDisposable
 	public void StorysMenuOpensClosesAndGoesToTheMap()
 	{
 		NewPlayer();
-		GameRun.Until(() => Story() != null && Story().Row.Idx == 1);
+		GameRun.Until(() => Object.FindObjectOfType<csTutorial>() != null);	// the first story, its tutorial begun
 		Program.Command("tap BtnMenu");
 		csStoryMenuThief menu = Object.FindObjectOfType<csStoryMenuThief>();
 		Assert.True(Story().OptionMenu.IsOpen);
@@ -34,6 +34,7 @@ public class JobThiefFaultsTests : IDisposable
 
 		Program.Command("tap BtnMenu");
 		GameRun.Until(() => Object.FindObjectOfType<csStoryMenuThief>() == null);
+		Assert.Null(Object.FindObjectOfType<csStoryMenuThief>());
 		Assert.False(menu.IsOpen);
 		Assert.Equal(-2, menu.transform.Find("_panel").GetComponent<UIPanel>().depth);
 		Assert.True(Story().checkUpdateActionEnable());
@@ -140,11 +141,15 @@ public class JobThiefFaultsTests : IDisposable
 			GameRun.LoginDraw();
 		GameRun.Until(() => Object.FindObjectOfType<csShareSnsPopup>() != null);
 		Program.Frames(2);
-		Program.Command("call csShareSnsPopup.OnLine");	// LINE reports no result on Android: taken as shared
+		Program.Command("call csShareSnsPopup.OnLine");
+		EngineLoop.Pause(true);	// off to LINE and back, which reports no result on Android: taken as shared
+		EngineLoop.Pause(false);
 		GameRun.Until(() => Object.FindObjectOfType<csShareSnsPopup>() == null);
+		Assert.Null(Object.FindObjectOfType<csShareSnsPopup>());
 
 		ReenterMap();
 		GameRun.Until(() => Object.FindObjectOfType<csReviewPleasePopup>() != null);
+		Assert.NotNull(Object.FindObjectOfType<csReviewPleasePopup>());
 		Program.Frames(2);
 		Program.Command("call csReviewPleasePopup.OnNoReview");
 		GameRun.Until(() => Object.FindObjectOfType<csReviewPleasePopup>() == null);
