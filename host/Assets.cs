@@ -177,6 +177,8 @@ public static partial class Program
 		});
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/ThiefGachaStardustPlusEffect", null, typeof(csStoryTranslate));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/SharePopup", null, typeof(UIPanel));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/ShareSnsPopup", null, typeof(UIPanel));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/ReviewPleasePopup", null, typeof(UIPanel));
 		// the age asked before the first purchase: its year and month wheels, each a wrap of rows that it centres
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/SelectAgePopup", null, go => {
 			foreach (string wheel in new[] { "01", "02" }) {
@@ -210,6 +212,14 @@ public static partial class Program
 			Clip(effect, "_anim", "DoubtSelectSemiResult", 1.5f, "evAniFinished");
 			Clip(effect, "_anim", "DoubtSelectSemiResultGood", 1.5f, "evAniFinished");
 			Clip(effect, "_anim", "DoubtSelectSemiResultFault", 1.5f, "evAniFinished");
+		});
+		// what a side story's end unlocked: on its panel, shown by its own clip, whose end closes it
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/GetCharaInfoPopup", typeof(csStoryThiefCharaInfoGetPopup), go => {
+			go.AddComponent<UIPanel>();
+			Animation anim = go.AddComponent<Animation>();
+			anim.AddClip(new AnimationClip { length = 1.5f, events = new[] { new AnimationEvent { functionName = "evAniFinished", time = 1.5f } } }, "GetInfo");
+			anim.clip = anim.GetClip("GetInfo");
+			anim.playAutomatically = true;
 		});
 		// the name, serial code and move-device popups: their panels, and the labels their inputs write and their alerts
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/RegistNamePopup", null, go => {
@@ -371,9 +381,9 @@ public static partial class Program
 		Clip(doubt, "_showAnimation", "DoubtSelectCorrect", 0.5f, "finishedHideAnimation");
 		Clip(doubt, "_showAnimation", "DoubtSelectInCorrect", 0.5f, "finishedHideAnimation");
 		Set(doubt, "_prefabEffect", Resources.Load("Project/Thief/Prefabs/Story/SelectThiefDoubtSemiResult"));
-		// not in the asset: the page's parts are the page's (csStory.Awake takes them), the reload and the money
-		// title's page are loaded when needed
-		foreach (string field in new[] { "_userStatusView", "_reloadStory", "_moneyReload", "_downloadManager" })
+		// not in the asset: the page's parts are the page's (csStory.Awake takes them, its menu too), the reload and
+		// the money title's page are loaded when needed
+		foreach (string field in new[] { "_userStatusView", "_optionMenu", "_reloadStory", "_moneyReload", "_downloadManager" })
 			Unset(go.GetComponent<csStory>(), field);
 		// the touches on the story go to the story as its messages (the checker is the story's, not the choices')
 		csStoryTouchChecker touch = go.GetComponentInChildren<csStoryTouchChecker>();
@@ -423,13 +433,27 @@ public static partial class Program
 			view.transform.parent = draw.transform;
 	}
 
-	// The story's page: the story sets itself on it; the thief's has no money menu.
+	// The story's page: the story sets itself on it; the thief's has no money menu. Its menu is the thief's, on its
+	// panel, with its "Menu" clip (opening starts at the clip's start and finishes at its end; closing plays it back),
+	// hidden while closed: the page's menu button shows it and opens it, and it hides once closed.
 	static void StoryPage(GameObject go)
 	{
 		go.AddComponent<UIPanel>();	// the status view's panel (csStoryUserStatusView.Start takes it; Show/HideStatusView fade it)
 		BackRefs(go);
 		foreach (string field in new[] { "_story", "_optionMenu", "_optionMoneyMenu" })
 			Unset(go.GetComponent<csStoryUserStatusView>(), field);
+		csStoryMenuThief menu = Child<csStoryMenuThief>(go.transform, "_optionMenu");
+		Set(go.GetComponent<csStoryUserStatusView>(), "_optionMenu", menu);
+		Set(menu, "_panel", Child<UIPanel>(menu.transform, "_panel"));
+		Clip(menu, "_aniOpen", "Menu", 0.5f);
+		menu.animation.GetClip("Menu").events = new[] { new AnimationEvent { functionName = "evAniOpenStart", time = 0f }, new AnimationEvent { functionName = "evAniOpenFinish", time = 0.5f } };
+		menu.gameObject.SetActive(false);
+		UIPlayAnimation button = Child<UIPlayAnimation>(go.transform, "BtnMenu");
+		button.target = menu.animation;
+		button.clipName = "Menu";
+		button.ifDisabledOnPlay = AnimationOrTween.EnableCondition.EnableThenPlay;
+		button.disableWhenFinished = AnimationOrTween.DisableCondition.DisableAfterReverse;
+		button.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(menu, "OnOpenClose"));
 	}
 
 	// The money build's story page: no thief's progress bar, and its story menu (set on the story by the page), whose

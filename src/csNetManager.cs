@@ -133,6 +133,10 @@ public class csNetManager : MonoBehaviour
 		}
 		// ユーザー識別（リクエストが自分で送るものはそのまま）
 		UserInfo user = C.GM().GameInfo.UserInfo;
+		if (string.IsNullOrEmpty(user.Uuid))
+		{
+			user.Uuid = PlayerPrefs.GetString("ID");	// 機種変更で消された後も端末のID（csGameInfo.getGUID が保存したもの）
+		}
 		string[] identity = { "user_id", user.UserID, "uuid", user.Uuid, "device", C.getDevice(), "app_version", Extras.GetAppVersion() };
 		for (int i = 0; i < identity.Length; i += 2)
 		{
@@ -183,10 +187,11 @@ public class csNetManager : MonoBehaviour
 			isValid = onReceive(type, www.text);
 		}
 
-		// 有効な返事がなかった（通信エラー）
+		// 有効な返事がなかった（通信エラー、またはサーバーが断った：その理由を出す）
 		if (!isValid && isForeground)
 		{
-			csPopup.showPopup(ePOPUP_TYPE.OK, csGameManager.GetLocalString("ER000001"), csGameManager.GetLocalString("ER000002"));
+			string reason = string.IsNullOrEmpty(www.error) ? jsoUtil.jsoStringRead(new JSONObject(www.text), "res_message") : "";
+			csPopup.showPopup(ePOPUP_TYPE.OK, csGameManager.GetLocalString("ER000001"), reason.Length > 0 ? reason : csGameManager.GetLocalString("ER000002"));
 		}
 	}
 }
