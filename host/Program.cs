@@ -3,6 +3,7 @@
 // and runs the player loop, taking touches from standard input:
 //   tap NAME                  OnClick to the active object NAME, as NGUI's UICamera delivers a touch
 //   call CLASS.METHOD [ARG]   that handler on the live component, as a button's EventDelegate would call it
+//   type NAME TEXT            TEXT into the active input NAME, as the device's keyboard gives it
 //   gui TEXT                  a touch on the OnGUI button drawn with that text: the next frame's OnGUI pass answers it, once
 //   frames N                  runs N frames (1/30 s of real time each, so that the server's replies come in as they would)
 //   quit                      ends the run (so does the end of the input)
@@ -51,6 +52,7 @@ public static partial class Program
 		case "tap": Tap(arg); break;
 		case "call": Call(arg); break;
 		case "gui": Gui(arg); break;
+		case "type": TypeText(arg); break;
 		case "quit": EngineLoop.QuitRequested = true; break;
 		default: Console.WriteLine("unknown command: " + line); break;
 		}
@@ -80,6 +82,14 @@ public static partial class Program
 		UICamera.currentTouch = new UICamera.MouseOrTouch { current = go, pressed = go };
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		UICamera.currentTouch = null;
+	}
+
+	static void TypeText(string arg)
+	{
+		string[] w = arg.Split(new[] { ' ' }, 2);
+		UIInput input = Object.FindObjectsOfType<UIInput>().FirstOrDefault(i => i.name == w[0] && i.gameObject.activeInHierarchy);
+		if (input == null) { Console.WriteLine("type: no active input " + w[0]); return; }
+		input.value = w.Length > 1 ? w[1] : "";
 	}
 
 	static void Gui(string text)
