@@ -80,12 +80,12 @@ public class JobDoubtTests : IDisposable
 	public void NewPlayerRegistersTheNameTheStoryAsksFor()
 	{
 		ToDoubtScene();
-		Type<csRegistNamePopup>("inputLastName", "Bob");
+		Type("inputLastName", "Bob");
 		Program.Command("call csRegistNamePopup.OnOk");
 		Assert.Equal(csGameManager.GetString("CM000147"), Alert());
 
-		Type<csRegistNamePopup>("inputLastName", "山田");
-		Type<csRegistNamePopup>("inputFirstName", "花子");
+		Type("inputLastName", "山田");
+		Type("inputFirstName", "花子");
 		Program.Command("call csRegistNamePopup.OnOk");
 		Until(() => Object.FindObjectOfType<csRegistNamePopup>() == null);
 		Until(() => Story().Row.SmallId == "2", Tap);
@@ -107,15 +107,15 @@ public class JobDoubtTests : IDisposable
 		{
 			csOptionMainPage.createFromFrefab();	// as the map's "etc." button opens it
 			Program.Command("call csOptionMainPage.OnSerialiCode");
-			Type<csSerialcodePopup>("inputCode", code);
+			Type("inputCode", code);
 			Program.Command("call csSerialcodePopup.OnOk");
 		}
 		else
 		{
 			Program.Command("call csHelpPage.OnMoveDeviceTop");
 			Program.Command("call csMoveDeviceTop.OnMoveDevicePopup");
-			Type<csMoveDevicePopup>("inputAuthCode", code);
-			Type<csMoveDevicePopup>("inputAuthPass", "1234");
+			Type("inputAuthCode", code);
+			Type("inputAuthPass", "1234");
 			Program.Command("call csMoveDevicePopup.OnOk");
 		}
 		Until(() => Alert() != "");
@@ -193,9 +193,9 @@ public class JobDoubtTests : IDisposable
 	}
 
 	// The player types into the popup's input field.
-	static void Type<T>(string field, string text) where T : Component
+	static void Type(string field, string text)
 	{
-		((UIInput)typeof(T).GetField(field).GetValue(Object.FindObjectOfType<T>())).value = text;
+		Program.Command("type " + field + " " + text);
 	}
 
 	static string ShownClip(csSelectThiefDoubt doubt)

@@ -55,7 +55,7 @@ public class JobThiefFaultsTests : IDisposable
 		ToHelp();
 		string oldUser = C.GM().GameInfo.UserInfo.UserID;
 		Program.Command("call csHelpPage.OnMoveDevice");
-		Type<csMoveDevicePage>("inputAuthPass", "1234");
+		Type("inputAuthPass", "1234");
 		Program.Command("call csMoveDevicePage.OnOk");
 		GameRun.Until(() => GameRun.Popups().Any(p => p.lbMessage.GetComponent<UILabel>().text == "Copied."));
 		EngineLoop.Reset();
@@ -71,8 +71,8 @@ public class JobThiefFaultsTests : IDisposable
 		Assert.NotEqual(oldUser, C.GM().GameInfo.UserInfo.UserID);
 		Program.Command("call csHelpPage.OnMoveDeviceTop");
 		Program.Command("call csMoveDeviceTop.OnMoveDevicePopup");
-		Type<csMoveDevicePopup>("inputAuthCode", (long.Parse(oldUser) + 666666666).ToString());
-		Type<csMoveDevicePopup>("inputAuthPass", "1234");
+		Type("inputAuthCode", (long.Parse(oldUser) + 666666666).ToString());
+		Type("inputAuthPass", "1234");
 		Program.Command("call csMoveDevicePopup.OnOk");
 		GameRun.Until(() => GameRun.Popups().Length == 1 && GameRun.Popups()[0].lbMessage.GetComponent<UILabel>().text == "Move the data to this device?");
 		Program.Command("tap imgbtnOk");
@@ -296,9 +296,9 @@ public class JobThiefFaultsTests : IDisposable
 	}
 
 	// The player types into the popup's input field.
-	static void Type<T>(string field, string text) where T : Component
+	static void Type(string field, string text)
 	{
-		((UIInput)typeof(T).GetField(field).GetValue(Object.FindObjectOfType<T>())).value = text;
+		Program.Command("type " + field + " " + text);
 	}
 
 	static void NoException()
