@@ -12,6 +12,12 @@ public static class GameRun
 {
 	static string _returningDir;
 
+	/// <summary>A new data folder's path (made when the game first writes to it).</summary>
+	public static string NewDir()
+	{
+		return Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+	}
+
 	/// <summary>Runs frames at the engine's pace until done holds (at most max frames).</summary>
 	public static void Until(Func<bool> done, int max = 900)
 	{
@@ -95,5 +101,20 @@ public static class GameRun
 	public static csPopup[] Popups()
 	{
 		return Object.FindObjectsOfType<csPopup>().Where(p => p.gameObject.activeInHierarchy).ToArray();
+	}
+}
+
+/// A job's test: its data folder (a new one, unless the test takes a returning player's) and the server started on
+/// it, both gone after the test.
+public abstract class GameTest : IDisposable
+{
+	protected string _dir = GameRun.NewDir();
+	protected GameServer _server;
+
+	public void Dispose()
+	{
+		EngineLoop.Reset();
+		if (_server != null) _server.Stop();
+		if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
 	}
 }

@@ -8,17 +8,8 @@ using Object = UnityEngine.Object;
 // The detect title as a player meets it (its build: the host's title "Detect"): the first tap of a new player, the
 // map of packs of a returning one, and a pack continued to its end, where the player reinvestigates the suspects,
 // chooses the liar and one of their statements, and sees the result of the choice.
-public class JobDetectTests : IDisposable
+public class JobDetectTests : GameTest
 {
-	string _dir = Path.Combine(Path.GetTempPath(), "detect-" + Guid.NewGuid().ToString("N"));
-	GameServer _server;
-
-	public void Dispose()
-	{
-		EngineLoop.Reset();
-		if (_server != null) _server.Stop();
-		if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
-	}
 
 	// A new player's tap to start: the terms, then the first scene, whose end leads on into the next.
 	[Fact]

@@ -10,23 +10,14 @@ using Object = UnityEngine.Object;
 // The doubt as a new player meets it in the story (data/scenario/01_01_01_01_03.json: the name the story asks for,
 // an SD row's two answers with the server's answer, the DG row's group result), and the serial code and
 // move-device popups with a code that the server stand-in knows or not.
-public class JobDoubtTests : IDisposable
+public class JobDoubtTests : GameTest
 {
 	const string DoubtScene = "01_01_01_01_03";
-	readonly string _dir = Path.Combine(Path.GetTempPath(), "doubt-" + Guid.NewGuid().ToString("N"));
-	readonly GameServer _server;
 
 	public JobDoubtTests()
 	{
 		EngineLoop.Reset();
 		_server = Program.Start(_dir);
-	}
-
-	public void Dispose()
-	{
-		EngineLoop.Reset();
-		_server.Stop();
-		Directory.Delete(_dir, true);
 	}
 
 	// The right answer (the second) plays its animation and earns a coin and the group's perfect result three more;

@@ -8,17 +8,8 @@ using Object = UnityEngine.Object;
 // What the engine does besides the touches on NGUI: the OnGUI buttons (the mission page's only exit), the camera's
 // image effects (the story's blur), a story row's depth of field, and the detect build's old top page with its
 // test scenes.
-public class JobEngineTests : IDisposable
+public class JobEngineTests : GameTest
 {
-	string _dir = Path.Combine(Path.GetTempPath(), "engine-" + Guid.NewGuid().ToString("N"));
-	GameServer _server;
-
-	public void Dispose()
-	{
-		EngineLoop.Reset();
-		if (_server != null) _server.Stop();
-		if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
-	}
 
 	// The missions page, opened from the story, is left by its BACK button, drawn in OnGUI, for the map.
 	[Fact]

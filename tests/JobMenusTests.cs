@@ -8,16 +8,11 @@ using Object = UnityEngine.Object;
 
 // Notices, options, help and the staff roll as a returning player meets them: the top page's notices, then from
 // the story map the options popup and the help scene with its questions and its staff roll.
-public class JobMenusTests : IDisposable
+public class JobMenusTests : GameTest
 {
-	readonly string _dir = GameRun.ReturningPlayerDir();
-	GameServer _server;
-
-	public void Dispose()
+	public JobMenusTests()
 	{
-		EngineLoop.Reset();
-		if (_server != null) _server.Stop();
-		Directory.Delete(_dir, true);
+		_dir = GameRun.ReturningPlayerDir();
 	}
 
 	// The top page shows the server's notices one popup at a time; OK on the last goes on to the map.

@@ -9,17 +9,8 @@ using Object = UnityEngine.Object;
 // the ready page, the money scenes from the money server (its doubts decide the route), the route's end told to the
 // server (STEndRoute) and its result (an advice view, or the map page for a good main end), the top page's tap to
 // start for a returning player, and the story's menu.
-public class JobMoneyTests : IDisposable
+public class JobMoneyTests : GameTest
 {
-	readonly string _dir = Path.Combine(Path.GetTempPath(), "money-" + Guid.NewGuid().ToString("N"));
-	GameServer _server;
-
-	public void Dispose()
-	{
-		EngineLoop.Reset();
-		if (_server != null) _server.Stop();
-		if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
-	}
 
 	// A new player starts Case 1 from the map; the doubts answered decide the route's end, whose result shows the
 	// advice of its kind (dobon, or good/normal), and the advice goes on to the ready page of the scene the server

@@ -7,17 +7,8 @@ using Object = UnityEngine.Object;
 // The shop, the gacha and the missions page as the player meets them: the shop and the gacha from the story
 // map's buttons (a returning player's), the missions page from the story's menu (the only way there). The lists,
 // the sales, the missions and the draws are the server stand-in's.
-public class JobShopTests : IDisposable
+public class JobShopTests : GameTest
 {
-	string _dir;
-	GameServer _server;
-
-	public void Dispose()
-	{
-		EngineLoop.Reset();
-		_server.Stop();
-		Directory.Delete(_dir, true);
-	}
 
 	// The shop lists the server's coin packs; the tickets are bought with coins that the server charges. When
 	// the coins run short, the next try offers the coin tab instead, where buying coins asks the age first and

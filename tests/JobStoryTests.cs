@@ -10,17 +10,8 @@ using Object = UnityEngine.Object;
 // The thief story as the player meets it: the story map's chapters and a chapter's play button, the scene fetched
 // from the server (STGetScenario) and played row by row (the text typed out, a choice, the end), the scene's end told
 // to the server (STEndScene), and a season's end with its result page, back to the map.
-public class JobStoryTests : IDisposable
+public class JobStoryTests : GameTest
 {
-	string _dir = Path.Combine(Path.GetTempPath(), "story-" + Guid.NewGuid().ToString("N"));
-	GameServer _server;
-
-	public void Dispose()
-	{
-		EngineLoop.Reset();
-		if (_server != null) _server.Stop();
-		if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
-	}
 
 	// A returning player's map holds the main chapters of the master table, centred on the server's focus; the
 	// centred chapter's play button loads the player's next scene of it and plays it.

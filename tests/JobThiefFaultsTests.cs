@@ -7,17 +7,8 @@ using Object = UnityEngine.Object;
 
 // The thief title's jobs that issue 16 found stopped, as a player meets them from the start: the story's menu, the
 // moving device, HP bought with coins, the side stories, the review and share popups, the login draw and the age.
-public class JobThiefFaultsTests : IDisposable
+public class JobThiefFaultsTests : GameTest
 {
-	string _dir = Path.Combine(Path.GetTempPath(), "thief-" + Guid.NewGuid().ToString("N"));
-	GameServer _server;
-
-	public void Dispose()
-	{
-		EngineLoop.Reset();
-		_server.Stop();
-		Directory.Delete(_dir, true);
-	}
 
 	// The story's menu: the page's menu button shows and opens it (the story waits while it is open), it closes and
 	// hides again, and its map button takes the player to the map.
@@ -62,7 +53,7 @@ public class JobThiefFaultsTests : IDisposable
 		_server.Stop();	// the server keeps its users for the next device
 
 		string oldDir = _dir;
-		_dir = Path.Combine(Path.GetTempPath(), "thief-" + Guid.NewGuid().ToString("N"));
+		_dir = GameRun.NewDir();
 		Directory.CreateDirectory(_dir);
 		File.Copy(Path.Combine(oldDir, "server.json"), Path.Combine(_dir, "server.json"));
 		Directory.Delete(oldDir, true);
