@@ -121,7 +121,7 @@ public class JobThiefFaultsTests : GameTest
 	}
 
 	// The map offers the share once and the review once (the server's offers by the player's progress): the share
-	// popup shares and closes, the review popup is put off, and the map offers nothing more.
+	// popup shares and closes, its mission is told cleared, the review popup is put off, and the map offers nothing more.
 	[Fact]
 	public void MapOffersShareAndReviewOnceEach()
 	{
@@ -138,6 +138,10 @@ public class JobThiefFaultsTests : GameTest
 		GameRun.Until(() => Object.FindObjectOfType<csShareSnsPopup>() == null);
 		Assert.Null(Object.FindObjectOfType<csShareSnsPopup>());
 
+		ReenterMap();	// the share cleared the share mission, which the map tells first
+		GameRun.Until(() => GameRun.Popups().Length > 0);
+		Assert.Equal("Completed: Share the game", GameRun.Popups()[0].lbMessage.GetComponent<UILabel>().text);
+		Program.Command("call csPopup.OnNo");
 		ReenterMap();
 		GameRun.Until(() => Object.FindObjectOfType<csReviewPleasePopup>() != null);
 		Assert.NotNull(Object.FindObjectOfType<csReviewPleasePopup>());

@@ -60,8 +60,11 @@ public sealed partial class GameServer
 			_moveCodes.Remove(r["auth_code"]);
 			_uuidToUser[r["uuid"]] = move[0];
 			return J();
-		case "UserSetActiveLog":
 		case "MyAnalyticsLog":
+			if (new[] { "SP_TWIT", "SP_FACE", "SP_LINE" }.Contains(r["code"]))	// a share from the map's share popup, which reports it only so
+				r.User.ShareCount++;
+			return J();
+		case "UserSetActiveLog":
 		case "TestRecordPlayTime":
 		case "WebInquiry":
 		case "TestResetSideStoryStatus":
