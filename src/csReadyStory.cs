@@ -19,7 +19,8 @@ public class csReadyStory : csSceneBase {
 								prefab.init( swapData.ThiefData );
 						}
 						else {
-								csAssistFunc.LoadTargetProjectPrefab<csReadyStoryMoneyPage>( C.MAINROOT() , kREADYSTORY_FOLDERNAME , "ReadyStoryPage" ).Init( swapData );
+								csReadyStoryMoneyPage moneyPage = csAssistFunc.LoadTargetProjectPrefab<csReadyStoryMoneyPage>( C.MAINROOT() , kREADYSTORY_FOLDERNAME , "ReadyStoryPage" );
+								moneyPage.Init( swapData );
 						}
 				}
 		}

@@ -2261,9 +2261,15 @@ public class csStory : csSceneBase {
                 string updateMaxTime = jsoUtil.jsoStringRead( jso, "res_data", "ticket_update_max_time" );
                 GM.GameInfo.StatusInfo.FullHPRecoveryDateTime = updateMaxTime;
                 _saveManager.reset();
-                if( GM.GameInfo.CurrentStoryInfo is StoryInfoMoney ) { receiveEndSceneProcMoney( jso ); }
-                else if( GM.GameInfo.CurrentStoryInfo is StoryInfoDetect ) { receiveEndSceneProcDetect( jso ); }
-                else { receiveEndSceneProcThief( jso ); }
+                if( GM.GameInfo.CurrentStoryInfo is StoryInfoMoney ) {
+                    receiveEndSceneProcMoney( jso );
+                }
+                else if( GM.GameInfo.CurrentStoryInfo is StoryInfoDetect ) {
+                    receiveEndSceneProcDetect( jso );
+                }
+                else {
+                    receiveEndSceneProcThief( jso );
+                }
                 break;
             }
             case csNetManager.Url_Type.STEndStage: {
@@ -2273,9 +2279,15 @@ public class csStory : csSceneBase {
                 GM.GameInfo.StatusInfo.NextHPRecoveryDateTime = updateTime;
                 string updateMaxTime = jsoUtil.jsoStringRead( jso, "res_data", "ticket_update_max_time" );
                 GM.GameInfo.StatusInfo.FullHPRecoveryDateTime = updateMaxTime;
-                if( GM.GameInfo.CurrentStoryInfo is StoryInfoMoney ) { receiveEndStageProcMoney( jso ); }
-                else if( GM.GameInfo.CurrentStoryInfo is StoryInfoDetect ) { receiveEndStageProcDetect( jso ); }
-                else { receiveEndStageProcThief( jso ); }
+                if( GM.GameInfo.CurrentStoryInfo is StoryInfoMoney ) {
+                    receiveEndStageProcMoney( jso );
+                }
+                else if( GM.GameInfo.CurrentStoryInfo is StoryInfoDetect ) {
+                    receiveEndStageProcDetect( jso );
+                }
+                else {
+                    receiveEndStageProcThief( jso );
+                }
                 break;
             }
             case csNetManager.Url_Type.STEndRoute: {
@@ -2283,8 +2295,12 @@ public class csStory : csSceneBase {
                 GM.GameInfo.StatusInfo.HP = hp;
                 string updateTime = jsoUtil.jsoStringRead( jso, "res_data", "ticket_update_time" );
                 GM.GameInfo.StatusInfo.NextHPRecoveryDateTime = updateTime;
-                if( GM.GameInfo.CurrentStoryInfo is StoryInfoMoney ) { receiveEndRouteProcMoney( jso ); }
-                else { receiveEndStageProcThief( jso ); }
+                if( GM.GameInfo.CurrentStoryInfo is StoryInfoMoney ) {
+                    receiveEndRouteProcMoney( jso );
+                }
+                else {
+                    receiveEndStageProcThief( jso );
+                }
                 break;
             }
             case csNetManager.Url_Type.STEndSideScene:

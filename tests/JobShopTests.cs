@@ -9,7 +9,6 @@ using Object = UnityEngine.Object;
 // the sales, the missions and the draws are the server stand-in's.
 public class JobShopTests : GameTest
 {
-
 	// The shop lists the server's coin packs; the tickets are bought with coins that the server charges. When
 	// the coins run short, the next try offers the coin tab instead, where buying coins asks the age first and
 	// then the store, which answers unpaid: nothing is credited.

@@ -12,7 +12,6 @@ using Object = UnityEngine.Object;
 // to the server (STEndScene), and a season's end with its result page, back to the map.
 public class JobStoryTests : GameTest
 {
-
 	// A returning player's map holds the main chapters of the master table, centred on the server's focus; the
 	// centred chapter's play button loads the player's next scene of it and plays it.
 	[Fact]

@@ -29,20 +29,7 @@ public sealed partial class GameServer
 	/// <summary>The scenes of data/scenario/detect: the suspects' scenes and the packs' ends (SceneOf finds them in the detect title).</summary>
 	List<Scene> DetectScenes()
 	{
-		if (_detectScenes != null)
-			return _detectScenes;
-		_detectScenes = new List<Scene>();
-		string dir = Path.Combine(DataDir, "scenario", "detect");
-		foreach (string file in Directory.Exists(dir) ? Directory.GetFiles(dir, "*.json") : new string[0])
-		{
-			var json = JsonNode.Parse(File.ReadAllText(file)).AsObject();
-			var scene = new Scene { Id = Path.GetFileNameWithoutExtension(file), Rows = Complete((JsonArray)json["scenarios"], RowKeys), Selects = Complete((JsonArray)json["selects"] ?? new JsonArray(), SelectKeys) };
-			json.Remove("scenarios");
-			json.Remove("selects");
-			scene.Header = json;
-			_detectScenes.Add(scene);
-		}
-		return _detectScenes;
+		return _detectScenes ?? (_detectScenes = LoadScenes(Path.Combine(DataDir, "scenario", "detect")));
 	}
 
 	IEnumerable<JsonObject> Suspects(string pack)

@@ -37,17 +37,7 @@ public sealed partial class GameServer
 	{
 		// a title whose server has scenes of its own keeps them in data/scenario/<title>
 		string scenario = Path.Combine(DataDir, "scenario", Title ?? "");
-		foreach (string file in Directory.GetFiles(Directory.Exists(scenario) ? scenario : Path.Combine(DataDir, "scenario"), "*.json").OrderBy(f => f, StringComparer.Ordinal))
-		{
-			var json = JsonNode.Parse(File.ReadAllText(file)).AsObject();
-			var scene = new Scene { Id = Path.GetFileNameWithoutExtension(file) };
-			scene.Rows = Complete((JsonArray)json["scenarios"], RowKeys);
-			scene.Selects = Complete((JsonArray)json["selects"] ?? new JsonArray(), SelectKeys);
-			json.Remove("scenarios");
-			json.Remove("selects");
-			scene.Header = json;
-			_scenes.Add(scene);
-		}
+		_scenes.AddRange(LoadScenes(Directory.Exists(scenario) ? scenario : Path.Combine(DataDir, "scenario")));
 
 		// XML/<name>.zxt = base64 of the table's UTF-8 text, as ResourcesLoadFromLocal reads it; MAP/<name>.zxt the same
 		// of a money map's grid (data/MAP/<name>.csv, read by csStoryMapMoneyFieldGenerator).
@@ -80,6 +70,24 @@ public sealed partial class GameServer
 			result.Add(full);
 		}
 		return result;
+	}
+
+	/// <summary>The scenes of a scenario folder (none when there is no such folder), in the order of their ids.</summary>
+	List<Scene> LoadScenes(string dir)
+	{
+		var scenes = new List<Scene>();
+		foreach (string file in Directory.Exists(dir) ? Directory.GetFiles(dir, "*.json").OrderBy(f => f, StringComparer.Ordinal) : Enumerable.Empty<string>())
+		{
+			var json = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+			var scene = new Scene { Id = Path.GetFileNameWithoutExtension(file) };
+			scene.Rows = Complete((JsonArray)json["scenarios"], RowKeys);
+			scene.Selects = Complete((JsonArray)json["selects"] ?? new JsonArray(), SelectKeys);
+			json.Remove("scenarios");
+			json.Remove("selects");
+			scene.Header = json;
+			scenes.Add(scene);
+		}
+		return scenes;
 	}
 
 	Scene SceneOf(string id)

@@ -128,7 +128,8 @@ public sealed partial class GameServer
 			scene = (Title == "Detect" ? DetectScene(u, id, r["retry"] == "Y") : null) ?? SceneOf(id) ?? (u.Scene.StartsWith(id) && id.Length > 0 ? SceneOf(u.Scene) : _scenes.FirstOrDefault(s => s.StageId == id)) ?? SideSceneOf(u, id);
 			if (scene == null)
 				throw new Fail(2, "This scene does not exist.");
-			if (Title == "Money") u.Scene = scene.Id;	// the money player is at the scene loaded
+			if (Title == "Money")
+				u.Scene = scene.Id;	// the money player is at the scene loaded
 			return Scenario(u, scene, r["retry"] != "Y");
 		case "TestGetScenario":
 			int no;
@@ -153,7 +154,8 @@ public sealed partial class GameServer
 				"next_sce_master_id", Next(s), "thumbnail", s["scene_thumbnail"], "thumbnail_url", "", "thumbnail_version", 0), Pick(s, SceneKeys), Pick(s, FlagKeys)))),
 				"scene_list", chapters.Select(s => J("view", u.Read.Contains(s.Id) ? "Y" : "N")));
 		case "STEndScene":
-			if (Title == "Money") return MoneyEndScene(r);
+			if (Title == "Money")
+				return MoneyEndScene(r);
 			u = r.User;
 			if (Title == "Detect")
 				return DetectEndScene(u, r["sce_master_id"]);
@@ -177,7 +179,8 @@ public sealed partial class GameServer
 				return DetectEndStage(r.User, r["sce_master_id"]);
 			goto case "STEndRoute";
 		case "STEndRoute":
-			if (Title == "Money") return type == "STEndRoute" ? MoneyEndRoute(r) : MoneyEndScene(r);
+			if (Title == "Money")
+				return type == "STEndRoute" ? MoneyEndRoute(r) : MoneyEndScene(r);
 			return With(Hp(r.User), SceneInfo(r.User.Scene), Coins(r.User));
 		case "STEndSideScene":
 			return EndSideScene(r.User, r["sce_master_id"]);
@@ -421,7 +424,8 @@ public sealed partial class GameServer
 			"season_state", StageList(u).Any(s => s["sce_stage_id"].ToString().StartsWith(season) && s["stage_status"].ToString() != "locked") ? "unlock" : "locked",
 			"progress", Progress(u, _scenes.Where(s => s.SeasonId == season)))));
 		L(d, "notice_list", new JsonObject[0]);
-		if (Title == "Money") return L(d, "map_user_list", MoneyMapUserList(u));
+		if (Title == "Money")
+			return L(d, "map_user_list", MoneyMapUserList(u));
 		if (Title == "Detect")
 			return L(d, "map_user_list", DetectMapList(u));
 		// the stages the player has reached (a scene read, or the next one to play): money and detect maps open these

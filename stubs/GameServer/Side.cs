@@ -18,22 +18,7 @@ public sealed partial class GameServer
 	/// <summary>The side stories' scenes in play order.</summary>
 	List<Scene> SideScenes
 	{
-		get
-		{
-			if (_sideScenes != null)
-				return _sideScenes;
-			string dir = Path.Combine(DataDir, "scenario", "side");
-			_sideScenes = new List<Scene>();
-			foreach (string file in Directory.Exists(dir) ? Directory.GetFiles(dir, "*.json").OrderBy(f => f, StringComparer.Ordinal) : Enumerable.Empty<string>())
-			{
-				var json = JsonNode.Parse(File.ReadAllText(file)).AsObject();
-				var scene = new Scene { Id = Path.GetFileNameWithoutExtension(file), Rows = Complete((JsonArray)json["scenarios"], RowKeys) };
-				json.Remove("scenarios");
-				scene.Header = json;
-				_sideScenes.Add(scene);
-			}
-			return _sideScenes;
-		}
+		get { return _sideScenes ?? (_sideScenes = LoadScenes(Path.Combine(DataDir, "scenario", "side"))); }
 	}
 
 	/// <summary>The side stories' stage ids (t_sce_stage, page_group S, public).</summary>

@@ -5,7 +5,8 @@
 // name the game asks for; clips made here have length 0, so their play ends at the next frame. A clip that the
 // prefab's asset holds (Animation.AddClip in a prefab setup) has its length and its animation events: as a
 // playing state's time passes an event (forwards, or backwards when played so), the event's function is sent
-// (SendMessage) to the animation's object, in the frame's animation step (EngineLoop.RunFrame calls Animation.Tick after the coroutines).
+// (SendMessage) to the animation's object, in the frame's animation step (EngineLoop.RunFrame calls Animation.Tick
+// after the coroutines).
 using System;
 using System.Collections.Generic;
 namespace UnityEngine
