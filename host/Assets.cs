@@ -260,8 +260,8 @@ public static partial class Program
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Help/HelpQuestion", null, go => QuestionPanel(go));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Help/HelpQuestionItem", null, go =>
 			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csHelpQuestionItem>(), "OnSelectItem")));
-		// the character information: the persons' three pages on their scroll view, with a person (a button) on the first
-		// page for each character of the profiles table, and the arrows' panel; the story's history popup on its panel
+		// the character information: the persons' three pages on their scroll view (its panel), with one person, a button
+		// for the profiles table's char_no 1, on the first page; the story's history popup on its panel
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/InformationPage", null, go => {
 			go.AddComponent<UIPanel>();
 			csInformationPerson persons = Field<csInformationPerson>(go, "_informationPerson");

@@ -33,7 +33,7 @@ public class csLoadStory : csSceneBase {
 		/// </summary>
 		protected override void Awake() {
 				base.Awake();
-				// 泥棒以外のビルドではマネーのデータ
+				// マネーのビルドではマネーのデータ
 				_storyDatas = ( GM != null && GM.GameInfo.CurrentStoryInfo is StoryInfoMoney ) ? (csStoryDatas)new csStoryDatasMoney() : new csStoryDatasThief();
 				
 				// Without a game manager nothing is wired, and later steps that use

@@ -70,6 +70,7 @@ public static class GameRun
 	public static GameServer StartAtStoryMap(string dir)
 	{
 		EngineLoop.Reset();
+		DrawTitle = null;
 		GameServer server = Program.Start(dir);
 		for (int n = 0; n < 10 && Application.loadedLevelName != "StoryMap"; n++)
 		{
@@ -84,6 +85,9 @@ public static class GameRun
 		return server;
 	}
 
+	/// <summary>The title of the last login draw's card (the coins drawn, in hundreds).</summary>
+	public static string DrawTitle;
+
 	/// <summary>The map's login draw (due once a day), as the player plays it: the how-to skipped, a card picked, the coins received.</summary>
 	public static void LoginDraw()
 	{
@@ -93,6 +97,7 @@ public static class GameRun
 		Until(() => draw.transform.Find("_labelCardMessage").GetComponent<UILabel>().alpha == 1);
 		Program.Command("tap StarLoginCard1");
 		Until(() => draw.transform.Find("_objectKira").childCount > 0);
+		DrawTitle = draw.transform.Find("_labelCardResultTitle").GetComponent<UILabel>().text;
 		Program.Command("tap _buttonCardResultReceive");
 		Until(() => draw == null);
 	}
@@ -116,5 +121,68 @@ public abstract class GameTest : IDisposable
 		EngineLoop.Reset();
 		if (_server != null) _server.Stop();
 		if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
+	}
+
+	// --- what the player does, and what every job's test checks ---
+
+	protected static csStory Story()
+	{
+		return Object.FindObjectOfType<csStory>();
+	}
+
+	/// The player's tap on the story screen, once its rows are loaded: the touch checker sends it to the story, or to
+	/// the tutorial while it shows.
+	protected static void Tap()
+	{
+		csTutorial tutorial = Object.FindObjectOfType<csTutorial>();
+		if (tutorial != null && tutorial.Row.Idx > 0) Program.Command("call csTutorial.OnUpdateToStory");
+		else if (tutorial == null && Story() != null && Story().Row != null && Story().Row.Idx > 0) Program.Command("call csStory.OnUpdateToStory");
+	}
+
+	/// Frames until done holds (which must come); each, when given, is what the player does every ten frames.
+	protected static void Until(Func<bool> done, Action each = null)
+	{
+		for (int i = 0; i < 900 && !done(); i++)
+		{
+			if (each != null && i % 10 == 9) each();
+			Program.Frames(1);
+		}
+		Xunit.Assert.True(done());
+	}
+
+	/// The terms popup of a new player, agreed.
+	protected static void Terms()
+	{
+		GameRun.Until(() => Object.FindObjectOfType<csCheckTermPopup>() != null);
+		Program.Command("tap _toggleCheck");
+		Program.Command("call csCheckTermPopup.OnOK");
+	}
+
+	/// The top page offers its tap to start.
+	protected static bool TapToStart()
+	{
+		GameObject tap = GameObject.Find("_buttonTapToStart");
+		return tap != null && tap.GetComponent<UIButton>().enabled;
+	}
+
+	/// The player types into the popup's input field.
+	protected static void Type(string field, string text)
+	{
+		Program.Command("type " + field + " " + text);
+	}
+
+	/// A request of the player's to the server (as the staff's tools send it), answered with its JSON.
+	protected string Post(string type, params string[] keyValues)
+	{
+		var form = new Dictionary<string, string> { { "user_id", C.GM().GameInfo.UserInfo.UserID } };
+		for (int i = 0; i < keyValues.Length; i += 2)
+			form[keyValues[i]] = keyValues[i + 1];
+		using (var http = new HttpClient())
+			return http.PostAsync(_server.Url + type, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+	}
+
+	protected static void NoException()
+	{
+		Xunit.Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception") || line.StartsWith("Error"));
 	}
 }

@@ -18,7 +18,7 @@ public class JobDetectTests : GameTest
 		EngineLoop.Reset();
 		_server = Program.Start(_dir, "Detect");
 		Terms();
-		GameRun.Until(() => Tappable());
+		GameRun.Until(() => TapToStart());
 		Program.Command("tap _buttonTapToStart");
 		Terms();
 		Read(() => Scene() == "01_01_01_01_02");
@@ -121,7 +121,7 @@ public class JobDetectTests : GameTest
 		_dir = GameRun.ReturningPlayerDir();
 		EngineLoop.Reset();
 		_server = Program.Start(_dir, "Detect");
-		GameRun.Until(() => Tappable());
+		GameRun.Until(() => TapToStart());
 		Program.Command("tap _buttonTapToStart");
 		GameRun.Until(() => Packs().Count == 2);
 	}
@@ -196,19 +196,6 @@ public class JobDetectTests : GameTest
 			+ " | " + string.Join(" / ", EngineLoop.Log.Skip(Math.Max(0, EngineLoop.Log.Count - 5)));
 	}
 
-	static void Terms()
-	{
-		GameRun.Until(() => Object.FindObjectOfType<csCheckTermPopup>() != null);
-		Program.Command("tap _toggleCheck");
-		Program.Command("call csCheckTermPopup.OnOK");
-	}
-
-	static bool Tappable()
-	{
-		GameObject tap = GameObject.Find("_buttonTapToStart");
-		return tap != null && tap.GetComponent<UIButton>().enabled;
-	}
-
 	static bool Result<T>() where T : Component
 	{
 		return Application.loadedLevelName == "StoryResult" && Object.FindObjectOfType<T>() != null;
@@ -223,10 +210,5 @@ public class JobDetectTests : GameTest
 	static System.Collections.Generic.List<DetectStageData> Packs()
 	{
 		return Object.FindObjectsOfType<csStoryMapDetectItem>().Select(i => i.CurrentData).OrderBy(d => d.StageID).ToList();
-	}
-
-	static void NoException()
-	{
-		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception") || line.StartsWith("Error"));
 	}
 }

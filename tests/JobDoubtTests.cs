@@ -44,7 +44,7 @@ public class JobDoubtTests : GameTest
 
 		Assert.Equal(coins, C.GM().GameInfo.StatusInfo.Coin);
 		Assert.Null(Object.FindObjectOfType<csSelectThiefDoubtResult>());
-		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
+		NoException();
 	}
 
 	// An answer the server refuses (the staff have moved the player's story on meanwhile) is told with the server's
@@ -84,7 +84,7 @@ public class JobDoubtTests : GameTest
 		Assert.Equal("Y", C.GM().GameInfo.UserInfo.RegistName);
 		Assert.Equal("It read: \"For the detective 山田 花子. Find me if you can.\"", Story().Row.Content);
 		Assert.Contains("\"regist_name\":\"Y\"", Post("MyGetUserState"));
-		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
+		NoException();
 	}
 
 	// A code the server does not know leaves its popup open with the server's message.
@@ -113,7 +113,7 @@ public class JobDoubtTests : GameTest
 
 		Assert.Equal(message, Alert());
 		Assert.Equal("Help", Application.loadedLevelName);
-		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
+		NoException();
 	}
 
 	// --- the way there, as a new player goes ---
@@ -140,53 +140,9 @@ public class JobDoubtTests : GameTest
 		Until(() => Object.FindObjectOfType<csHelpPage>() != null);
 	}
 
-	static void Terms()
-	{
-		Until(() => Object.FindObjectOfType<csCheckTermPopup>() != null);
-		Program.Command("tap _toggleCheck");
-		Program.Command("call csCheckTermPopup.OnOK");
-	}
-
-	// A request of the player's to the server, answered with its JSON.
-	string Post(string type, params string[] keyValues)
-	{
-		var form = new Dictionary<string, string> { { "user_id", C.GM().GameInfo.UserInfo.UserID } };
-		for (int i = 0; i < keyValues.Length; i += 2)
-			form[keyValues[i]] = keyValues[i + 1];
-		using (var http = new HttpClient())
-			return http.PostAsync(_server.Url + type, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-	}
-
-	// Frames until done holds; each, when given, is what the player does between frames.
-	static void Until(Func<bool> done, Action each = null)
-	{
-		for (int i = 0; i < 900 && !done(); i++)
-		{
-			if (each != null && i % 15 == 14) each();
-			Program.Frames(1);
-		}
-	}
-
-	static csStory Story()
-	{
-		return Object.FindObjectOfType<csStory>();
-	}
-
-	// The player's tap on the story screen (csStoryTouchChecker sends it).
-	static void Tap()
-	{
-		Program.Command("call csStory.OnUpdateToStory");
-	}
-
 	static string[] Labels(Component part, params string[] names)
 	{
 		return names.Select(n => part.GetComponentsInChildren<UILabel>().First(l => l.name == n).text).ToArray();
-	}
-
-	// The player types into the popup's input field.
-	static void Type(string field, string text)
-	{
-		Program.Command("type " + field + " " + text);
 	}
 
 	static string ShownClip(csSelectThiefDoubt doubt)

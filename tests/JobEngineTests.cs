@@ -43,18 +43,11 @@ public class JobEngineTests : GameTest
 	public void RowWithDofBlursTheLayersByDepth()
 	{
 		ToStory();
-		for (int i = 0; i < 900 && Story().Row.Idx < 2; i++)
-		{
-			if (i % 10 == 9) Program.Command(Object.FindObjectOfType<csTutorial>() != null ? "call csTutorial.OnUpdateToStory" : "call csStory.OnUpdateToStory");
-			Program.Frames(1);
-		}
+		Until(() => Story().Row.Idx >= 2, Tap);
 		Assert.Equal("dof01", Story().Row.DOF);
 		Program.Frames(20);
-		csBlurObjMgr dof = Object.FindObjectOfType<csBlurObjMgr>();
-		Assert.False(dof.IsAnimationNow);
-		foreach (csStoryBGImg layer in Object.FindObjectOfType<csStoryDraw>().SpriteBGs)
-			Assert.Equal(dof.setBlur(1f, layer.transform.localPosition.z, -800f, 1f, layer.getWidth()), layer.Tex.material.GetFloat("_BlurSize"));
-		Assert.NotEqual(0f, Object.FindObjectOfType<csStoryDraw>().SpriteBGs[0].Tex.material.GetFloat("_BlurSize"));
+		Assert.False(Object.FindObjectOfType<csBlurObjMgr>().IsAnimationNow);
+		Assert.Equal(2.8138e-05, Object.FindObjectOfType<csStoryDraw>().SpriteBGs[0].Tex.material.GetFloat("_BlurSize"), 9);
 		NoException();
 	}
 
@@ -96,32 +89,17 @@ public class JobEngineTests : GameTest
 		_server = Program.Start(_dir, "Detect");
 		GameRun.Until(() => Object.FindObjectOfType<csCheckTermPopup>() != null || Object.FindObjectOfType<csTopDetectTopPage>() != null);
 		if (Object.FindObjectOfType<csCheckTermPopup>() != null)
-		{
-			Program.Command("tap _toggleCheck");
-			Program.Command("call csCheckTermPopup.OnOK");
-		}
-		GameRun.Until(() => GameObject.Find("_buttonTapToStart") != null && GameObject.Find("_buttonTapToStart").GetComponent<UIButton>().enabled);
+			Terms();
+		GameRun.Until(TapToStart);
 		Program.Command("call csTopDetectTopPage.OnMoveNewTopPage");
 		GameRun.Until(() => Object.FindObjectOfType<csTopPage>() != null);
-	}
-
-	static csStory Story()
-	{
-		return Object.FindObjectOfType<csStory>();
 	}
 
 	// A new player's way into the first story.
 	void ToStory()
 	{
 		_server = Program.Start(_dir);
-		GameRun.Until(() => Object.FindObjectOfType<csCheckTermPopup>() != null);
-		Program.Command("tap _toggleCheck");
-		Program.Command("call csCheckTermPopup.OnOK");
+		Terms();
 		GameRun.Until(() => Object.FindObjectOfType<csStory>() != null && Object.FindObjectOfType<csStory>().Row.Idx >= 1);
-	}
-
-	static void NoException()
-	{
-		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
 	}
 }

@@ -137,9 +137,4 @@ public class JobMenusTests : GameTest
 	{
 		return Object.FindObjectOfType<csHelpPage>().transform.Find("_objStaffRollButton").gameObject;
 	}
-
-	static void NoException()
-	{
-		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
-	}
 }

@@ -33,7 +33,7 @@ public class JobMoneyTests : GameTest
 		Until(() => Object.FindObjectOfType<csReadyStoryMoneyPage>() != null);
 		Assert.Equal("01_01_01_01_01", C.GM().GameInfo.CurrentStoryInfo.SceMasterId);
 		Assert.Equal(status, C.GM().GameInfo.getCurrentStoryInfo<StoryInfoMoney>().NoMapStatus);
-		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
+		NoException();
 	}
 
 	// Both doubts answered right lead to the good main end: its result goes back to the map page, whose stage page
@@ -55,20 +55,27 @@ public class JobMoneyTests : GameTest
 		Program.Command("call csStoryMapMoneyStage.OnDobonList");
 		Until(() => Object.FindObjectOfType<csStoryMapMoneyDobonListItem>() != null);
 		Assert.Equal(new[] { "01_01_01_99_01" }, Object.FindObjectsOfType<csStoryMapMoneyDobonListItem>().Select(i => i.CurrentData.sceMasterId));
-		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
+		NoException();
 	}
 
-	// A locked stage is refused as the map refuses it: no start-point popup.
+	// The top page's map button shows the stages of the season from the master tables and the server's map state,
+	// only the stage reached open; a locked stage is refused as the map refuses it: no start-point popup.
 	[Fact]
 	public void ALockedStageOpensNoStartPoint()
 	{
 		ToMap();
+		var stages = Object.FindObjectsOfType<csStoryMapMoneyStageItem>().Select(i => i.CurrentData).OrderBy(d => d.StageID).ToList();
+		Assert.Equal(new[] { "Case 1", "Case 2" }, stages.Select(d => d.Title));
+		Assert.Equal(new[] { false, true }, stages.Select(d => d.IsLock));
+		Assert.Equal("01_01_01_01_01", C.GM().GameInfo.CurrentStoryInfo.SceMasterId);
+		Assert.Equal(StoryInfoMoney.MoneyNoMapStatus.Normal, C.GM().GameInfo.getCurrentStoryInfo<StoryInfoMoney>().NoMapStatus);
 		Object.FindObjectsOfType<csStoryMapMoneyStageItem>().Single(i => i.CurrentData.Title == "Case 2").OnItemSelect();
 		Program.Frames(2);
 		Assert.Null(Object.FindObjectOfType<csStoryMapMoneySelectStartPointPopup>());
 		Object.FindObjectsOfType<csStoryMapMoneyStageItem>().Single(i => i.CurrentData.Title == "Case 1").OnItemSelect();
 		Program.Frames(2);
 		Assert.NotNull(Object.FindObjectOfType<csStoryMapMoneySelectStartPointPopup>());
+		NoException();
 	}
 
 	// A returning player (the first scene read last time) starts from the top page's tap to start: the popup of the
@@ -93,10 +100,10 @@ public class JobMoneyTests : GameTest
 		Program.Command("tap _objBtn");
 		Until(() => Story() != null && Story().Row.Idx == 1, Tap);
 		Assert.Equal("01_01_01_01_02", Story().GetStoryDatas<csStoryDatas>().SceneMasterId);
-		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
+		NoException();
 	}
 
-	// Inside a money story, the menu opens the character information (memo, persons, a profile) and the history,
+	// Inside a money story, the menu opens the character information (persons, a profile) and the history,
 	// and each closes back to the story.
 	[Fact]
 	public void MoneyStorysMenuOpensCharacterInformationAndHistory()
@@ -127,7 +134,7 @@ public class JobMoneyTests : GameTest
 		Until(() => Object.FindObjectOfType<csStoryHistory2Popup>() == null && !menu.IsOpen);
 		Tap();
 		Until(() => Story().Row.Idx == 3);
-		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
+		NoException();
 	}
 
 	// --- the way there, as a new player goes ---
@@ -136,9 +143,7 @@ public class JobMoneyTests : GameTest
 	void ToMap()
 	{
 		_server = Program.Start(_dir, "Money");
-		Until(() => Object.FindObjectOfType<csCheckTermPopup>() != null);
-		Program.Command("tap _toggleCheck");
-		Program.Command("call csCheckTermPopup.OnOK");
+		Terms();
 		Until(TapToStart);
 		Program.Command("call csTopMoneyTopPage.OnMap");
 		Until(() => Object.FindObjectsOfType<csStoryMapMoneyStageItem>().Length == 2);
@@ -154,7 +159,7 @@ public class JobMoneyTests : GameTest
 		Program.Command("tap _objectButtonStart");
 		Until(() => Object.FindObjectOfType<csReadyStoryMoneyPage>() != null && GameObject.Find("_contents") != null);
 		Program.Command("tap _objBtn");
-		Until(() => Story() != null && Story().Row.Idx == 1, () => Program.Command(Object.FindObjectOfType<csTutorial>() != null ? "call csTutorial.OnUpdateToStory" : "call csStory.OnUpdateToStory"));
+		Until(() => Story() != null && Story().Row.Idx == 1, Tap);
 	}
 
 	// The next doubt of the scenes reached, answered.
@@ -164,33 +169,5 @@ public class JobMoneyTests : GameTest
 		Program.Frames(20);	// the question's show animation
 		Program.Command("call csSelectThiefDoubt." + answer);
 		Until(() => Story().Row.Page != csStory.PageType.SELECT_DOUBT);
-	}
-
-	// The top page offers its tap to start.
-	static bool TapToStart()
-	{
-		return GameObject.Find("_buttonTapToStart") != null && GameObject.Find("_buttonTapToStart").GetComponent<UIButton>().enabled;
-	}
-
-	static csStory Story()
-	{
-		return Object.FindObjectOfType<csStory>();
-	}
-
-	// The player's tap on the story screen.
-	static void Tap()
-	{
-		if (Story() != null) Program.Command("call csStory.OnUpdateToStory");
-	}
-
-	// Frames until done holds; each, when given, is what the player does every fifteen frames.
-	static void Until(Func<bool> done, Action each = null)
-	{
-		for (int i = 0; i < 900 && !done(); i++)
-		{
-			if (each != null && i % 15 == 14) each();
-			Program.Frames(1);
-		}
-		Assert.True(done());
 	}
 }

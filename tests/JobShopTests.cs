@@ -131,9 +131,4 @@ public class JobShopTests : GameTest
 		GameRun.Until(() => Application.loadedLevelName == scene);
 		Assert.Equal(scene, Application.loadedLevelName);
 	}
-
-	void NoException()
-	{
-		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
-	}
 }

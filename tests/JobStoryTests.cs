@@ -30,7 +30,7 @@ public class JobStoryTests : GameTest
 
 		Assert.Equal("01_01_01_01_02", Story().GetStoryDatas<csStoryDatas>().SceneMasterId);
 		Assert.Equal("The gallery is quiet before opening time.", Story().Row.Content);
-		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
+		NoException();
 	}
 
 	// A new player goes from the map straight into the first scene: its tutorial, its rows typed out, its choice
@@ -60,7 +60,7 @@ public class JobStoryTests : GameTest
 
 		Until(() => Story().GetStoryDatas<csStoryDatas>().SceneMasterId == "01_01_01_01_02", Tap);
 		Assert.Contains("{\"sce_master_id\":\"01_01_01_01_01\",\"clear_flag\":\"Y\"", Post("STGetSceneList", "sce_stage_id", "01_01_01"));
-		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
+		NoException();
 	}
 
 	// The season's last scene: its end opens the season's side story, which the result page shows; from there the
@@ -92,50 +92,12 @@ public class JobStoryTests : GameTest
 		Assert.False(C.GM().GameInfo.UserInfo.IsFirstTimePlay);
 		csStoryMapThiefViaCoverFlowItem last = Object.FindObjectsOfType<csStoryMapThiefViaCoverFlowItem>().Single(c => c.StageData.StageId == "01_01_02");
 		Assert.Equal(ThiefStageData.StageStatus.read, last.StageData.Status);
-		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
-	}
-
-	static void Terms()
-	{
-		GameRun.Until(() => Object.FindObjectOfType<csCheckTermPopup>() != null);
-		Program.Command("tap _toggleCheck");
-		Program.Command("call csCheckTermPopup.OnOK");
-	}
-
-	static csStory Story()
-	{
-		return Object.FindObjectOfType<csStory>();
+		NoException();
 	}
 
 	// The story's type effect typing text (its frame's marks before it), if any.
 	static TypeEffect Typing(string text)
 	{
 		return Object.FindObjectsOfType<TypeEffect>().FirstOrDefault(t => t.mText == "[000000]" + text);
-	}
-
-	// The player's tap on the story screen: the touch checker sends it to the story, or the tutorial's to it.
-	static void Tap()
-	{
-		Program.Command(Object.FindObjectOfType<csTutorial>() != null ? "call csTutorial.OnUpdateToStory" : "call csStory.OnUpdateToStory");
-	}
-
-	// Frames until done holds, the player tapping every ten.
-	static void Until(Func<bool> done, Action each)
-	{
-		for (int i = 0; i < 900 && !done(); i++)
-		{
-			if (i % 10 == 9) each();
-			Program.Frames(1);
-		}
-	}
-
-	// A request of the player's to the server, answered with its JSON.
-	string Post(string type, params string[] keyValues)
-	{
-		var form = new Dictionary<string, string> { { "user_id", C.GM().GameInfo.UserInfo.UserID } };
-		for (int i = 0; i < keyValues.Length; i += 2)
-			form[keyValues[i]] = keyValues[i + 1];
-		using (var http = new HttpClient())
-			return http.PostAsync(_server.Url + type, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
 	}
 }

@@ -115,6 +115,7 @@ public class JobThiefFaultsTests : GameTest
 		Program.Command("call csPopup.OnYes");
 		GameRun.Until(() => C.GM().GameInfo.StatusInfo.Coin != 200);
 
+		Assert.Equal("1", GameRun.DrawTitle);	// the draw's card: a hundred
 		Assert.Equal(195, C.GM().GameInfo.StatusInfo.Coin);
 		Assert.Contains("\"free_coin\":\"195\"", Post("MyGetHp"));
 		NoException();
@@ -156,27 +157,6 @@ public class JobThiefFaultsTests : GameTest
 		NoException();
 	}
 
-	// The login draw's title shows the coins drawn as its card does, in hundreds.
-	[Fact]
-	public void LoginDrawTitleShowsItsAmount()
-	{
-		_dir = GameRun.ReturningPlayerDir();
-		EngineLoop.Reset();
-		_server = Program.Start(_dir);
-		Until(() => Object.FindObjectOfType<csThiefStarLoginPopop>() != null, () => Program.Command("tap imgbtnOk"));	// OK on the top page's notices
-		csThiefStarLoginPopop draw = Object.FindObjectOfType<csThiefStarLoginPopop>();
-		GameRun.Until(() => draw.transform.Find("_spriteHowToMessageFrame").GetComponent<UISprite>().alpha > 0);
-		Program.Command("call csThiefStarLoginPopop.OnSkipHowTo");
-		GameRun.Until(() => draw.transform.Find("_labelCardMessage").GetComponent<UILabel>().alpha == 1);
-		Program.Command("tap StarLoginCard1");
-		GameRun.Until(() => draw.transform.Find("_objectKira").childCount > 0);
-
-		Assert.Equal("1", draw.transform.Find("_labelCardResultTitle").GetComponent<UILabel>().text);
-		Program.Command("tap _buttonCardResultReceive");
-		Assert.Equal(200, C.GM().GameInfo.StatusInfo.Coin);
-		NoException();
-	}
-
 	// The age asked before the first purchase of coins is kept by the server: after a restart the coins go straight
 	// to the store.
 	[Fact]
@@ -211,9 +191,7 @@ public class JobThiefFaultsTests : GameTest
 	{
 		EngineLoop.Reset();
 		_server = Program.Start(_dir);
-		GameRun.Until(() => Object.FindObjectOfType<csCheckTermPopup>() != null);
-		Program.Command("tap _toggleCheck");
-		Program.Command("call csCheckTermPopup.OnOK");
+		Terms();
 	}
 
 	// A returning player in the shop, from the map's button.
@@ -251,53 +229,11 @@ public class JobThiefFaultsTests : GameTest
 		Program.Frames(2);	// its fade-in ends, and its buttons take taps
 	}
 
-	static csStory Story()
-	{
-		return Object.FindObjectOfType<csStory>();
-	}
-
-	// Frames until done holds, the player tapping every ten.
-	static void Until(Func<bool> done, Action each)
-	{
-		for (int i = 0; i < 900 && !done(); i++)
-		{
-			if (i % 10 == 9) each();
-			Program.Frames(1);
-		}
-	}
-
-	// The player's tap on the story screen.
-	static void Tap()
-	{
-		Program.Command(Object.FindObjectOfType<csTutorial>() != null ? "call csTutorial.OnUpdateToStory" : "call csStory.OnUpdateToStory");
-	}
-
-	// A request of the player's to the server (as the staff's tools send it), answered with its JSON.
-	string Post(string type, params string[] keyValues)
-	{
-		var form = new System.Collections.Generic.Dictionary<string, string> { { "user_id", C.GM().GameInfo.UserInfo.UserID } };
-		for (int i = 0; i < keyValues.Length; i += 2)
-			form[keyValues[i]] = keyValues[i + 1];
-		using (var http = new System.Net.Http.HttpClient())
-			return http.PostAsync(_server.Url + type, new System.Net.Http.FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-	}
-
 	// From the story's menu, the help scene.
 	static void ToHelp()
 	{
 		GameRun.Until(() => Application.loadedLevelName == "Story");
 		Program.Command("call csStory.OnHelp");
 		GameRun.Until(() => Object.FindObjectOfType<csHelpPage>() != null);
-	}
-
-	// The player types into the popup's input field.
-	static void Type(string field, string text)
-	{
-		Program.Command("type " + field + " " + text);
-	}
-
-	static void NoException()
-	{
-		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
 	}
 }
