@@ -134,10 +134,7 @@ public class csStoryResultDetectLiars : csStoryResultLiars {
 						string speechId = jsoUtil.jsoStringRead(jso, "res_data", "liar_speech", i, "speech_id");
 						int charNo = jsoUtil.jsoIntRead(jso, "res_data", "liar_speech", i, "char_no");
 						string speech = jsoUtil.jsoStringRead(jso, "res_data", "liar_speech", i, "speech");
-						// Reads the judgement from liar_char at the speech index, so with more
-						// speeches than characters those entries come from indexes outside the
-						// character list.
-						string judge = jsoUtil.jsoStringRead(jso, "res_data", "liar_char", i, "judgement");
+						string judge = jsoUtil.jsoStringRead(jso, "res_data", "liar_speech", i, "judgement");
 						
 						csStoryResultSpeechInfo spInfo = new csStoryResultSpeechInfo();
 						spInfo.Init(speechId, charNo, speech, judge);

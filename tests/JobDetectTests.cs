@@ -53,15 +53,17 @@ public class JobDetectTests : GameTest
 		NoException();
 	}
 
-	// The pack continued: its scene, the reinvestigation where a suspect's scene is read, the pack's last scene, the
-	// liar and their lie: the good end and the perfect result, and back to the map, where the pack is solved.
+	// The pack continued: its scene, the reinvestigation (the pack's agent line) where a suspect's scene is read, the
+	// pack's last scene, the liar and their lie (its hint the guard's judgement): the good end and the perfect result,
+	// and back to the map, where the pack is solved.
 	[Fact]
 	public void ReturningPlayerFindsTheLiarAndSeesThePerfectResult()
 	{
 		ToReinvestigation();
+		Assert.Equal("Both were in the gallery that night. Which of them is lying?", Object.FindObjectOfType<csStoryResultDetectReinvestigation>().transform.Find("_labelForCheck").GetComponent<csUIVerticalLabel>().text);	// t_sce_stage's agent_line
 		ReadSuspect();
 		ToLiars();
-		Choose("OnSelect01", "Speech2");
+		Assert.Equal("Who could open the gallery at night?", Choose("OnSelect01", "Speech2"));	// t_suspect_data
 		Read(() => Result<csStoryResultDetectPerfect>());
 		Assert.Equal("01_01_01_02_01", C.GM().GameInfo.CurrentStoryInfo.SceMasterId);	// the good end was played
 		Assert.Equal(10, C.GM().GameInfo.StatusInfo.KitaPoint);
@@ -80,7 +82,7 @@ public class JobDetectTests : GameTest
 		ToReinvestigation();
 		Program.Command("call csStoryResultDetectReinvestigation.OnDone");
 		ToLiars();
-		Choose("OnSelect02", "Speech1");
+		Assert.Equal("Where was she that night?", Choose("OnSelect02", "Speech1"));	// the curator's judgement
 		Read(() => Result<csStoryResultDetectFail>());
 		Assert.Equal("01_01_01_02_02", C.GM().GameInfo.CurrentStoryInfo.SceMasterId);	// the bad end was played
 
@@ -94,7 +96,7 @@ public class JobDetectTests : GameTest
 	}
 
 	// The right suspect with a statement that is no lie fails too; once every suspect's scene is read, the retry goes
-	// straight back to the liar.
+	// straight back to the liar. From there the player returns to the reinvestigation, and the map continues the pack there.
 	[Fact]
 	public void TheLiarsTrueStatementFailsAndWithEverySuspectReadTheRetryIsTheLiar()
 	{
@@ -110,6 +112,15 @@ public class JobDetectTests : GameTest
 		Program.Frames(2);
 		Assert.NotNull(Object.FindObjectOfType<csStoryResultDetectLiars>());
 		Assert.Null(Object.FindObjectOfType<csStoryResultDetectReinvestigation>());
+
+		Program.Command("call csStoryResultDetectLiars.OnReturnReinvestigation");
+		GameRun.Until(() => Result<csStoryResultDetectReinvestigation>());
+		Program.Command("call csStoryResultDetectReinvestigation.OnClose");	// home: the map
+		GameRun.Until(() => Packs().Count == 2);
+		Program.Command("tap StoryMapDetectItem001");
+		Program.Command("call csStoryMapDetectPlayMenu.OnPlayContinue");
+		GameRun.Until(() => Result<csStoryResultDetectReinvestigation>() || Result<csStoryResultDetectLiars>());
+		Assert.Null(Object.FindObjectOfType<csStoryResultDetectLiars>());
 		NoException();
 	}
 
@@ -154,14 +165,20 @@ public class JobDetectTests : GameTest
 		Read(() => Result<csStoryResultDetectLiars>() && C.GM().CheckSwapData<csStoryResultSwapData>().LiarList != null);
 	}
 
-	// The suspect chosen, then their statement tapped twice (selected, then committed).
-	static void Choose(string suspect, string statement)
+	// The suspect chosen, their statement's hint read (its popup's text, returned), then the statement tapped twice
+	// (selected, then committed).
+	static string Choose(string suspect, string statement)
 	{
 		Program.Frames(30);	// the liars' opening animation
 		Program.Command("call csStoryResultDetectLiars." + suspect);
 		GameRun.Until(() => Object.FindObjectOfType<csStoryResultSpeeches>() != null);
+		GameObject.Find(statement).SendMessage("OnHint");	// its hint button
+		string hint = GameRun.Popups().Single().lbMessage.GetComponent<UILabel>().text;
+		Program.Command("tap imgbtnOk");
+		GameRun.Until(() => GameRun.Popups().Length == 0);
 		Program.Command("tap " + statement);
 		Program.Command("tap " + statement);
+		return hint;
 	}
 
 	// The story read on (a tap every few frames; the name asked for and the doubt answered as offered) until done.

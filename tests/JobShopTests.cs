@@ -96,7 +96,7 @@ public class JobShopTests : GameTest
 		NoException();
 	}
 
-	// From the story's menu to the missions page, which shows the server's mission.
+	// From the story's menu to the missions page, which shows the mission of the player's stage (t_mission).
 	[Fact]
 	public void MissionPageShowsTheServersMission()
 	{
@@ -113,7 +113,7 @@ public class JobShopTests : GameTest
 		UILabel label = Object.FindObjectOfType<csMissionKaitouType1>().transform.Find("_labelTEST").GetComponent<UILabel>();
 		GameRun.Until(() => !string.IsNullOrEmpty(label.text));
 
-		Assert.Equal("Find the key in the study.", label.text);
+		Assert.Equal("Find who sent the letter.", label.text);	// 01_01_01's start_content
 		NoException();
 	}
 

@@ -30,6 +30,7 @@ public class JobStoryTests : GameTest
 
 		Assert.Equal("01_01_01_01_02", Story().GetStoryDatas<csStoryDatas>().SceneMasterId);
 		Assert.Equal("The gallery is quiet before opening time.", Story().Row.Content);
+		CoinsAndHpAgree(199, 5);	// 100 and the login draw's 100, less the scene's consumed_hp (1) paid in coins
 		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
 	}
 
@@ -60,6 +61,7 @@ public class JobStoryTests : GameTest
 
 		Until(() => Story().GetStoryDatas<csStoryDatas>().SceneMasterId == "01_01_01_01_02", Tap);
 		Assert.Contains("{\"sce_master_id\":\"01_01_01_01_01\",\"clear_flag\":\"Y\"", Post("STGetSceneList", "sce_stage_id", "01_01_01"));
+		CoinsAndHpAgree(99, 5);	// the next scene's consumed_hp (1) paid in coins
 		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
 	}
 
@@ -127,6 +129,13 @@ public class JobStoryTests : GameTest
 			if (i % 10 == 9) each();
 			Program.Frames(1);
 		}
+	}
+
+	// The client shows the coins and HP that the server holds.
+	void CoinsAndHpAgree(int coins, int hp)
+	{
+		Assert.Equal(new[] { coins, hp }, new[] { C.GM().GameInfo.StatusInfo.Coin, C.GM().GameInfo.StatusInfo.HP });
+		Assert.Contains("\"free_coin\":\"" + coins + "\",\"charge_coin\":\"0\",\"can_billing_coin\":\"0\",\"hp\":\"" + hp + "\"", Post("MyGetHp"));
 	}
 
 	// A request of the player's to the server, answered with its JSON.

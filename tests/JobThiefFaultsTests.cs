@@ -103,7 +103,8 @@ public class JobThiefFaultsTests : GameTest
 	}
 
 	// HP bought with coins from the shop: the server charges what the popup shows, a coin a ticket, so both sides
-	// keep the same coins (the returning player's 100 and the login draw's 100, less 5).
+	// keep the same coins (the returning player's 100 and the login draw's 100, less 5). Help's coin history lists
+	// the coins got, not the spend.
 	[Fact]
 	public void HpBoughtWithCoinsCostsWhatThePopupShows()
 	{
@@ -117,6 +118,16 @@ public class JobThiefFaultsTests : GameTest
 
 		Assert.Equal(195, C.GM().GameInfo.StatusInfo.Coin);
 		Assert.Contains("\"free_coin\":\"195\"", Post("MyGetHp"));
+
+		Program.Command("call csShopPage.OnPrev");
+		GameRun.Until(() => Application.loadedLevelName == "StoryMap" && Object.FindObjectOfType<csStoryMapThiefViaCoverFlowPage>() != null);
+		Program.Command("call csStoryMapThiefViaCoverFlowController.OnHelp");
+		GameRun.Until(() => Application.loadedLevelName == "Help");
+		Program.Command("call csHelpPage.OnTabQuestion");
+		GameRun.Until(() => GameObject.Find("HelpQuestionItem0002") != null);
+		Program.Command("tap HelpQuestionItem0002");	// its answer is the coin history
+		GameRun.Until(() => GameObject.Find("_labelHistory") != null && GameObject.Find("_labelHistory").GetComponent<UILabel>().text != "");
+		Assert.Equal("100 coin(s), valid until 9999/12/31\n100 coin(s), valid until 9999/12/31\n", GameObject.Find("_labelHistory").GetComponent<UILabel>().text);
 		NoException();
 	}
 

@@ -125,13 +125,14 @@ public sealed partial class GameServer
 		});
 	}
 
-	/// <summary>DTGetLiarSelection: the pack's suspects and their statements.</summary>
+	/// <summary>DTGetLiarSelection: the pack's suspects and their statements, each with its suspect's judgement (the hint).</summary>
 	JsonObject LiarSelection(string pack)
 	{
 		var suspects = Suspects(pack).ToList();
 		return L(L(J("sce_stage_id", pack), "liar_char", suspects.Select(s => J("char_no", Col(s, "char_no"), "char_survey", Col(s, "char_survey"), "judgement", Col(s, "judgement"),
 			"char_thumb_char", Col(s, "card_img"), "char_thumb_speech", Col(s, "card_img")))),
-			"liar_speech", Table("t_detect").Where(d => Col(d, "sce_stage_id") == pack).Select(d => J("speech_id", Col(d, "detect_id"), "char_no", Col(d, "char_no"), "speech", Col(d, "content"))));
+			"liar_speech", Table("t_detect").Where(d => Col(d, "sce_stage_id") == pack).Select(d => J("speech_id", Col(d, "detect_id"), "char_no", Col(d, "char_no"), "speech", Col(d, "content"),
+				"judgement", suspects.Where(s => Col(s, "char_no") == Col(d, "char_no")).Select(s => Col(s, "judgement")).FirstOrDefault() ?? "")));
 	}
 
 	/// <summary>DTEndLiarSelection: right when the suspect is the pack's liar and the statement their lie; the pack's good or bad end is played next.</summary>
@@ -149,7 +150,7 @@ public sealed partial class GameServer
 			"liar_result", right ? "Y" : "N", "old_exp", DetectPt * Solved(u), "exp", DetectPt * Solved(u));
 	}
 
-	/// <summary>DTGetReinvestigationInfo: the pack's suspects, each read or not, and the pack's scene that follows.</summary>
+	/// <summary>DTGetReinvestigationInfo: the pack's agent and line (t_sce_stage), its suspects, each read or not, and the pack's scene that follows.</summary>
 	JsonObject ReinvestigationInfo(User u, string pack, bool fromBadEnd)
 	{
 		var suspects = Suspects(pack).ToList();
@@ -157,7 +158,8 @@ public sealed partial class GameServer
 		if (fromBadEnd)
 			u.AddHp(-Math.Min(u.Hp, int.Parse(PackHp(pack))));	// the retry's cost
 		string next = scenes.Any(s => s.Id == u.Scene) ? u.Scene : scenes.Select(s => s.Id).LastOrDefault() ?? "";
-		return L(With(Hp(u), J("agent_img", "", "agent_line", "Who among them is lying? Look again.", "limit", suspects.Count(s => !u.Read.Contains(Col(s, "sce_master_id"))),
+		var stage = Table("t_sce_stage").FirstOrDefault(s => Col(s, "sce_stage_id") == pack) ?? J();
+		return L(With(Hp(u), J("agent_img", Col(stage, "agent_img"), "agent_line", Col(stage, "agent_line"), "limit", suspects.Count(s => !u.Read.Contains(Col(s, "sce_master_id"))),
 			"reinvestigation_read_cnt", suspects.Count(s => u.Read.Contains(Col(s, "sce_master_id"))), "next_sce_master_id", next, "next_consume_hp", SceneOf(next) == null ? "0" : SceneOf(next)["consumed_hp"])),
 			"suspect", suspects.Select(s => J("char_no", Col(s, "char_no"), "sce_master_id", Col(s, "sce_master_id"), "card_img", Col(s, "card_img"),
 				"status", u.Read.Contains(Col(s, "sce_master_id")) ? "Y" : "N", "consume_hp", 0)));

@@ -1,6 +1,6 @@
 // The game server stand-in's answers, one per csNetManager.Url_Type (written for this project from the
 // client's reply readers in src/; see GameServer.cs). Each returns the res_data fields that the client
-// reads, or throws Fail for a request it cannot serve. The shop and the gacha missions come from the
+// reads, or throws Fail for a request it cannot serve. The shop and the missions come from the
 // master tables in data/XML; notices, serial codes and the doubt quiz are small fixed lists: the
 // stand-in keeps no game rules beyond what lets the client run.
 using System;
@@ -71,7 +71,9 @@ public sealed partial class GameServer
 		case "TestScenarioYongOngoing":
 		case "SSClearInquire":
 		case "MissionEndMission":
+			return J();
 		case "DTReturnReinvestigation":
+			r.User.DetectNext[r["sce_stage_id"]] = "suspect";	// the pack back at its reinvestigation
 			return J();
 
 		// ---- my page ----
@@ -114,7 +116,7 @@ public sealed partial class GameServer
 			int coins;
 			if (!SerialCodes.TryGetValue(r["serialcode"], out coins) || !r.User.UsedSerials.Add(r["serialcode"]))
 				throw new Fail(20, "This serial code does not exist or has been used.");
-			r.User.FreeCoin += coins;
+			r.User.Gain(coins);
 			return J();
 		case "MyEndTutorial":
 			r.User.TutorialDone = true;
@@ -167,12 +169,15 @@ public sealed partial class GameServer
 			if (u.Scene == scene.Id && Next(scene).Length > 0)
 				u.Scene = Next(scene);
 			// a season's end: how often it has been cleared; its first clear opens the season's side stories (t_sce_stage page_group S)
-			var opened = scene["season_ed_flag"] == "1" && u.PlayCount[scene.Id] == 1
+			// and offers the review and the share mission while they are not yet done (as the map's offer)
+			bool firstClear = scene["season_ed_flag"] == "1" && u.PlayCount[scene.Id] == 1;
+			var opened = firstClear
 				? Table("t_sce_stage").Where(s => Col(s, "page_group") == "S" && Col(s, "sce_stage_id").StartsWith(scene.SeasonId)).Select(s => J("sce_stage_id", Col(s, "sce_stage_id")))
 				: new JsonObject[0];
+			var share = Missions().FirstOrDefault(m => Col(m, "mission_type") == "share");
 			return With(Hp(u), SceneInfo(u.Scene), Coins(u), J("moviereward_view_limit", 3 - u.MovieRewards, "season_clear_cnt", u.PlayCount[scene.Id],
-				"final_season_flag", Next(scene).Length == 0 ? "Y" : "N", "mission_review_idx", opened.Any() ? scene.SeasonId : "",
-				"mission_sns_idx", opened.Any() ? Id(Missions().First(m => Col(m, "mission_type") == "share")) : ""),
+				"final_season_flag", Next(scene).Length == 0 ? "Y" : "N", "mission_review_idx", firstClear && !u.Offers.Contains("REVIEW") ? scene.SeasonId : "",
+				"mission_sns_idx", firstClear && share != null && !Cleared(u, share) ? Id(share) : ""),
 				L(J(), "doubt_outcome", new JsonObject[0]), L(J(), "open_ss_list", opened));
 		case "STEndStage":
 			if (Title == "Detect")
@@ -232,7 +237,7 @@ public sealed partial class GameServer
 				throw new Fail(21, "This question is not in the scene you are reading.");
 			bool right = Col(choice.Select, "is_correct") == "Y";
 			u.DoubtAnswers[choice.Scene.Id + "|" + Col(choice.Select, "choice_local_id")] = right;
-			u.FreeCoin += right ? DoubtCoin : 0;
+			u.Gain(right ? DoubtCoin : 0);
 			return With(Coins(u), J("add_free_coin", right ? DoubtCoin : 0));
 		case "DoubtEndAll":
 			// the doubt group result (page DG): perfect when every doubt question (SD row) of the scene was answered right
@@ -241,7 +246,7 @@ public sealed partial class GameServer
 			if (scene == null)
 				throw new Fail(2, "This scene does not exist.");
 			bool perfect = scene.Rows.Where(x => Col((JsonObject)x, "page") == "SD").All(x => u.DoubtAnswers.GetValueOrDefault(scene.Id + "|" + Col((JsonObject)x, "action_id")));
-			u.FreeCoin += perfect ? DoubtPerfectCoin : 0;
+			u.Gain(perfect ? DoubtPerfectCoin : 0);
 			return With(Coins(u), J("add_free_coin", perfect ? DoubtPerfectCoin : 0, "doubt_result", perfect ? "perfect" : ""));
 		case "DTGetLiarSelection":
 			return LiarSelection(r["sce_stage_id"]);
@@ -264,7 +269,7 @@ public sealed partial class GameServer
 				throw new Fail(6, "The login gacha has already been drawn today.");
 			u.LoginGachaDay = Today();
 			int drawn = LoginDrawCoin(u);
-			u.FreeCoin += drawn;
+			u.Gain(drawn);
 			return With(Coins(u), J("tarot_id", 1, "text", "A small fortune.", "coin", drawn));
 		case "GachaDoStardustGacha":
 			u = r.User;
@@ -272,7 +277,7 @@ public sealed partial class GameServer
 			if (u.StardustTicket < bet)
 				throw new Fail(7, "Not enough stardust tickets.", With(J("result_message", "Not enough stardust tickets."), UserItems(u), Coins(u)));
 			u.StardustTicket -= bet;
-			u.FreeCoin += bet;
+			u.Gain(bet);
 			return L(UserItems(u), "gacha_results", Enumerable.Range(1, bet).Select(i => J("tarot_id", i % 3 + 1, "text", "A little luck.", "coin", 1)));
 		case "GachaGetMissionList":
 			u = r.User;
@@ -291,7 +296,8 @@ public sealed partial class GameServer
 			u.StardustTicket++;
 			return With(UserItems(u), J("added_reward_item_cnt", 1, "moviereward_view_limit", 3 - u.MovieRewards));
 		case "MissionGetMission":
-			return J("mission_content", "Find the key in the study.");
+			scene = SceneOf(r.User.Scene);	// the mission of the player's stage (t_mission)
+			return J("mission_content", Table("t_mission").Where(m => scene != null && Col(m, "sce_stage_id") == scene.StageId).Select(m => Col(m, "start_content")).FirstOrDefault() ?? "");
 
 		// ---- shop and payment ----
 		case "ShopGetCoinAndGeneralItemList":
@@ -447,7 +453,7 @@ public sealed partial class GameServer
 		int current = stages.FindIndex(s => s.Any(x => x.Id == u.Scene));
 		return stages.Select((s, i) => J("sce_stage_id", s[0].StageId, "sce_master_id", i == current ? u.Scene : s[0].Id,
 			"stage_status", s.All(x => u.Read.Contains(x.Id)) ? "read" : i == current ? "reading" : i < current ? "read" : "locked",
-			"ed_type", "", "next_type", "SN", "consumed_coin", 0, "open_stage_id", "", "is_purchased", "Y", "play_count", s.Count(x => u.Read.Contains(x.Id)),
+			"ed_type", "", "next_type", "SN", "consumed_coin", SceneOf(i == current ? u.Scene : s[0].Id)["consumed_hp"], "open_stage_id", "", "is_purchased", "Y", "play_count", s.Count(x => u.Read.Contains(x.Id)),
 			"liar_result", "", "target_id", "", "progress", Progress(u, s))).ToList();
 	}
 
@@ -462,12 +468,21 @@ public sealed partial class GameServer
 		return i + 1 < _scenes.Count ? _scenes[i + 1].Id : "";
 	}
 
-	/// <summary>The scenario reply (net.md 5.5); a first reading uses up the scene's HP.</summary>
-	JsonObject Scenario(User u, Scene scene, bool useHp)
+	/// <summary>
+	/// The scenario reply (net.md 5.5). A thief main scene costs its consumed_hp in coins on each way in, as the client
+	/// pays it (GameHandlerThief.useCoinForStory: the story's next scene, the map's stage at its consumed_coin), but for
+	/// a first-time player's, whom the map sends in unpaid; in the other titles a first reading uses up the scene's HP.
+	/// </summary>
+	JsonObject Scenario(User u, Scene scene, bool pay)
 	{
 		int hp;
 		int.TryParse(scene["consumed_hp"], out hp);
-		if (useHp && !u.Read.Contains(scene.Id) && hp > 0)
+		if (pay && Title == "Thief")
+		{
+			if (_scenes.Contains(scene) && u.Read.Count > 0 && !u.Spend(hp))
+				throw new Fail(17, "Not enough coins.");
+		}
+		else if (pay && !u.Read.Contains(scene.Id) && hp > 0)
 		{
 			if (u.Hp < hp)
 				throw new Fail(16, "Not enough HP.");

@@ -14,7 +14,7 @@ public sealed partial class GameServer
 		static readonly TimeSpan HpEvery = TimeSpan.FromMinutes(30);
 
 		public string Id, FirstName = "", LastName = "", FavoCharNo = "0", PushStatus = "1", LastPurchaseDate = "";
-		public int FreeCoin = 100, ChargeCoin, ShareCount, MovieRewards;
+		public int FreeCoin, ChargeCoin, ShareCount, MovieRewards;
 		public bool TutorialDone, NameRegistered;
 		public string LoginGachaDay = "", Age = "";
 		public int LoginDraws;
@@ -59,7 +59,7 @@ public sealed partial class GameServer
 				_hp++;
 		}
 
-		/// <summary>Spends free coins first, then charged ones; false when there are not enough.</summary>
+		/// <summary>Spends free coins first, then charged ones (no record: a spend is no lot); false when there are not enough.</summary>
 		public bool Spend(int coins)
 		{
 			if (FreeCoin + ChargeCoin < coins)
@@ -67,9 +67,15 @@ public sealed partial class GameServer
 			int free = Math.Min(FreeCoin, coins);
 			FreeCoin -= free;
 			ChargeCoin -= coins - free;
-			if (coins > 0)
-				CoinRecords.Add(new[] { (-coins).ToString(), Time(DateTime.Now), "" });
 			return true;
+		}
+
+		/// <summary>Free coins got, recorded as a lot (the coin history lists the lots got; free coins do not expire).</summary>
+		public void Gain(int coins)
+		{
+			FreeCoin += coins;
+			if (coins > 0)
+				CoinRecords.Add(new[] { coins.ToString(), Time(DateTime.Now), "" });
 		}
 
 		public void AddItem(string itemId, int cnt)
@@ -111,6 +117,7 @@ public sealed partial class GameServer
 		if (!_users.TryGetValue(userId, out user))
 		{
 			user = new User { Id = userId, Scene = _scenes.Count > 0 ? _scenes[0].Id : "" };
+			user.Gain(100);	// a new user's coins
 			_users[userId] = user;
 		}
 		if (uuid.Length > 0)
