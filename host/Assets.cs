@@ -33,7 +33,14 @@ public static partial class Program
 		Scene("TestDepth2", typeof(csTestDepth2), parts: go => Unset(Field<csStoryDoubtPhaseController>(go, "_doubtPhaseController"), "_story"));	// no story in this scene
 		Scene("TestDataUpdate", typeof(csTestDataUpdate));
 		Scene("TestSS", typeof(csTestSS), parts: go => Field<TypeEffect>(go, "_typeEffect").gameObject.AddComponent<UILabel>());
-		Scene("TestLight", typeof(csTestLightMove));
+		// the light test's background texture with a blank material; its lists of light colours and intensities are the scene
+		// file's: here each holds the lights' own value only (Start sets the lights from them)
+		Scene("TestLight", typeof(csTestLightMove), parts: go => {
+			Field<UITexture>(go, "_texture").material = new Material(Shader.Find("Default"));
+			Set(go.GetComponent<csTestLightMove>(), "_lightColor", new[] { Color.white });
+			Set(go.GetComponent<csTestLightMove>(), "_lightIntensitys", new[] { 1f });
+			Set(go.GetComponent<csTestLightMove>(), "_directionLightIntensitys", new[] { 1f });
+		});
 		Scene("Test3DRoom", typeof(cs3DRoom), parts: go => {
 			Field<TypeEffect>(go, "_typeEffect").gameObject.AddComponent<UILabel>();	// the label it types into
 			Button(go.transform.Find("_objBtn").gameObject, go.GetComponent<cs3DRoom>(), "NextScenario");	// on once the talk starts
@@ -56,8 +63,20 @@ public static partial class Program
 				"TestSS:OnStartTestSpriteStudio", "TestDoubtAnimation:OnStartDoubtAnimation", "TestDepth2:OnMoveDdrawTest" })
 				Child<UIButton>(go.transform, "Button" + test.Split(':')[0]).onClick.Add(new EventDelegate(go.GetComponent<csTopPage>(), test.Split(':')[1]));
 		});
-		EngineLoop.RegisterPrefab("Prefabs/Story/Animation/DoubtTrue", typeof(csDoubtAnimation));
-		EngineLoop.RegisterPrefab("Prefabs/Story/Animation/DoubtFalse", typeof(csDoubtAnimation));
+		// the doubt effects: their clip (played at once), whose events show the doubt character (a talk character's parts,
+		// its own clip played then), the light orb, the particle, and the end
+		foreach (string doubt in new[] { "DoubtTrue", "DoubtFalse" })
+			EngineLoop.RegisterPrefab("Prefabs/Story/Animation/" + doubt, typeof(csDoubtAnimation), go => {
+				csDoubtAnimation effect = go.GetComponent<csDoubtAnimation>();
+				Clip(effect, "_animation", doubt, 3f, "evStartAnimation", "evCallDoubtChar", "evStartLightOrb", "evCallParticle", "evDisableTexture", "evFinishAnimation");
+				go.animation.clip = go.animation.GetClip(doubt);
+				go.animation.playAutomatically = true;
+				Unset(effect, "_animDoubtChar");
+				csDoubtCharAnimation chara = Part<csDoubtCharAnimation>(go.transform, "_animDoubtChar");
+				Set(effect, "_animDoubtChar", chara);
+				Clip(chara, "_animation", "DoubtChar", 1.5f, "evStartAnimation", "evSetBGActive", "evSetRainbowActive", "evChangeFace", "evFinishCharAnimation", "evFinishAnimation");
+				chara.animation.clip = chara.animation.GetClip("DoubtChar");
+			});
 		EngineLoop.RegisterPrefab("Prefabs/TopPage/setCurrentSceneItem", typeof(UIButton), go => Child<UILabel>(go.transform, "Label"));
 		// the story's page, its reload and its tutorial (whose draw draws the tutorial's rows)
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/StoryUserStatusView", null, StoryPage);

@@ -60,9 +60,11 @@ public class JobEngineTests : GameTest
 
 	// The detect top page's button to the old top page shows it (its grid of the staff's scene buttons built), and its
 	// buttons open the test scenes: the 3D room talks its scenario on TALK, a line typed at a time; the SpriteStudio
-	// test types the same scenario by itself.
+	// test types the same scenario by itself, and a character button adds the character with its animation from the
+	// downloaded (placeholder) bundle; the doubt effect shows the doubt character, given the talk character's
+	// animation, and ends; the light test sets its lights and runs its light's move.
 	[Fact]
-	public void OldTopPageOpensTest3DRoomAndTestSS()
+	public void OldTopPageOpensTheTestScenes()
 	{
 		ToOldTopPage();
 		GameRun.Until(() => GameObject.Find("_grid").transform.childCount > 0);
@@ -87,6 +89,40 @@ public class JobEngineTests : GameTest
 		TypeEffect typing = Object.FindObjectOfType<TypeEffect>();
 		GameRun.Until(() => typing.boolDon && typing.mText == "今日の夜ごはんは？");
 		Assert.Equal("今日の夜ごはんは？", typing.GetComponent<UILabel>().text);
+		Program.Command("gui BOSS1");
+		GameRun.Until(() => GameObject.Find("GO_boss01_talk_ssa") != null);
+		Assert.NotNull(GameObject.Find("GO_boss01_talk_ssa").GetComponent<SsSprite>().Animation);
+		NoException();
+
+		EngineLoop.Reset();
+		_server.Stop();
+		ToOldTopPage();
+		Program.Command("tap ButtonTestDoubtAnimation");
+		GameRun.Until(() => Object.FindObjectOfType<csTalkChar>() != null);
+		csTalkChar chara = Object.FindObjectOfType<csTalkChar>();
+		GameRun.Until(() => chara.AniSpriteE.Animation != null);
+		Program.Command("gui DOUBT T");
+		GameRun.Until(() => Object.FindObjectOfType<csDoubtAnimation>() != null);
+		bool ended = false;
+		Object.FindObjectOfType<csDoubtAnimation>().evAnimationEnd += () => ended = true;
+		GameRun.Until(() => Object.FindObjectOfType<csDoubtCharAnimation>() != null);	// shown
+		Assert.Same(chara.AniSpriteE.Animation, Object.FindObjectOfType<csDoubtCharAnimation>().TalkChar.AniSpriteE.Animation);
+		GameRun.Until(() => ended);
+		Assert.True(ended);
+		NoException();
+
+		EngineLoop.Reset();
+		_server.Stop();
+		ToOldTopPage();
+		Program.Command("tap ButtonTestLight");
+		GameRun.Until(() => Object.FindObjectOfType<csTestLightMove>() != null);
+		Program.Frames(2);
+		Assert.Equal("Sprites/Diffuse", GameObject.Find("_texture").GetComponent<UITexture>().material.shader.name);	// its Start
+		Program.Command("gui change");
+		Program.Frames(2);
+		Program.Command("gui ANIMATION 01");
+		Program.Frames(2);
+		Assert.Equal(-2.540255f, GameObject.Find("_pointLight").transform.localPosition.x);
 		NoException();
 	}
 

@@ -1,5 +1,5 @@
 // The game server stand-in's data (written for this project; see GameServer.cs): the scenarios read from
-// data/scenario/<sce_master_id>.json and the resource zip made from data/XML at start.
+// data/scenario/<sce_master_id>.json and the resource zips made from data/XML and data/animations.txt at start.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,6 +55,23 @@ public sealed partial class GameServer
 				}
 			_resources["master.zip"] = buffer.ToArray();
 			_resourceVersions["master"] = BitConverter.ToInt32(SHA256.HashData(all.ToArray()), 0) & 0x7fffffff;
+		}
+
+		// anim.zip: a blank placeholder bundle (<folder>/<file>.unity3d, bytes that the AssetBundle stand-in loads as a blank
+		// animation) for each SpriteStudio animation file of data/animations.txt and each end or map animation that the
+		// scenes' route_end_info names (STEND/<file>); the art itself is not here.
+		var anims = File.ReadAllLines(Path.Combine(DataDir, "animations.txt")).Where(l => l.Length > 0 && l[0] != '#')
+			.Concat(_scenes.SelectMany(s => s.Header["route_end_info"] as JsonObject ?? new JsonObject())
+				.Where(kv => kv.Key.EndsWith("_ani_file") && kv.Value.ToString().Length > 0).Select(kv => "STEND/" + kv.Value))
+			.Distinct().ToList();
+		using (var buffer = new MemoryStream())
+		{
+			using (var zip = new ZipArchive(buffer, ZipArchiveMode.Create, true))
+				foreach (string anim in anims)
+					using (Stream entry = zip.CreateEntry(anim + ".unity3d").Open())
+						entry.Write(Encoding.UTF8.GetBytes("blank"));
+			_resources["anim.zip"] = buffer.ToArray();
+			_resourceVersions["anim"] = BitConverter.ToInt32(SHA256.HashData(Encoding.UTF8.GetBytes(string.Join("\n", anims))), 0) & 0x7fffffff;
 		}
 	}
 

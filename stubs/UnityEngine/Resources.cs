@@ -1,9 +1,10 @@
 // Stands in for the engine (UnityEngine): Resources, TextAsset, AssetBundle and ScriptableObject.
 // Written for this project from its callers.
 // Resources.Load: files under the output's Resources/ folder give TextAssets (text and bytes); textures, sounds and
-// fonts are blank placeholders; a prefab path gives a prefab built from the game's classes (see BuildPrefab).
+// fonts are blank placeholders; a prefab path gives a prefab built from the game's classes (see BuildPrefab). The
+// project's Resources hold no SpriteStudio animation (SsAnimation): each comes from its downloaded bundle, as on the device.
 // An AssetBundle here holds the raw bytes of its single asset (the downloaded ".unity3d" file): loaded as a
-// TextAsset it gives those bytes, as a texture or sound a blank placeholder.
+// TextAsset it gives those bytes, as a texture, sound or SpriteStudio animation a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -67,6 +68,7 @@ namespace UnityEngine
 			Object asset;
 			if (type == typeof(TextAsset))
 				asset = file == null ? null : new TextAsset(File.ReadAllBytes(file));
+			else if (type == typeof(SsAnimation)) return null;
 			else if (type == typeof(Object) || wantsObject)
 			{
 				Type root;
