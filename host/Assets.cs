@@ -50,8 +50,10 @@ public static partial class Program
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/CheckTermPopup", null, go =>
 			Field<UIToggle>(go, "_toggleCheck").onChange.Add(new EventDelegate(go.GetComponent<csCheckTermPopup>(), "OnToggleCheck")));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/TopPage", typeof(csTopThiefTopPage), TopPage);
-		// the detect top page's old top page: its buttons to the test scenes, and its grid's scene items (buttons)
+		// the detect top page's old top page: its buttons to the test scenes, and its grid's scene items (buttons named
+		// by scene id, whose touch asks the server to jump there: version 1)
 		EngineLoop.RegisterPrefab("Prefabs/TopPage/TopPageOld", typeof(csTopPage), go => {
+			Set(go.GetComponent<csTopPage>(), "_toppageVersion", 1);
 			foreach (string test in new[] { "TestSound:OnStartTestSound", "TestLight:OnStartLightTest", "Test3DRoom:OnStart3DTestRoom",
 				"TestSS:OnStartTestSpriteStudio", "TestDoubtAnimation:OnStartDoubtAnimation", "TestDepth2:OnMoveDdrawTest" })
 				Child<UIButton>(go.transform, "Button" + test.Split(':')[0]).onClick.Add(new EventDelegate(go.GetComponent<csTopPage>(), test.Split(':')[1]));
@@ -114,11 +116,14 @@ public static partial class Program
 		});
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/ReadyStory/ReadyStoryPage", typeof(csReadyStoryThiefPage));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectSpeeches", typeof(csStoryResultSpeeches), DetectSpeeches);
-		// the detect results: the reinvestigation's cards in a centred grid in its scroll view, each a button; the liars'
+		// the detect results: the reinvestigation's cards in a centred grid in its scroll view (its view a card wide, so
+		// that the first card sits at the centre), each a button, and the agent's line typed into its label; the liars'
 		// clips; the perfect result's places for the packs it opens
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultDetectReinvestigation", null, go => {
 			Transform grid = Field<UIGrid>(go, "_grid").transform;
 			grid.parent = Field<UIScrollView>(go, "_scrollView").transform;
+			Field<UIScrollView>(go, "_scrollView").panel.baseClipRegion = new Vector4(0f, 0f, 100f, 200f);
+			TypeOn(go.GetComponent<csStoryResultDetectReinvestigation>(), "_typeEffect", "_labelNormal");
 			Object.DestroyImmediate(Field<UICenterOnChild>(go, "_centerOnChild").gameObject);
 			Set(go.GetComponent<csStoryResultDetectReinvestigation>(), "_centerOnChild", grid.gameObject.AddComponent<UICenterOnChild>());
 		});
@@ -127,10 +132,13 @@ public static partial class Program
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/StoryMapDetectProfile", null, typeof(UIPanel));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/StoryMapDetectItem", null, go =>
 			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csStoryMapDetectItem>(), "OnItemSelect")));
-		// the money result's advice views: the button that shows once the advice is typed goes on to the ready page
+		// the money result's advice views: the label the advice is typed into, and the button that shows once it is typed
+		// goes on to the ready page
 		foreach (string advice in new[] { "StoryResultMoneyDobonAdvice", "StoryResultMoneyGoodNormalAdvice" })
-			EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/" + advice, null, go =>
-				Field<Transform>(go, "_objBtn").gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csStoryResultMoneyAdviceBase>(), "OnNextProc")));
+			EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/" + advice, null, go => {
+				Field<TypeEffect>(go, "_typeEffect").gameObject.AddComponent<UILabel>();
+				Field<Transform>(go, "_objBtn").gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csStoryResultMoneyAdviceBase>(), "OnNextProc"));
+			});
 		// the season's result: on its panel, the side stories it opens (three items, and the places for one, two or three),
 		// and its buttons, the first result's to the map only
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultThiefSeason", null, go => {
@@ -201,14 +209,17 @@ public static partial class Program
 			Set(go.GetComponent<csThiefStarLoginPopop>(), "_cards", cards);
 			Field<UIButton>(go, "_buttonCardResultReceive").onClick.Add(new EventDelegate(go.GetComponent<csThiefStarLoginPopop>(), "OnReceiveStar"));
 		});
-		// the story's doubt: the group result and the answer's effect, with their panels and their clips' events
+		// the story's doubt: the group result and the answer's effect, with their panels, their clips' events and the label
+		// of the coins earned
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/SelectThiefDoubtResult", null, go => {
 			go.AddComponent<UIPanel>();
+			Set(go.GetComponent<csSelectThiefDoubtResult>(), "_labelAddCoins", new[] { Child<UILabel>(go.transform.Find("_objContent"), "LabelAddCoin") });
 			Clip(go.GetComponent<csSelectThiefDoubtResult>(), "_anim", "DoubtSelectResult", 2f, "evAniPlayParticle", "evAniFinishAnimation");
 		});
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/SelectThiefDoubtSemiResult", null, go => {
 			go.AddComponent<UIPanel>();
 			csSelectThiefDoubtSemiResult effect = go.GetComponent<csSelectThiefDoubtSemiResult>();
+			Set(effect, "_labelAddCoins", new[] { Child<UILabel>(go.transform.Find("_objCorrect"), "LabelAddCoin") });
 			Clip(effect, "_anim", "DoubtSelectSemiResult", 1.5f, "evAniFinished");
 			Clip(effect, "_anim", "DoubtSelectSemiResultGood", 1.5f, "evAniFinished");
 			Clip(effect, "_anim", "DoubtSelectSemiResultFault", 1.5f, "evAniFinished");
@@ -261,7 +272,8 @@ public static partial class Program
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Help/HelpQuestionItem", null, go =>
 			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csHelpQuestionItem>(), "OnSelectItem")));
 		// the character information: the persons' three pages on their scroll view, with a person (a button) on the first
-		// page for each character of the profiles table, and the arrows' panel; the story's history popup on its panel
+		// page for each character of the profiles table, and the arrows' panel; the story's history popup on its panel,
+		// with its rows (a line and its speaker's name, a line alone: their labels on the row's widget)
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/InformationPage", null, go => {
 			go.AddComponent<UIPanel>();
 			csInformationPerson persons = Field<csInformationPerson>(go, "_informationPerson");
@@ -275,7 +287,16 @@ public static partial class Program
 				return item;
 			}).ToList());
 		});
-		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/StoryHistory2Popup", null, typeof(UIPanel));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/StoryHistory2Popup", null, go => {
+			go.AddComponent<UIPanel>();
+			csStoryHistory2Popup popup = go.GetComponent<csStoryHistory2Popup>();
+			Unset(popup, "_prefabMessage");
+			Set(popup, "_prefabMessage", Resources.Load("Project/Thief/Prefabs/Story/StoryHistoryMessageItem"));
+			Unset(popup, "_prefabOnlyMessage");
+			Set(popup, "_prefabOnlyMessage", Resources.Load("Project/Thief/Prefabs/Story/StoryHistoryOnlyMessage"));
+		});
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/StoryHistoryMessageItem", null, typeof(UIWidget));
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Story/StoryHistoryOnlyMessage", null, typeof(UIWidget));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/GemHistoryPopup", null, typeof(UIPanel));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/Common/NoticeList", null, typeof(UIPanel));
 		// the inquiry form: its panels, and its two inputs, which write the e-mail and message labels that it sends

@@ -1,7 +1,8 @@
 // The start: does the engine's part and no more. It starts the game server's stand-in, registers the
 // scene and prefab tables (Assets.cs: the stand-in for the engine's scene and prefab assets), loads the first scene
 // and runs the player loop, taking touches from standard input:
-//   tap NAME                  OnClick to the active object NAME, as NGUI's UICamera delivers a touch
+//   tap NAME[#N]              OnClick to the active object NAME, as NGUI's UICamera delivers a touch (NAME#N: the Nth
+//                             active object of that name, in the order they were made; NAME alone is the first)
 //   call CLASS.METHOD [ARG]   that handler on the live component, as a button's EventDelegate would call it
 //   type NAME TEXT            TEXT into the active input NAME, as the device's keyboard gives it
 //   gui TEXT                  a touch on the OnGUI button drawn with that text: the next frame's OnGUI pass answers it, once
@@ -77,7 +78,9 @@ public static partial class Program
 
 	static void Tap(string name)
 	{
-		GameObject go = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		int hash = name.LastIndexOf('#'), n;
+		if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out n)) { hash = name.Length; n = 1; }
+		GameObject go = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name.Substring(0, hash) && g.activeInHierarchy).Skip(n - 1).FirstOrDefault();
 		if (go == null) { Console.WriteLine("tap: no active object " + name); return; }
 		UICamera.currentTouch = new UICamera.MouseOrTouch { current = go, pressed = go };
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

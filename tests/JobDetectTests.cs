@@ -53,13 +53,17 @@ public class JobDetectTests : GameTest
 		NoException();
 	}
 
-	// The pack continued: its scene, the reinvestigation where a suspect's scene is read, the pack's last scene, the
-	// liar and their lie: the good end and the perfect result, and back to the map, where the pack is solved.
+	// The pack continued: its scene, the reinvestigation (the agent's line typed) where a suspect's scene is read, the
+	// pack's last scene, the liar and their lie: the good end and the perfect result, and back to the map, where the
+	// pack is solved.
 	[Fact]
 	public void ReturningPlayerFindsTheLiarAndSeesThePerfectResult()
 	{
 		ToReinvestigation();
-		ReadSuspect();
+		csUIVerticalLabel line = Object.FindObjectOfType<csStoryResultDetectReinvestigation>().transform.Find("_labelNormal").GetComponent<csUIVerticalLabel>();
+		GameRun.Until(() => line.text == "Who among them is lying? Look again.");
+		Assert.Equal("Who among them is lying? Look again.", line.text);
+		ReadSuspect(2);
 		ToLiars();
 		Choose("OnSelect01", "Speech2");
 		Read(() => Result<csStoryResultDetectPerfect>());
@@ -88,7 +92,7 @@ public class JobDetectTests : GameTest
 		Program.Command("call csStoryResultDetectFail.OnRetry");
 		GameRun.Until(() => Result<csStoryResultDetectReinvestigation>() && Object.FindObjectsOfType<csStoryResultDetectReinvestigationItem>().Length == 2);
 		Assert.Equal(hp - 1, C.GM().GameInfo.StatusInfo.HP);	// the retry's cost (the pack's HP)
-		ReadSuspect();
+		ReadSuspect(2);
 		ToLiars();
 		NoException();
 	}
@@ -99,8 +103,8 @@ public class JobDetectTests : GameTest
 	public void TheLiarsTrueStatementFailsAndWithEverySuspectReadTheRetryIsTheLiar()
 	{
 		ToReinvestigation();
-		ReadSuspect();
-		ReadSuspect("OnBtnNext", "OnBtnPrev");
+		ReadSuspect(1);
+		ReadSuspect(2);
 		ToLiars();
 		Choose("OnSelect01", "Speech1");
 		Read(() => Result<csStoryResultDetectFail>());
@@ -135,14 +139,13 @@ public class JobDetectTests : GameTest
 		Read(() => Result<csStoryResultDetectReinvestigation>() && Object.FindObjectsOfType<csStoryResultDetectReinvestigationItem>().Length == 2);
 	}
 
-	// A suspect's card brought to the centre by the arrows (the second: next; the first: next, then back) and read,
-	// back to the reinvestigation.
-	static void ReadSuspect(params string[] arrows)
+	// A suspect's card tapped and read (the first, centred as the reinvestigation opens; the second, centred by the
+	// next arrow), back to the reinvestigation.
+	static void ReadSuspect(int card)
 	{
-		foreach (string arrow in arrows.DefaultIfEmpty("OnBtnNext"))
-			Program.Command("call csStoryResultDetectReinvestigation." + arrow);
+		if (card == 2) Program.Command("call csStoryResultDetectReinvestigation.OnBtnNext");
 		Program.Frames(2);
-		Object.FindObjectOfType<UICenterOnChild>().centeredObject.SendMessage("OnClick");
+		Program.Command("tap DetectReinvestigationItem(Clone)#" + card);
 		Read(() => Application.loadedLevelName == "Story");
 		Read(() => Result<csStoryResultDetectReinvestigation>() && Object.FindObjectsOfType<csStoryResultDetectReinvestigationItem>().Length == 2);
 	}

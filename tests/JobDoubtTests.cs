@@ -20,13 +20,13 @@ public class JobDoubtTests : GameTest
 		_server = Program.Start(_dir);
 	}
 
-	// The right answer (the second) plays its animation and earns a coin and the group's perfect result three more;
-	// the wrong one plays its own and earns nothing, and the group result closes at once. Either way the story goes on
+	// The right answer (the second) plays its animation and earns a coin and the group's perfect result three more,
+	// each shown on its effect; the wrong one plays its own and earns nothing, and the group result closes at once. Either way the story goes on
 	// along the answer's link, then past the result.
 	[Theory]
-	[InlineData("OnSelect02", "DoubtSelectCorrect", "The guard's keys were still warm in his pocket.", 104)]
-	[InlineData("OnSelect01", "DoubtSelectInCorrect", "The curator only shook her head; she had been away all night.", 100)]
-	public void NewPlayerAnswersTheStorysDoubt(string answer, string clip, string nextRow, int coins)
+	[InlineData("OnSelect02", "DoubtSelectCorrect", "The guard's keys were still warm in his pocket.", 104, "1", "3")]
+	[InlineData("OnSelect01", "DoubtSelectInCorrect", "The curator only shook her head; she had been away all night.", 100, null, null)]
+	public void NewPlayerAnswersTheStorysDoubt(string answer, string clip, string nextRow, int coins, string coin, string perfectCoins)
 	{
 		ToDoubtScene();
 		Program.Command("call csRegistNamePopup.OnOk");	// the guest name the popup offers
@@ -38,8 +38,12 @@ public class JobDoubtTests : GameTest
 		Program.Command("call csSelectThiefDoubt." + answer);
 		Until(() => ShownClip(doubt) != "DoubtSelectShow");
 		Assert.Equal(clip, ShownClip(doubt));
+		Until(() => AddCoins() != null || Story().Row.Content == nextRow);
+		Assert.Equal(coin, AddCoins());
 		Until(() => Story().Row.Content == nextRow);
 		Until(() => Story().Row.Page == csStory.PageType.DOUBT_GROUP_RESULT, Tap);
+		Until(() => AddCoins() != null || Story().Row.SmallId == "8");
+		Assert.Equal(perfectCoins, AddCoins());
 		Until(() => Story().Row.SmallId == "8");
 
 		Assert.Equal(coins, C.GM().GameInfo.StatusInfo.Coin);
@@ -187,6 +191,13 @@ public class JobDoubtTests : GameTest
 	static void Type(string field, string text)
 	{
 		Program.Command("type " + field + " " + text);
+	}
+
+	// The coins earned that a doubt's effect shows (null while none shows them).
+	static string AddCoins()
+	{
+		GameObject label = GameObject.Find("LabelAddCoin");
+		return label == null || label.GetComponent<UILabel>().text == "" ? null : label.GetComponent<UILabel>().text;
 	}
 
 	static string ShownClip(csSelectThiefDoubt doubt)

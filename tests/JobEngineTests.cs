@@ -60,7 +60,8 @@ public class JobEngineTests : GameTest
 
 	// The detect top page's button to the old top page shows it (its grid of the staff's scene buttons built), and its
 	// buttons open the test scenes: the 3D room talks its scenario on TALK, a line typed at a time; the SpriteStudio
-	// test types the same scenario by itself.
+	// test types the same scenario by itself. A scene's button jumps there (the server told), and the story then read
+	// is that scene.
 	[Fact]
 	public void OldTopPageOpensTest3DRoomAndTestSS()
 	{
@@ -87,6 +88,19 @@ public class JobEngineTests : GameTest
 		TypeEffect typing = Object.FindObjectOfType<TypeEffect>();
 		GameRun.Until(() => typing.boolDon && typing.mText == "今日の夜ごはんは？");
 		Assert.Equal("今日の夜ごはんは？", typing.GetComponent<UILabel>().text);
+		NoException();
+
+		EngineLoop.Reset();
+		_server.Stop();
+		ToOldTopPage();
+		GameRun.Until(() => GameObject.Find("_grid").transform.childCount > 0);
+		Program.Command("tap 01_01_02_01_01");
+		GameRun.Until(() => GameRun.Popups().Length == 1);
+		Assert.Equal("Moved to the chosen scene.", GameRun.Popups()[0].lbMessage.GetComponent<UILabel>().text);
+		Program.Command("tap imgbtnOk");
+		Program.Command("call csTopPage.OnMoveToStory");
+		GameRun.Until(() => Story() != null && Story().GetStoryDatas<csStoryDatas>() != null);
+		Assert.Equal("01_01_02_01_01", Story().GetStoryDatas<csStoryDatas>().SceneMasterId);
 		NoException();
 	}
 

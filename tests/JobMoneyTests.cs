@@ -28,7 +28,7 @@ public class JobMoneyTests : GameTest
 
 		csStoryResultMoneyAdviceBase view = Object.FindObjectOfType<csStoryResultMoneyAdviceBase>();
 		Assert.Equal(advice, view.GetType().Name);
-		Assert.Equal(text, view.GetComponentInChildren<TypeEffect>().mText);
+		Assert.Equal(text, view.GetComponentInChildren<TypeEffect>().GetComponent<UILabel>().text);
 		Program.Command("tap _objBtn");
 		Until(() => Object.FindObjectOfType<csReadyStoryMoneyPage>() != null);
 		Assert.Equal("01_01_01_01_01", C.GM().GameInfo.CurrentStoryInfo.SceMasterId);
@@ -96,8 +96,8 @@ public class JobMoneyTests : GameTest
 		Assert.DoesNotContain(EngineLoop.Log, line => line.StartsWith("Exception"));
 	}
 
-	// Inside a money story, the menu opens the character information (memo, persons, a profile) and the history,
-	// and each closes back to the story.
+	// Inside a money story, the menu opens the character information (memo, persons, a profile) and the history (the
+	// rows read so far: a speaker's name and line, a line alone), and each closes back to the story.
 	[Fact]
 	public void MoneyStorysMenuOpensCharacterInformationAndHistory()
 	{
@@ -123,6 +123,9 @@ public class JobMoneyTests : GameTest
 		Program.Frames(20);
 		Program.Command("call csStoryMenuMoney.OnHistory");
 		Until(() => Object.FindObjectOfType<csStoryHistory2Popup>() != null);
+		Program.Frames(2);	// its rows made at its start, their names written at theirs
+		Assert.Equal(new[] { ":A letter arrived without a stamp.", "[FFFFFF]Detective[-]:The lost painting would be returned, it said, once its price was paid by Friday." },
+			Object.FindObjectsOfType<csStoryHistoryItemBase>().Select(r => r.transform.Find("_labelName").GetComponent<UILabel>().text + ":" + r.transform.Find("_labelContent").GetComponent<UILabel>().text));
 		Program.Command("call csStoryHistory2Popup.OnClose");
 		Until(() => Object.FindObjectOfType<csStoryHistory2Popup>() == null && !menu.IsOpen);
 		Tap();

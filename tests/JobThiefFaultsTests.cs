@@ -121,7 +121,7 @@ public class JobThiefFaultsTests : GameTest
 	}
 
 	// The map offers the share once and the review once (the server's offers by the player's progress): the share
-	// popup shares and closes, its mission is told cleared, the review popup is put off, and the map offers nothing more.
+	// popup (its reward, a stardust ticket, told) shares and closes, its mission is told cleared, the review popup is put off, and the map offers nothing more.
 	[Fact]
 	public void MapOffersShareAndReviewOnceEach()
 	{
@@ -132,6 +132,7 @@ public class JobThiefFaultsTests : GameTest
 			GameRun.LoginDraw();
 		GameRun.Until(() => Object.FindObjectOfType<csShareSnsPopup>() != null);
 		Program.Frames(2);
+		Assert.Equal("Share to get 1 stardust ticket(s).", Object.FindObjectOfType<csShareSnsPopup>().transform.Find("_labelMessage").GetComponent<UILabel>().text);
 		Program.Command("call csShareSnsPopup.OnLine");
 		EngineLoop.Pause(true);	// off to LINE and back, which reports no result on Android: taken as shared
 		EngineLoop.Pause(false);
