@@ -53,15 +53,17 @@ public class JobDetectTests : GameTest
 		NoException();
 	}
 
-	// The pack continued: its scene, the reinvestigation (the pack's agent line) where a suspect's scene is read, the
-	// pack's last scene, the liar and their lie (its hint the guard's judgement): the good end and the perfect result,
-	// and back to the map, where the pack is solved.
+	// The pack continued: its scene, the reinvestigation (the pack's agent line typed) where a suspect's scene is read,
+	// the pack's last scene, the liar and their lie (its hint the guard's judgement): the good end and the perfect
+	// result, and back to the map, where the pack is solved.
 	[Fact]
 	public void ReturningPlayerFindsTheLiarAndSeesThePerfectResult()
 	{
 		ToReinvestigation();
-		Assert.Equal("Both were in the gallery that night. Which of them is lying?", Object.FindObjectOfType<csStoryResultDetectReinvestigation>().transform.Find("_labelForCheck").GetComponent<csUIVerticalLabel>().text);	// t_sce_stage's agent_line
-		ReadSuspect();
+		csUIVerticalLabel line = Object.FindObjectOfType<csStoryResultDetectReinvestigation>().transform.Find("_labelNormal").GetComponent<csUIVerticalLabel>();
+		GameRun.Until(() => line.text == "Both were in the gallery that night. Which of them is lying?");	// t_sce_stage's agent_line
+		Assert.Equal("Both were in the gallery that night. Which of them is lying?", line.text);
+		ReadSuspect(2);
 		ToLiars();
 		Assert.Equal("Who could open the gallery at night?", Choose("OnSelect01", "Speech2"));	// t_suspect_data
 		Read(() => Result<csStoryResultDetectPerfect>());
@@ -90,7 +92,7 @@ public class JobDetectTests : GameTest
 		Program.Command("call csStoryResultDetectFail.OnRetry");
 		GameRun.Until(() => Result<csStoryResultDetectReinvestigation>() && Object.FindObjectsOfType<csStoryResultDetectReinvestigationItem>().Length == 2);
 		Assert.Equal(hp - 1, C.GM().GameInfo.StatusInfo.HP);	// the retry's cost (the pack's HP)
-		ReadSuspect();
+		ReadSuspect(2);
 		ToLiars();
 		NoException();
 	}
@@ -101,8 +103,8 @@ public class JobDetectTests : GameTest
 	public void TheLiarsTrueStatementFailsAndWithEverySuspectReadTheRetryIsTheLiar()
 	{
 		ToReinvestigation();
-		ReadSuspect();
-		ReadSuspect("OnBtnNext", "OnBtnPrev");
+		ReadSuspect(1);
+		ReadSuspect(2);
 		ToLiars();
 		Choose("OnSelect01", "Speech1");
 		Read(() => Result<csStoryResultDetectFail>());
@@ -146,14 +148,13 @@ public class JobDetectTests : GameTest
 		Read(() => Result<csStoryResultDetectReinvestigation>() && Object.FindObjectsOfType<csStoryResultDetectReinvestigationItem>().Length == 2);
 	}
 
-	// A suspect's card brought to the centre by the arrows (the second: next; the first: next, then back) and read,
-	// back to the reinvestigation.
-	static void ReadSuspect(params string[] arrows)
+	// A suspect's card tapped and read (the first, centred as the reinvestigation opens; the second, centred by the
+	// next arrow), back to the reinvestigation.
+	static void ReadSuspect(int card)
 	{
-		foreach (string arrow in arrows.DefaultIfEmpty("OnBtnNext"))
-			Program.Command("call csStoryResultDetectReinvestigation." + arrow);
+		if (card == 2) Program.Command("call csStoryResultDetectReinvestigation.OnBtnNext");
 		Program.Frames(2);
-		Object.FindObjectOfType<UICenterOnChild>().centeredObject.SendMessage("OnClick");
+		Program.Command("tap DetectReinvestigationItem(Clone)#" + card);
 		Read(() => Application.loadedLevelName == "Story");
 		Read(() => Result<csStoryResultDetectReinvestigation>() && Object.FindObjectsOfType<csStoryResultDetectReinvestigationItem>().Length == 2);
 	}

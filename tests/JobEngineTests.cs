@@ -55,7 +55,8 @@ public class JobEngineTests : GameTest
 	// buttons open the test scenes: the 3D room talks its scenario on TALK, a line typed at a time; the SpriteStudio
 	// test types the same scenario by itself, and a character button adds the character with its animation from the
 	// downloaded (placeholder) bundle; the doubt effect shows the doubt character, given the talk character's
-	// animation, and ends; the light test sets its lights and runs its light's move.
+	// animation, and ends; the light test sets its lights and runs its light's move. A scene's button jumps there (the
+	// server told), and the story then read is that scene.
 	[Fact]
 	public void OldTopPageOpensTheTestScenes()
 	{
@@ -116,6 +117,19 @@ public class JobEngineTests : GameTest
 		Program.Command("gui ANIMATION 01");
 		Program.Frames(2);
 		Assert.Equal(-2.540255f, GameObject.Find("_pointLight").transform.localPosition.x);
+		NoException();
+
+		EngineLoop.Reset();
+		_server.Stop();
+		ToOldTopPage();
+		GameRun.Until(() => GameObject.Find("_grid").transform.childCount > 0);
+		Program.Command("tap 01_01_02_01_01");
+		GameRun.Until(() => GameRun.Popups().Length == 1);
+		Assert.Equal("Moved to the chosen scene.", GameRun.Popups()[0].lbMessage.GetComponent<UILabel>().text);
+		Program.Command("tap imgbtnOk");
+		Program.Command("call csTopPage.OnMoveToStory");
+		GameRun.Until(() => Story() != null && Story().GetStoryDatas<csStoryDatas>() != null);
+		Assert.Equal("01_01_02_01_01", Story().GetStoryDatas<csStoryDatas>().SceneMasterId);
 		NoException();
 	}
 
