@@ -11,7 +11,8 @@ using Object = UnityEngine.Object;
 public class JobDetectTests : GameTest
 {
 
-	// A new player's tap to start: the terms, then the first scene, whose end leads on into the next.
+	// A new player's tap to start: the terms, then the first scene, whose end moves the player on to the next (the
+	// pack's last scene, with the reinvestigation before it).
 	[Fact]
 	public void NewPlayerTapsToStartAndPlaysTheFirstScene()
 	{

@@ -75,8 +75,6 @@ public class JobEngineTests : GameTest
 		Assert.Equal("本格、グリーンカレーだ", talk.mText);
 		NoException();
 
-		EngineLoop.Reset();
-		_server.Stop();
 		ToOldTopPage();
 		Program.Command("tap ButtonTestSS");
 		GameRun.Until(() => Object.FindObjectOfType<csTestSS>() != null);
@@ -88,8 +86,6 @@ public class JobEngineTests : GameTest
 		Assert.NotNull(GameObject.Find("GO_boss01_talk_ssa").GetComponent<SsSprite>().Animation);
 		NoException();
 
-		EngineLoop.Reset();
-		_server.Stop();
 		ToOldTopPage();
 		Program.Command("tap ButtonTestDoubtAnimation");
 		GameRun.Until(() => Object.FindObjectOfType<csTalkChar>() != null);
@@ -105,8 +101,6 @@ public class JobEngineTests : GameTest
 		Assert.True(ended);
 		NoException();
 
-		EngineLoop.Reset();
-		_server.Stop();
 		ToOldTopPage();
 		Program.Command("tap ButtonTestLight");
 		GameRun.Until(() => Object.FindObjectOfType<csTestLightMove>() != null);
@@ -119,8 +113,6 @@ public class JobEngineTests : GameTest
 		Assert.Equal(-2.540255f, GameObject.Find("_pointLight").transform.localPosition.x);
 		NoException();
 
-		EngineLoop.Reset();
-		_server.Stop();
 		ToOldTopPage();
 		GameRun.Until(() => GameObject.Find("_grid").transform.childCount > 0);
 		Program.Command("tap 01_01_02_01_01");
@@ -136,6 +128,8 @@ public class JobEngineTests : GameTest
 	// The detect build's top page (a new player's, the terms agreed), and its button to the old top page.
 	void ToOldTopPage()
 	{
+		EngineLoop.Reset();
+		if (_server != null) _server.Stop();	// the next start of the same player
 		_server = Program.Start(_dir, "Detect");
 		GameRun.Until(() => Object.FindObjectOfType<csCheckTermPopup>() != null || Object.FindObjectOfType<csTopDetectTopPage>() != null);
 		if (Object.FindObjectOfType<csCheckTermPopup>() != null)

@@ -57,7 +57,7 @@ public class NetManagerTests : IDisposable
 	}
 
 	[Theory]
-	[InlineData(csNetManager.Url_Type.ResourceLastVersion, "", "", "last_version_cnt", "1")]
+	[InlineData(csNetManager.Url_Type.ResourceLastVersion, "", "", "last_version_cnt", "2")]	// master and anim
 	[InlineData(csNetManager.Url_Type.UserLoginWithoutId, "", "", "new_id", "Y")]
 	[InlineData(csNetManager.Url_Type.MyGetHp, "", "", "hp", "5")]
 	[InlineData(csNetManager.Url_Type.STGetScenario, "stage_id", "01_01_01", "sce_master_id", "01_01_01_01_01")]
