@@ -30,7 +30,13 @@ public static partial class Program
 		Scene("Mission", typeof(csMission));
 		Scene("StaffRoll", typeof(csStaffRoll), "StaffRoll", "StaffRollPage");
 		Scene("TestSound", typeof(csTestSoundMain), parts: go => Field<UILabel>(go, "_labelTitle").gameObject.AddComponent<csLabelCountupEffect>());
-		Scene("TestDepth2", typeof(csTestDepth2), parts: go => Unset(Field<csStoryDoubtPhaseController>(go, "_doubtPhaseController"), "_story"));	// no story in this scene
+		// no story in this scene; its talk character, whose sprites draw through NGUI
+		Scene("TestDepth2", typeof(csTestDepth2), parts: go => {
+			Unset(Field<csStoryDoubtPhaseController>(go, "_doubtPhaseController"), "_story");
+			Set(go.GetComponent<csTestDepth2>(), "_talkChar", new[] { Part<csTalkChar>(go.transform, "_talkChar") });
+			foreach (SsSprite sprite in go.GetComponentsInChildren<SsSprite>(true))
+				sprite.gameObject.AddComponent<UIUnityRenderer>();
+		});
 		Scene("TestDataUpdate", typeof(csTestDataUpdate));
 		Scene("TestSS", typeof(csTestSS), parts: go => Field<TypeEffect>(go, "_typeEffect").gameObject.AddComponent<UILabel>());
 		// the light test's background texture with a blank material; its lists of light colours and intensities are the scene

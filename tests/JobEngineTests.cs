@@ -113,6 +113,21 @@ public class JobEngineTests : GameTest
 		Assert.Equal(-2.540255f, GameObject.Find("_pointLight").transform.localPosition.x);
 		NoException();
 
+		// TestDepth2: its ten sprite sets loaded from their t_imgs rows; set1 shows the first on its talk character, set11 the fifth
+		ToOldTopPage();
+		Program.Command("tap ButtonTestDepth2");
+		GameRun.Until(() => EngineLoop.Log.Contains("FINISHED LOAD"));
+		Program.Command("gui set1");
+		Program.Frames(1);
+		csTalkChar depth = Object.FindObjectOfType<csTalkChar>();
+		Assert.Equal(new[] { "eye", "mouth", "barista_01_01_rear", "barista_01_01_front" },
+			new[] { depth.AniSpriteE.Animation.name, depth.AniSpriteM.Animation.name, depth.RearTexture().name, depth.FrontTexture().name });
+		Assert.Equal(2f, depth.DefaultMouthFrame);
+		Program.Command("gui set11");
+		Program.Frames(1);
+		Assert.Equal("brother_01_01_rear", depth.RearTexture().name);
+		NoException();
+
 		ToOldTopPage();
 		GameRun.Until(() => GameObject.Find("_grid").transform.childCount > 0);
 		Program.Command("tap 01_01_02_01_01");

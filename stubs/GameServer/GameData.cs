@@ -57,9 +57,10 @@ public sealed partial class GameServer
 			_resourceVersions["master"] = BitConverter.ToInt32(SHA256.HashData(all.ToArray()), 0) & 0x7fffffff;
 		}
 
-		// anim.zip: a blank placeholder bundle (<folder>/<file>.unity3d, bytes that the AssetBundle stand-in loads as a blank
-		// animation) for each SpriteStudio animation file of data/animations.txt and each end or map animation that the
-		// scenes' route_end_info names (STEND/<file>); the art itself is not here.
+		// anim.zip: a blank placeholder bundle (<folder>/<file>.unity3d, the names of the assets it holds, which the AssetBundle
+		// stand-in loads as blank textures or animations: the file's own, or those after it on its line) for each file of
+		// data/animations.txt and each end or map animation that the scenes' route_end_info names (STEND/<file>); the art
+		// itself is not here.
 		var anims = File.ReadAllLines(Path.Combine(DataDir, "animations.txt")).Where(l => l.Length > 0 && l[0] != '#')
 			.Concat(_scenes.SelectMany(s => s.Header["route_end_info"] as JsonObject ?? new JsonObject())
 				.Where(kv => kv.Key.EndsWith("_ani_file") && kv.Value.ToString().Length > 0).Select(kv => "STEND/" + kv.Value))
@@ -67,9 +68,9 @@ public sealed partial class GameServer
 		using (var buffer = new MemoryStream())
 		{
 			using (var zip = new ZipArchive(buffer, ZipArchiveMode.Create, true))
-				foreach (string anim in anims)
-					using (Stream entry = zip.CreateEntry(anim + ".unity3d").Open())
-						entry.Write(Encoding.UTF8.GetBytes("blank"));
+				foreach (string[] anim in anims.Select(l => l.Split(' ')))
+					using (Stream entry = zip.CreateEntry(anim[0] + ".unity3d").Open())
+						entry.Write(Encoding.UTF8.GetBytes(anim.Length > 1 ? string.Join("\n", anim.Skip(1)) : Path.GetFileName(anim[0])));
 			_resources["anim.zip"] = buffer.ToArray();
 			_resourceVersions["anim"] = BitConverter.ToInt32(SHA256.HashData(Encoding.UTF8.GetBytes(string.Join("\n", anims))), 0) & 0x7fffffff;
 		}

@@ -2,9 +2,10 @@
 // Written for this project from its callers.
 // Resources.Load: files under the output's Resources/ folder give TextAssets (text and bytes); textures, sounds and
 // fonts are blank placeholders; a prefab path gives a prefab built from the game's classes (see BuildPrefab). The
-// project's Resources hold no SpriteStudio animation (SsAnimation): each comes from its downloaded bundle, as on the device.
-// An AssetBundle here holds the raw bytes of its single asset (the downloaded ".unity3d" file): loaded as a
-// TextAsset it gives those bytes, as a texture, sound or SpriteStudio animation a blank placeholder.
+// project's Resources hold no SpriteStudio animation (SsAnimation) and no story art (the folders CHAR/, BG/, EF/, BTN/ that the
+// resource download fills): each comes from its downloaded bundle, as on the device.
+// An AssetBundle here holds the raw bytes of the downloaded ".unity3d" file, the names of its assets one a line: loaded as a
+// TextAsset it gives those bytes, as a texture, sound or SpriteStudio animation a blank placeholder of a name it holds.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,6 +38,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 		static readonly string[] images = { ".png", ".jpg", ".jpeg", ".tga", ".psd", ".gif", ".bmp" };
 		static readonly string[] sounds = { ".ogg", ".wav", ".mp3", ".aif", ".aiff" };
+		static readonly string[] downloaded = { "CHAR", "BG", "EF", "BTN" };
 
 		internal static void Clear() { cache.Clear(); }
 		// While a prefab's setup runs, the GameObjects it makes are parts of that asset (it parents them there).
@@ -68,7 +70,7 @@ namespace UnityEngine
 			Object asset;
 			if (type == typeof(TextAsset))
 				asset = file == null ? null : new TextAsset(File.ReadAllBytes(file));
-			else if (type == typeof(SsAnimation)) return null;
+			else if (type == typeof(SsAnimation) || Array.IndexOf(downloaded, path.Split('/')[0]) >= 0) return null;
 			else if (type == typeof(Object) || wantsObject)
 			{
 				Type root;
@@ -166,7 +168,8 @@ namespace UnityEngine
 		public Object Load(string name) { return Load(name, typeof(TextAsset)); }
 		public Object Load(string name, Type type)
 		{
-			Object asset = type == typeof(TextAsset) || type == typeof(Object) ? new TextAsset(data) : typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) ? null : Resources.Blank(type);
+			Object asset = type == typeof(TextAsset) || type == typeof(Object) ? new TextAsset(data) : typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject)
+				|| Array.IndexOf(Encoding.UTF8.GetString(data).Split('\n'), name) < 0 ? null : Resources.Blank(type);
 			if (asset != null) asset.name = name;
 			return asset;
 		}
