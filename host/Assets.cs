@@ -33,8 +33,9 @@ public static partial class Program
 		// no story in this scene; its talk character, whose sprites draw through NGUI
 		Scene("TestDepth2", typeof(csTestDepth2), parts: go => {
 			Unset(Field<csStoryDoubtPhaseController>(go, "_doubtPhaseController"), "_story");
-			Set(go.GetComponent<csTestDepth2>(), "_talkChar", new[] { Part<csTalkChar>(go.transform, "_talkChar") });
-			foreach (SsSprite sprite in go.GetComponentsInChildren<SsSprite>(true))
+			csTalkChar chara = Part<csTalkChar>(go.transform, "_talkChar");
+			Set(go.GetComponent<csTestDepth2>(), "_talkChar", new[] { chara });
+			foreach (SsSprite sprite in chara.GetComponentsInChildren<SsSprite>(true))
 				sprite.gameObject.AddComponent<UIUnityRenderer>();
 		});
 		Scene("TestDataUpdate", typeof(csTestDataUpdate));
