@@ -124,8 +124,8 @@ public class GameHandlerThief : GameHandler
 
 	/// <summary>
 	/// Order matters: free entry first, then enough tickets, then coins as fallback, then the shop
-	/// offer. When tickets fall short but coins exist and auto-use is on, nothing is called and the
-	/// flow stalls.
+	/// offer. When tickets fall short but coins exist and auto-use is on, useTicketAndMoveNext is
+	/// called without a popup.
 	/// </summary>
 	public static void useTicket(int needsHp, int curHp, bool isAutoUseHP, int curCoin,
 								Proc moveNext, Proc useTicketAndMoveNext, Proc buyTicket, Proc moveBack)
@@ -173,6 +173,10 @@ public class GameHandlerThief : GameHandler
 			{
 				if (isAutoUseHP == true)
 				{
+					if (useTicketAndMoveNext != null)
+						useTicketAndMoveNext();
+					else
+						UnityEngine.Debug.LogError("SET Proc useTicketAndMoveNext!!!");
 				}
 				else
 				{
