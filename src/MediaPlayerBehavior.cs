@@ -17,7 +17,7 @@ public class MediaPlayerBehavior : MonoBehaviour, IMediaPlayerCallback {
     public Action<MediaPlayerBehavior> OnVideoTouch;
 
     // Use this for initialization
-    void Start()
+    void Awake()
     {
         // The unique name is passed to the native view, giving each instance its own identifier.
         gameObject.name = Guid.NewGuid().ToString();
