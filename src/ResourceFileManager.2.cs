@@ -128,10 +128,11 @@ public class ResourceFileManager : MonoBehaviour {
 				phaseRollBack = Phase.ComparingFiles;
 				string res_names = compareResourcesLists();
 				// An empty list means every server file matches the log. The loop stops with phase
-				// still ComparingFiles, and that value is what moveNextScene sends.
+				// set back to ComparingFiles, and that value is what moveNextScene sends.
 				if(res_names != string.Empty) {
 					getResourceFileInfo(res_names);
 				} else {
+					phase = Phase.ComparingFiles;
 					stop = true;
 				}
 				break;
