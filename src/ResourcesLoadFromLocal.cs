@@ -953,9 +953,8 @@ public class ResourcesLoadFromLocal : MonoBehaviour
 		}
 		else
 		{		
-			// The existence check puts a directory separator between _path and _filename, but the
-			// reads below do not. The two can point at different files depending on whether _path
-			// ends with a separator.
+			// The existence check and the reads below both put a directory separator between
+			// _path and _filename, so they point at the same file.
 			if (!File.Exists(_path+Path.DirectorySeparatorChar+_filename+".unity3d"))
 			{
 				_xml = null;			
@@ -964,13 +963,14 @@ public class ResourcesLoadFromLocal : MonoBehaviour
 				{
 					MyDebug.Log("NOFILE2 = " + _path+Path.DirectorySeparatorChar+_filename+".unity3d");
 				}
+				_loadingFile.Remove(_path+_filename);
 			}
 			else
 			{
 				byte[] imageBytes = null;	
 				{
-					imageBytes = File.ReadAllBytes(_path+_filename+".unity3d");									
-					string url = "file://" + _path + _filename + ".unity3d";
+					imageBytes = File.ReadAllBytes(_path+Path.DirectorySeparatorChar+_filename+".unity3d");									
+					string url = "file://" + _path + Path.DirectorySeparatorChar + _filename + ".unity3d";
 					WWW download = null;
 					download = new WWW(url);
 					while (!download.isDone)
@@ -1000,6 +1000,7 @@ public class ResourcesLoadFromLocal : MonoBehaviour
 				if (_acr == null)
 				{
 					_xml = null;
+					_loadingFile.Remove(_path+_filename);
 				}
 				else
 				{						
@@ -1011,6 +1012,7 @@ public class ResourcesLoadFromLocal : MonoBehaviour
 					if (_acr.assetBundle == null)
 					{
 						_acr = null;
+						_loadingFile.Remove(_path+_filename);
 						_xml = null;					
 					} 
 					else
