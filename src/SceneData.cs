@@ -633,6 +633,8 @@ public class SceneData
                 {
                     data = "I:" + dataDic["rear_img"] + ":" + imgPos;
                     frontImg = dataDic["front_img"];
+                    centerImg = dataDic["center_img"];
+                    rearImg = dataDic["rear_img"];
                 }
 
                 if (!string.IsNullOrEmpty(dataDic["doubt_fail_face_id"]))
@@ -690,7 +692,7 @@ public class SceneData
                             string uCharNo,
                             string shader)
         {
-            this.Init(data, t, frontImg, centerImg, rearImg, size, null);
+            this.Init(data, t, frontImg, centerImg, rearImg, size, failFaceId);
             this.uCharNo = uCharNo;
             this.shader = shader;
         }
