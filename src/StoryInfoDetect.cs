@@ -97,8 +97,9 @@ public class StoryInfoDetect : StoryInfo
 			this._title = title;
 			this._thumbnail = thumbnail;
 			this._contents = contents;
-			// Only an exact "Y" opens the group; a null strOpenFlag throws here. clearPt is not
-			// stored, so clearPt always reads 0.
+			int.TryParse(clearPt, out this._clearPt);
+			// Only an exact "Y" opens the group; a null strOpenFlag throws here. clearPt reads 0
+			// when it is not a whole number.
 			this._isOpenFlag = strOpenFlag.Equals("Y");
 		}
 	}
