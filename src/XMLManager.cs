@@ -336,8 +336,7 @@ public class XMLManager : MonoBehaviour {
 		}
 		else
 		{
-			ResourcesLoadFromLocal prefabLoad = gameObject.AddComponent<ResourcesLoadFromLocal>();
-			prefabLoad.LoadFromAssetbundleXML(ResourcesLoadFromLocal.pathForDocumentsFile( filename.Substring(0, filename.LastIndexOf('/')) ), filename.Substring(filename.LastIndexOf('/')+1), fileContents, evLoadCompDual);
+			fileContents = (string)ResourcesLoadFromLocal.LoadFromAssetBundle(filename, typeof(TextAsset));
 		}
 		
 		dic = parsingDual( fileContents );
