@@ -150,7 +150,7 @@ public class csAdfuriManager : SingletonMonoBehaviour<csAdfuriManager> {
 		case AdfurikunMovieRewardUtility.ADF_MovieStatus.FailedPlaying:
 			// Failed movie playing
 			// do another playing function or continue the app
-			if( this._status == AdfuriStatus.Playing ) {
+			if( (this._status == AdfuriStatus.Playing) || (this._status == AdfuriStatus.PlayProc) ) {
 				this._status = AdfuriStatus.Ready;
                 if (_evPlayFinished != null) {
                     _evPlayFinished(false);
