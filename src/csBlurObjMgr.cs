@@ -115,6 +115,7 @@ public class csBlurObjMgr : MonoBehaviour {
 			case kTYPE_BLUR_OFF:
 				showObjs();
 				if (duration == 0 && delay == 0) {
+					_dofZ = type.Equals (kTYPE_BLUR_ON) ? curDof : lastDof;
 					updateBlurShow(rate);
 				} else {
 					_isAnimationNow = true;
@@ -229,6 +230,7 @@ public class csBlurObjMgr : MonoBehaviour {
 	///  <summary> DOFで使うオブジェクトの表示を更新し、且つ演出を含める </summary>
 	//--------------------------------------------------------------
 	private void updateBlurShow( float val ){
+		_rate = val;
 		updateBlurObjVal(val,  true);
 	}
 
