@@ -99,6 +99,7 @@ public class csDoubtPartRetry : MonoBehaviour
     public void evShowRetryEnd()
     {
         _retryButtonStart = true;
+        _retryBGEffetcProgress = 0f;
 
         _spriteRetry.fillAmount = 0;
         _spriteRetryTxt.alpha = 0;
