@@ -38,14 +38,15 @@ public class csFollowTarget : MonoBehaviour {
 	// Life Cycle
 	//======================================================================
 	void Awake() {
-		// Without a target every Update would dereference null, so the component removes itself
-		// instead.
-		if( _targetObj == null ) {
-			Destroy(this);
-		}
+		// The target may be assigned later through TargetObj, so the component stays in place and
+		// Update waits until a target exists.
 	}
 
 	void Update() {
+		if( _targetObj == null ) {
+			return;
+		}
+
 		// The local path uses the widget size as the edge distance; the world path uses the offset
 		// instead.
 		if( isLocalPosition ) {
