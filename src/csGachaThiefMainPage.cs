@@ -193,9 +193,10 @@ public class csGachaThiefMainPage : csFullSCComponentBase
         page.evMissionClose += delegate (csGachaThiefMissionPage missionPage) {
             this.GachaMissionCnt = missionPage.GachaMissionCnt;
             UIPanel panel = base.gameObject.GetComponent<UIPanel>();
-            // Hides this page again after the mission page closes.
+            // Restarts this page's fade-in after the mission page closes.
             panel.alpha = 0;
             this.UpdateView();
+            StartCoroutine(this.showAnimation());
         };
     }
 
