@@ -164,7 +164,7 @@ public class csImageDownloader : MonoBehaviour
 	public void downloadStop()
 	{
 		_finishedFunc = null;
-		StopCoroutine("downloadImage");
+		StopAllCoroutines();
 	}
 	
 	///<summery>
@@ -249,10 +249,11 @@ public class csImageDownloader : MonoBehaviour
 		    	yield return www;
 				if(www.error == null)
 				{
+					Texture2D wwwTex = www.texture;
 					try{
 						#if !UNITY_IPHONE
 						//WHITE BLACKLINE
-						www.texture.wrapMode = TextureWrapMode.Clamp;
+						wwwTex.wrapMode = TextureWrapMode.Clamp;
 						#endif
 						
 						File.WriteAllBytes(_filePath, www.bytes);
@@ -264,7 +265,7 @@ public class csImageDownloader : MonoBehaviour
 					}finally{
 						if(_texture != null)
 						{
-							Texture2D tex = www.texture;
+							Texture2D tex = wwwTex;
 							if(tex != null)
 							{
 								#if !UNITY_IPHONE
@@ -275,7 +276,7 @@ public class csImageDownloader : MonoBehaviour
 						}
 						
 						if(_finishedFunc != null){
-							Texture2D tex = www.texture;
+							Texture2D tex = wwwTex;
 							if(tex != null)
 							{
 								#if !UNITY_IPHONE
@@ -286,7 +287,7 @@ public class csImageDownloader : MonoBehaviour
 						}
 						
 						if(evFinishedNameLoad != null){
-							Texture2D tex = www.texture;
+							Texture2D tex = wwwTex;
 							if(tex != null)
 							{
 								#if !UNITY_IPHONE
