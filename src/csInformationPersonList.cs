@@ -66,6 +66,7 @@ public class csInformationPersonList : MonoBehaviour
     private void Start()
     {
         UpdateView(_charProfileInfo);
+        StartCoroutine(delayAddItems());
 
         // Swiping left means moving forward to the next character, so it maps to the right arrow.
         // Swiping right maps to the left arrow.
