@@ -197,9 +197,8 @@ public class csLoadStoryManager : MonoBehaviour
 							C.GM().MoveSceneHome();
 						}
 					);
-					// Parsing goes on behind the error popup, so the story data is cleared and
-					// rebuilt from the failed response while the player is sent home.
-					parsingMainStory(jso);
+					// The failed response is not parsed; loading ends while the player is sent home.
+					isLoading = false;
 					break;
 			}
 		}
