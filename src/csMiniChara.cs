@@ -176,9 +176,9 @@ public class csMiniChara : MonoBehaviour
 	public void setData(csMapMiniParser.RowData data)
 	{
 		this._data = data;
-		// The show timer starts only from None or Hide. A new row arriving while the overlay is
-		// shown just replaces the content.
-		if (this._showStatus == csMiniChara.ShowStatus.None || this._showStatus == csMiniChara.ShowStatus.Hide)
+		// The show timer starts only from None, Hide or HideAnimation. A new row arriving while the
+		// overlay is shown just replaces the content.
+		if (this._showStatus == csMiniChara.ShowStatus.None || this._showStatus == csMiniChara.ShowStatus.Hide || this._showStatus == csMiniChara.ShowStatus.HideAnimation)
 		{
 			base.StartCoroutine(this.finishShowAnimation());
 		}
@@ -445,6 +445,10 @@ public class csMiniChara : MonoBehaviour
 	private IEnumerator hideDelay()
 	{
 		yield return new WaitForSeconds(0.5f);
+		if (this._showStatus != csMiniChara.ShowStatus.HideAnimation)
+		{
+			yield break;
+		}
 		this._tex01.mainTexture = null;
 		this._tex02.mainTexture = null;
 		this._showStatus = csMiniChara.ShowStatus.Hide;
