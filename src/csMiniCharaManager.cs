@@ -79,6 +79,7 @@ public class csMiniCharaManager : MonoBehaviour {
     /// ミニキャラを非表示
     /// </summary>
     public void hideChara() {
+        this._seasonId = null;
         base.StartCoroutine( this.waitHideChara() );
     }
 
