@@ -150,12 +150,8 @@ public class csMoePhone : MonoBehaviour
 			}
 			else
 			{
-				// After the last entry of a Success or Great talk the final entry stays current
-				// and Update keeps adding it on every frame.
-				if( _currentTalkInfo.TalkType != csMoePhoneInfo.TalkTypeKind.Success && _currentTalkInfo.TalkType != csMoePhoneInfo.TalkTypeKind.Great )
-				{
-					setCurrentTalkInfo( null );
-				}
+				// After the last entry the talk ends, so Update adds nothing more.
+				setCurrentTalkInfo( null );
 			}
 		}
 		else
