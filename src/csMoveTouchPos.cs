@@ -17,7 +17,7 @@ public class csMoveTouchPos : MonoBehaviour {
 		if( Input.GetMouseButtonDown(0) ){
 			Vector3 iPos = Input.mousePosition;
 			
-			float aspect = _touchTarget.pixelWidth / _touchTarget.pixelHeight;
+			float aspect = (float)_touchTarget.pixelWidth / _touchTarget.pixelHeight;
 			if( aspect < 0 ){ aspect *= -1; }
 			float z = base.gameObject.transform.position.z;
 			
