@@ -9,10 +9,12 @@ public class csOrientCam : MonoBehaviour
 	[SerializeField] Camera _cam;
 	
 	bool isFirstUpdate = true;
+	float landscapeZ;
 	public float aaaa = 1.0f;
 	
 	private void Awake()
 	{
+		landscapeZ = transform.localPosition.z;
 		csOrientChekcer.evUpdateOrient += evUpdateOrient;
 	}
 	private void Start()
@@ -46,6 +48,10 @@ public class csOrientCam : MonoBehaviour
 		if (csOrientChekcer.IsPortrait)
 		{
 			csAssistFunc.LocalTransformSetZ(transform, -((landScapeF-portraitF)*0.944574f));
+		}
+		else
+		{
+			csAssistFunc.LocalTransformSetZ(transform, landscapeZ);
 		}
 	}
 	
