@@ -148,8 +148,8 @@ public class csPopupComponentBase : MonoBehaviour
         UnityEngine.GameObject gobj =  UnityEngine.GameObject.FindGameObjectWithTag("GameManager");
         if (gobj == null)
         {
-            // With no tagged GameManager, _gm stays null, and the GM.bDebugMode read below would
-            // throw.
+            // With no tagged GameManager, _gm stays null, and the GM.bDebugMode read below is
+            // skipped.
             if (C.IsStartCurrentScene == false)
             {
                 csGameManager.MoveToGameManagerCreateScene ();
@@ -179,7 +179,7 @@ public class csPopupComponentBase : MonoBehaviour
         }
 
         //!< 팝업 박스 GA 로그 남김.
-        if (GM.bDebugMode || C.isDEBUGMODE)
+        if ((GM != null && GM.bDebugMode) || C.isDEBUGMODE)
         {
             Extras.sendGAEvent  ("GameSystem-Debug", "ShowPopupBase", this.GetType().ToString());
             Extras.sendGAScreen ("DEBUG pop - " + this.GetType().ToString());
