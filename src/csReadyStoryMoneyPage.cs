@@ -84,7 +84,7 @@ public class csReadyStoryMoneyPage : csFullSCComponentBase
     {
         // The scene id is expected in the form 01_01_01_01_01; shorter or empty ids cannot be
         // sliced below, so the player is sent home instead.
-        if(string.IsNullOrEmpty(_data.MoneyData.SceMasterId) == true || _data.MoneyData.SceMasterId.Length < "01_01_01_01_01".Length)
+        if(_data == null || string.IsNullOrEmpty(_data.MoneyData.SceMasterId) == true || _data.MoneyData.SceMasterId.Length < "01_01_01_01_01".Length)
         {
             GM.StopLoading ();
 
