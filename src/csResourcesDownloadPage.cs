@@ -196,6 +196,9 @@ public class csResourcesDownloadPage : MonoBehaviour {
 		if(currentProg > 0.98f) {
 			currentProg = 1f;
 		}
+		if(prog > 0.98f) {
+			prog = 1f;
+		}
 
 		#region ProgressBar, ProgressBarItem
 		if(_spriteProgBar != null && _spriteProgBarBG != null) {
@@ -207,7 +210,7 @@ public class csResourcesDownloadPage : MonoBehaviour {
 			}
 			// For example, progress 0.5 gives 2 + 994 × 0.5 = 499 px wide. The width is never
 			// below 2.
-			float progWidth = MIN_PROG_WIDTH + (PROG_WIDTH * currentProg);
+			float progWidth = MIN_PROG_WIDTH + (PROG_WIDTH * prog);
 
 			_spriteProgBar.width = (int)progWidth;
 			if(_spriteProgBarItem != null) {
@@ -222,7 +225,7 @@ public class csResourcesDownloadPage : MonoBehaviour {
 			}
 			if(_objLampLight != null) {
 				// The lamp grows from scale 0.4 at 0% to 1.6 at 100%.
-				float lightScale = 0.4f + (1.2f * currentProg);
+				float lightScale = 0.4f + (1.2f * prog);
 				_objLampLight.transform.localScale = new Vector3(lightScale, lightScale, 1f);
 			}
 		}
@@ -234,7 +237,7 @@ public class csResourcesDownloadPage : MonoBehaviour {
 				UISprite spriteProgItem = _spritesProgItem[i];
 				// Segment i lights once progress passes i/n. With 4 segments, progress 0.3 lights
 				// segments 0 and 1, and segment 0 lights as soon as progress is above zero.
-				float alpha = (i * (1f / _spritesProgItem.Length)) < currentProg ? 1f : 0f;				
+				float alpha = (i * (1f / _spritesProgItem.Length)) < prog ? 1f : 0f;				
 				spriteProgItem.alpha = alpha;
 			}
 		}
