@@ -298,8 +298,8 @@ public class csSceStageParser : csXmlParserBase {
 			// The stage id keeps only its first eight characters, the length of the "00_00_00"
 			// pattern, so any longer id is cut to that shape before it is stored or matched. The
 			// season id is its first two characters.
-			string seasonId = string.IsNullOrEmpty(sceStageId) && sceStageId.Length == "00_00_00".Length ? null : sceStageId.Substring(0, "00".Length);
-			string stageId = string.IsNullOrEmpty(sceStageId) && sceStageId.Length == "00_00_00".Length ? null : sceStageId.Substring(0, "00_00_00".Length);
+			string seasonId = string.IsNullOrEmpty(sceStageId) || sceStageId.Length < "00_00_00".Length ? null : sceStageId.Substring(0, "00".Length);
+			string stageId = string.IsNullOrEmpty(sceStageId) || sceStageId.Length < "00_00_00".Length ? null : sceStageId.Substring(0, "00_00_00".Length);
 			ThiefSideMasterData status = new ThiefSideMasterData(
 				stageId, 
 				lockFlag, 
@@ -345,8 +345,8 @@ public class csSceStageParser : csXmlParserBase {
 			// 消費ストーリーコイン
 			string consumedCoin = jsoUtil.jsoStringRead(jso, "res_data", "side_info", i, "consumed_coin"); //無
 
-			string seasonId = string.IsNullOrEmpty(sceStageId) && sceStageId.Length == "00_00_00".Length ? null : sceStageId.Substring(0, "00".Length);
-			string stageId = string.IsNullOrEmpty(sceStageId) && sceStageId.Length == "00_00_00".Length ? null : sceStageId.Substring(0, "00_00_00".Length);
+			string seasonId = string.IsNullOrEmpty(sceStageId) || sceStageId.Length < "00_00_00".Length ? null : sceStageId.Substring(0, "00".Length);
+			string stageId = string.IsNullOrEmpty(sceStageId) || sceStageId.Length < "00_00_00".Length ? null : sceStageId.Substring(0, "00_00_00".Length);
 			ThiefSideMasterData data = new ThiefSideMasterData(
 				stageId
 				);
@@ -357,7 +357,9 @@ public class csSceStageParser : csXmlParserBase {
 				sideNewFlag, 
 				consumedCoin
 				);
-			data.mergeSideStatus(status);
+			if (data.StageId != null) {
+				data.mergeSideStatus(status);
+			}
 			list.Add(data);
 		}
 
@@ -382,8 +384,8 @@ public class csSceStageParser : csXmlParserBase {
 			// 消費ストーリーコイン
 			string consumedCoin = jsoUtil.jsoStringRead(jso, "res_data", "side_pickup_info", i, "consumed_coin"); //無
 
-			string seasonId = string.IsNullOrEmpty(sceStageId) && sceStageId.Length == "00_00_00".Length ? null : sceStageId.Substring(0, "00".Length);
-			string stageId = string.IsNullOrEmpty(sceStageId) && sceStageId.Length == "00_00_00".Length ? null : sceStageId.Substring(0, "00_00_00".Length);
+			string seasonId = string.IsNullOrEmpty(sceStageId) || sceStageId.Length < "00_00_00".Length ? null : sceStageId.Substring(0, "00".Length);
+			string stageId = string.IsNullOrEmpty(sceStageId) || sceStageId.Length < "00_00_00".Length ? null : sceStageId.Substring(0, "00_00_00".Length);
 			ThiefSideMasterData data = new ThiefSideMasterData(
 				stageId
 				);
@@ -394,7 +396,9 @@ public class csSceStageParser : csXmlParserBase {
 				sideNewFlag,
 				consumedCoin
 				);
-			data.mergeSideStatus(status);
+			if (data.StageId != null) {
+				data.mergeSideStatus(status);
+			}
 			list.Add(data);
 		}
 
@@ -523,7 +527,7 @@ public class csSceStageParser : csXmlParserBase {
 						string sceStageId = dic[kSCE_STAGE_ID];
 						ThiefSideMasterData target = new ThiefSideMasterData(sceStageId);
 						foreach (ThiefSideMasterData sm in sideList) {
-							if (sm.StageId.Equals(target.StageId)) {
+							if (target.StageId.Equals(sm.StageId)) {
 								target.mergeSideStatus(sm);
 								break;
 							}
