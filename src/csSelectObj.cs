@@ -421,8 +421,8 @@ public class csSelectObj : MonoBehaviour
         _story.OnUpdateToStory();
         _story.saveData(false);
 
-        _thiefDoubt.gameObject.SetActive(false);
-        _thiefSelect.gameObject.SetActive(false);
+        if (_thiefDoubt != null) _thiefDoubt.gameObject.SetActive(false);
+        if (_thiefSelect != null) _thiefSelect.gameObject.SetActive(false);
 
 
         // Started on _story because this object is deactivated on the next line, which would stop
