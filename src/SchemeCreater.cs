@@ -18,8 +18,8 @@ public class SchemeCreater : MonoBehaviour {
 	// message:シェアしたい文章（任意）url:シェアしたいアプリのURLや自分のサイトのURL（必須） appVer:バージョン（アレば）appId:個別アプリID（あれば）
 	public static string createKakaoUrl( string message, string url ,string appVer,string appId){
 		//韓国語対応
-		message = stringEncodeUTF8 (message);
-		// Unlike createLineUrl, no part of this URL is escaped.
+		message = System.Uri.EscapeDataString (stringEncodeUTF8 (message));
+		// Only the message is escaped; url, appId and appVer are appended as given.
 		return "kakaolink://sendurl?msg=" + message + "&url=" + url +"&appid=" + appId + "&appver=" + appVer;
 	}
 	

@@ -27,7 +27,7 @@ public class csSendKaKao : MonoBehaviour {
 	private static string stringEncodeUTF8(string str){
 		System.Text.UTF8Encoding utf8Enc = new System.Text.UTF8Encoding ();
 		byte[] data = utf8Enc.GetBytes( str );
-		return utf8Enc.GetString( data );
+		return System.Uri.EscapeDataString( utf8Enc.GetString( data ) );
 	}
 
 }
