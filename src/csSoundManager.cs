@@ -227,8 +227,11 @@ public class csSoundManager : MonoBehaviour {
 		case csGameManager.SceneState.RESOURCE_DOWNLOAD:
 		case csGameManager.SceneState.TEST_DATAUPDATE:
 			// In the case below, playBGM may return null when nothing played before; setVolumeMax
-			// would then throw.
-			playBGM("Project/Thief/Sound/bgm_top").setVolumeMax();
+			// is then skipped.
+			csObjBGM objBGM = playBGM("Project/Thief/Sound/bgm_top");
+			if( objBGM != null ){
+				objBGM.setVolumeMax();
+			}
 			break;
 		// These scenes keep whatever music is playing.
 		case csGameManager.SceneState.LOAD_STORY:
