@@ -1165,7 +1165,7 @@ public class csStory : csSceneBase {
                 dialogue = dic["fail_dialogue"];
             }
 
-            if( dialogue != null ) {
+            if( ! string.IsNullOrEmpty( dialogue ) ) {
                 string charImg = string.Empty;
                 if( talkChar != null ) {
                     SceneData.ImgNameData imgNameData = talkChar.ImgNameData;
@@ -1302,7 +1302,6 @@ public class csStory : csSceneBase {
         if( C.IsShowStoryDebugLog ) {
             MyDebug.Log( "update To Story" );
         }
-        StopCoroutine( "upateAutoToStory" );
 
         if( ! checkUpdateEnable() ) {
             if( C.IsShowStoryDebugLog ) {
@@ -1333,7 +1332,7 @@ public class csStory : csSceneBase {
             return;
         }
 
-        if( _isAutoDelayUpdateReady ) {
+        if( _isAutoDelayUpdateReady || _waitAutoDelay ) {
             StopCoroutine( "updateAutoToStoryDelay" );
             _isAutoDelayUpdateReady = false;
             _waitAutoDelay = false;
