@@ -44,8 +44,10 @@ public class csStoryAniMovie : MonoBehaviour {
         C.GM().SoundMgr.StopBGM(false);
 
         mediaPlayer.Initialize(filename);
-        // Handlers are added on every play; the player is released on finish, so repeated plays
-        // add handlers again.
+        // Handlers are added on every play; the player is released on finish, so any earlier
+        // handlers are removed first to keep a single subscription.
+        mediaPlayer.OnVideoFinish -= OnVideoFinish;
+        mediaPlayer.OnVideoTouch -= OnVideoTouch;
         mediaPlayer.OnVideoFinish += OnVideoFinish;
         mediaPlayer.OnVideoTouch += OnVideoTouch;
     }
