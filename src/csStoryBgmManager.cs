@@ -19,6 +19,7 @@ public class csStoryBgmManager : MonoBehaviour {
         }
 		if (fileName == null) {
 			Debug.Log("file_name = null");
+			return;
 		}
         
         // "NONE" passes the bare folder path with no file name; an empty name leaves the current
