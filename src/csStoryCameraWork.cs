@@ -69,6 +69,7 @@ public class csStoryCameraWork : MonoBehaviour
     private List<CameraWorkInfo> _chainList         = null;
     private int                  _currentChainIdx   = 0;
     private bool                 _isAnimating       = false;
+    private int                  _workSerial        = 0;
 
     /// <summary>
     /// The order matters: AdjustToPos compares ranges img1..img7 and img1_f..img7_f and subtracts
@@ -384,7 +385,12 @@ public class csStoryCameraWork : MonoBehaviour
     }
 
     private IEnumerator delayEvEnd(float t) {
+        int serial = _workSerial;
         yield return new WaitForSeconds(t);
+        if (serial != _workSerial)
+        {
+            yield break;
+        }
         evUpdate(1.0f);
         evEnd();
     }
@@ -517,8 +523,12 @@ public class csStoryCameraWork : MonoBehaviour
 
     private IEnumerator DelayStop(float wait)
     {
+        int serial = _workSerial;
         yield return new WaitForSeconds(wait);
-        Stop();
+        if (serial == _workSerial)
+        {
+            Stop();
+        }
     }
 
     public void Stop()
@@ -527,6 +537,7 @@ public class csStoryCameraWork : MonoBehaviour
         // would be treated as a finished one-shot.
         _camInfo.Init(0.0f, 0.0f, CameraWorkType.stop, iTween.EaseType.linear, iTween.LoopType.none, Vector3.zero, Vector3.zero, 0.0f, 0.0f, false);
         iTweenManager.Stop(this.gameObject);
+        _workSerial++;
         _isAnimating = false;
     }
     #endregion
