@@ -57,12 +57,13 @@ public class csStoryCharMemoPop : MonoBehaviour
 	{
 		bool	res	= false;
 		
-		// On open the character name is looked up but nothing is shown.
+		// On open the character name is looked up and shown.
 		if ( animationStr.Equals( kKEY_OPEN ) )
 		{
 			csGameManager gm = C.GM();
 
 			string name = gm.StrMgr.CharInfo.getName( row.UCharNo.ToString() );
+			openProfile( name, null );
 		}
 		else if ( animationStr.Equals( kKEY_CLOSE ) )
 		{

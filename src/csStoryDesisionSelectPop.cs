@@ -50,6 +50,7 @@ public class csStoryDesisionSelectPop : MonoBehaviour
 			csGameManager gm = C.GM();
 
 			string name = gm.StrMgr.CharInfo.getName( row.UCharNo.ToString() );
+			openProfile( name, null );
 		}
 		else if ( animationStr.Equals( "NT_CL" ) )
 		{
