@@ -406,9 +406,9 @@ public class csStoryDraw : MonoBehaviour
 
     public void setMessageFramesHidden()
     {
-        // Inclusive, so the frame at the current index is hidden too. The index must stay below
-        // the frame count.
-        for (int i = 0; i <= currentMSGFrameIndex; ++i)
+        // Inclusive, so the frame at the current index is hidden too. Frames past the frame
+        // count are not visited.
+        for (int i = 0; i <= currentMSGFrameIndex && i < _messageFrame.Length; ++i)
         {
             _messageFrame[i].checkTypeEffect();
             _messageFrame[i].setObjActive(false);
