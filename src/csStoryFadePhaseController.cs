@@ -300,7 +300,7 @@ public class csStoryFadePhaseController : MonoBehaviour {
 				// Each cell follows its own slice of the tween value. With Waves = 2, cells in
 				// wave 0 go from 0 to 1 while v goes from 0 to 0.5. Cells in wave 1 stay at 0
 				// until v reaches 0.5, then rise to 1 when v reaches 1.
-				float waveV = Mathf.Clamp01((v - (float)waveIndex * (1.0f / mCurrentFadeInfo.Waves))) / (1.0f / mCurrentFadeInfo.Waves);
+				float waveV = Mathf.Clamp01((v - (float)waveIndex * (1.0f / mCurrentFadeInfo.Waves)) / (1.0f / mCurrentFadeInfo.Waves));
 
 				if (mCurrentFadeInfo.Dispersion)
 				{
@@ -365,11 +365,11 @@ public class csStoryFadePhaseController : MonoBehaviour {
 			if (isW)
 			{
 				_textureCaptures.width = (int)C.kSC_WIDTH;
-				_textureCaptures.height = (int)(C.kSC_HEIGHT * (C.kSC_WIDTH / (float)Screen.width));
+				_textureCaptures.height = (int)(Screen.height * (C.kSC_WIDTH / (float)Screen.width));
 			}
 			else
 			{
-				_textureCaptures.width = (int)(C.kSC_WIDTH * (C.kSC_HEIGHT / (float)Screen.height));
+				_textureCaptures.width = (int)(Screen.width * (C.kSC_HEIGHT / (float)Screen.height));
 				_textureCaptures.height = (int)C.kSC_HEIGHT;
 			}
 
