@@ -135,7 +135,7 @@ public class csStoryHistory2Popup : csPopupComponentBase
 				// action; with no saved choice Find can return null.
 				SelectData select = listSelectData.Find(item => (item.localId.Equals(data.action_id) &&
 																 item.link.Equals(link)));
-				string lineSelect = csStoryHistoryConverter.MakeSelectLine(select);
+				string lineSelect = (null != select) ? csStoryHistoryConverter.MakeSelectLine(select) : null;
 
 				// 선택한 선택지가 없을때는 nullreference 나오니까 그때 예외처리 넣어놄 둠
 				if (!string.IsNullOrEmpty(lineSelect))

@@ -132,8 +132,9 @@ public class csStoryHistoryPopup : csPopupComponentBase
 				string link = saveManager.getOldSelectedLink(data.action_id);
 				SelectData select = listSelectData.Find(item => (item.localId.Equals(data.action_id) &&
 																 item.link.Equals(link)));
-				// When no saved choice matches, select is null and MakeSelectLine receives null.
-				history += csStoryHistoryConverter.MakeSelectLine(select);
+				// When no saved choice matches, select is null and no line is added.
+				if (null != select)
+					history += csStoryHistoryConverter.MakeSelectLine(select);
 			}
 			else
 			{
