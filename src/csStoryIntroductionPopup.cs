@@ -118,6 +118,7 @@ public class csStoryIntroductionPopup : csFullSCComponentBase
 		foreach( csStoryIntroductionInfo info in introductionList )
 		{
 			csStoryIntroductionItem child = csStoryIntroductionItem.createInstanceFromPrefab( info );
+			if( child == null ) continue;
 			child.name = "StoryIntroductionItem" + index.ToString("0000");
 			_grid.AddChild( child.transform );
 			index++;
