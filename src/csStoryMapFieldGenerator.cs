@@ -191,7 +191,7 @@ public class csStoryMapFieldGenerator : MonoBehaviour
 		// Length adds the prefab thickness so the line also covers the end node; a 3-cell span
 		// with height 4 gives 3*32+4 = 100.
 		int width = (int) ((diffX < diffY)
-			? diffY * CELL_W + widget.width
+			? diffY * CELL_W + widget.height
 			: diffX * CELL_W + widget.height);
 		widget.SetDimensions(width, widget.height);
 		

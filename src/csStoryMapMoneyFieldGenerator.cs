@@ -439,9 +439,8 @@ public class csStoryMapMoneyFieldGenerator : MonoBehaviour {
     int hLen = Mathf.Abs((int)(pos2.y - pos1.y));
 
     // Length in pixels plus one sprite thickness so the line covers the end caps. For a 3-row
-    // vertical span with width 10: 3 * 52 + 10 = 166. The vertical branch adds width and the
-    // horizontal branch adds height.
-    int val = (wLen < hLen) ? (int)(hLen * CELL_H + widget.width) : (int)(wLen * CELL_W + widget.height);
+    // vertical span with height 10: 3 * 52 + 10 = 166. Both branches add the height.
+    int val = (wLen < hLen) ? (int)(hLen * CELL_H + widget.height) : (int)(wLen * CELL_W + widget.height);
     widget.SetDimensions(val, widget.height);
 
     return inst;
