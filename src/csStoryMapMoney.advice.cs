@@ -223,7 +223,7 @@ public class csStoryMapMoneyAdvice : csFullSCComponentBase
 		// this page on the scene stack.
 		var socMap = new csStoryMapMoneySwapData(csGameManager.SceneState.NONE, 1, 0);
 		socMap.setData(GM.GameInfo.CurrentStoryInfo.SceMasterId);
-		socMap.ClearInfoData.copyData(socMap.ClearInfoData);
+		socMap.ClearInfoData.copyData(_data);
 		GM.MoveSceneNoStack(csGameManager.SceneState.STORY_MAP, socMap);
 	}
 
