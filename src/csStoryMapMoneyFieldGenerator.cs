@@ -196,9 +196,9 @@ public class csStoryMapMoneyFieldGenerator : MonoBehaviour {
     }
 
     /// <summary>
-    /// Column count comes from the first line only. A shorter later row throws IndexOutOfRange, and
-    /// longer rows keep their extra cells in Table but not in IntTable. A trailing newline yields a
-    /// last row of "" that fails the same way when there is more than one column.
+    /// Column count comes from the first line only. Missing cells of a shorter later row count as
+    /// space, and longer rows keep their extra cells in Table but not in IntTable. A trailing newline
+    /// yields a last row of "" that counts as space.
     /// </summary>
     public void MakeMapTable(string orgData) {
       if (_table != null) {
@@ -216,7 +216,7 @@ public class csStoryMapMoneyFieldGenerator : MonoBehaviour {
         string[] strVal = allLines[row].Split(',');
 
         for (int column = 0; column < columnNum; column++) {
-          _intTable[row, column] = GetMapValue(strVal[column]);
+          _intTable[row, column] = (column < strVal.Length) ? GetMapValue(strVal[column]) : kMAPVALUE_SPACE;
         }
 
         _table.Add(strVal);
@@ -241,6 +241,7 @@ public class csStoryMapMoneyFieldGenerator : MonoBehaviour {
     // Old items are removed before new ones are added, so the two fields never mix. Destruction is
     // deferred, though, so the old objects still exist until the frame ends.
     RemoveField();
+    _focusStageItem = null;
 
     GenerateField(seasonData, _mapData);
   }
@@ -329,8 +330,8 @@ public class csStoryMapMoneyFieldGenerator : MonoBehaviour {
               stageInst.evStageItemSelect += OnStageItemSelect;
 
               // Only the first stage matching the focus ids becomes the focus item.
-              // _focusStageItem is not reset here, so on a regenerated field it can still hold the
-              // item from the earlier field.
+              // _focusStageItem is not reset here; the public GenerateField clears it before each
+              // field is built.
               if (_focusStageItem == null) {
                 // stgData is not null here, because Create_StageInstance returns null for null
                 // data.
