@@ -521,6 +521,10 @@ public class csStoryMapMoneyMapPage : csFullSCComponentBase
                     delegate (string key)
                     {
                         // 현재 씬으로 돌아가기 -> 대기화면으로 이동.
+                        if (null == _currentPageInfo.FocusSceneData)
+                        {
+                            return;
+                        }
                         moveReadyStory( _currentPageInfo.FocusSceMasterId,
                                         _currentPageInfo.FocusSceneData.NeedHp,
                                         _currentPageInfo.FocusSceneData.StageTitle,
