@@ -223,15 +223,14 @@ public class csStoryMapThiefMapPage : csFullSCComponentBase
     }
 
     /// <summary>
-    /// This reads SideStatusList from the main page, so the main page must already exist when it
-    /// runs.
+    /// Side statuses come from the main page; before it is built, the page opens with none.
     /// </summary>
     public void OnCharaInfo()
     {
 		csMoveSceneAnimation.FadeOutAlpha((anim) =>
 		{
 
-			csInformationPage.createInstanceFromPrefab(_mainPage.SideStatusList);
+			csInformationPage.createInstanceFromPrefab((_mainPage != null) ? _mainPage.SideStatusList : null);
 			anim.Remove();
 		});
     }
