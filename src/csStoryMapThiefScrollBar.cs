@@ -56,7 +56,7 @@ public class csStoryMapThiefScrollBar : MonoBehaviour
                     int _i = csSideStoryPageGrid.convertObjectIndex(i);
                     --_i;       // 첫번째 오브젝트가 더미이기 때문에 빼줌
 
-                    if (childs[i].gameObject.Equals(_centerObj))
+                    if (0 <= _i && _i < _objBackList.Count && childs[i].gameObject.Equals(_centerObj))
                     {
                         csAssistFunc.LocalTransformSetX(_objTemp.transform, _objBackList[_i].transform.localPosition.x);
                         break;
@@ -75,7 +75,7 @@ public class csStoryMapThiefScrollBar : MonoBehaviour
 			    {
 				    int _i = i;
 				
-				    if(childs[i].gameObject.Equals(_centerObj))
+				    if(_i < _objBackList.Count && childs[i].gameObject.Equals(_centerObj))
 				    {
 						csAssistFunc.LocalTransformSetX(_objTemp.transform, _objBackList[_i].transform.localPosition.x);
 					    break;
@@ -126,6 +126,7 @@ public class csStoryMapThiefScrollBar : MonoBehaviour
 		for(int i = 0; i < _childCnt; ++i)
 		{
 			GameObject obj = Instantiate(_objBack.gameObject) as GameObject;
+			obj.SetActive(true);
 			obj.transform.parent = this.transform;
 			obj.transform.localScale = new Vector3(1, 1, 1);
 			obj.transform.localPosition = new Vector3(firstPosX + (interval * i), _objFirst.transform.localPosition.y);
