@@ -41,7 +41,7 @@ public class csStoryMapThiefSideStoryPage : csStoryMapThiefMapBase
 
     void OnGUI()
     {
-        if (GUI.Button(new Rect(0, 300, 50, 50), "R"))
+        if (C.isDEBUGMODE && GUI.Button(new Rect(0, 300, 50, 50), "R"))
         {
             testSendResetStatus();
         }
@@ -170,7 +170,7 @@ public class csStoryMapThiefSideStoryPage : csStoryMapThiefMapBase
 		{
 			num2 = num3;
 		}
-		if (num2 < this._itemList.Count)
+		if (0 <= num2 && num2 < this._itemList.Count)
 		{
 			this._center.CenterOn(this._itemList[num2].transform);
 		}
@@ -216,9 +216,9 @@ public class csStoryMapThiefSideStoryPage : csStoryMapThiefMapBase
 		{
 			num2 = 2;
 		}
-		if (num2 > this._itemList.Count)
+		if (num2 >= this._itemList.Count)
 		{
-			num2 = this._itemList.Count;
+			num2 = this._itemList.Count - 1;
 		}
 		if (0 <= num2)
 		{
