@@ -105,9 +105,7 @@ public class csStoryMapThiefViaCoverFlowController : MonoBehaviour
 	public void setNoticeCount(int count)
 	{
 		count = Mathf.Clamp(count, 0, 99);
-		// This writes to the same side story badge as setSideStoryCount, so whichever is called
-		// last wins.
-		_badgeSideStory.setCount(count);
+		_badgeHelp.setCount(count);
 	}
 
 	public void setGachaCount(int login, int stardust, int mission)

@@ -261,8 +261,7 @@ public class csStoryMapThiefViaCoverFlowPage : csFullSCComponentBase
 			}
 		}
 
-		// Counts only unread side stages that are unlocked. This replaces the unread_notice_cnt
-		// value set above, because both use the same badge.
+		// Counts only unread side stages that are unlocked; they go on the side story badge.
 		var unReadCount = 0;
 		foreach (var key in seasonStageStatusListDic.Keys)
 		{
@@ -274,7 +273,7 @@ public class csStoryMapThiefViaCoverFlowPage : csFullSCComponentBase
 				}
 			}
 		}
-		_viaCoverFlowController.setNoticeCount(unReadCount);
+		_viaCoverFlowController.setSideStoryCount(unReadCount);
 
 		_anotherStoryList = GM.StrMgr.SceAnotherMaster.getList ();
 		
