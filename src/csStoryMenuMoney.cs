@@ -172,8 +172,8 @@ public class csStoryMenuMoney : MonoBehaviour
 		}
 		else
 		{
-			// _story is dereferenced here with no null check, unlike the menuStr check above.
-			if (!_story.checkUpdateActionEnable())
+			// _story is checked for null here, like the menuStr check above.
+			if (null != _story && !_story.checkUpdateActionEnable())
 				return;  // 연출컷 넘어갈때는 동작하지 못하도록 한다....
 
 			// Open
@@ -283,7 +283,8 @@ public class csStoryMenuMoney : MonoBehaviour
 	public void OnHistory ()
 	{
 		// 열려있지 않으면 닫히지도 않고 떠있던 팝업이 사라짐.
-		if (false == _isOpen)
+		// Without a story there is no log to show.
+		if (false == _isOpen || null == _story)
 		{
 			return;
 		}
