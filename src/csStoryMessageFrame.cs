@@ -224,6 +224,7 @@ public class csStoryMessageFrame : MonoBehaviour
         }
         else
         {
+            text = string.Empty;
             _follow.gameObject.SetActive(false);
         }
 
@@ -267,6 +268,7 @@ public class csStoryMessageFrame : MonoBehaviour
         {
             switch (showImgCnt)
             {
+                case 0:
                 case 1:
                 case 2:
                     basePos = new Vector2(200.0f, 150.5f);
