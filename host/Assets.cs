@@ -158,6 +158,9 @@ public static partial class Program
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/StoryMapDetectProfile", null, typeof(UIPanel));
 		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryMap/StoryMapDetectItem", null, go =>
 			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<csStoryMapDetectItem>(), "OnItemSelect")));
+		// the money result's end animation, whose sprite draws through NGUI
+		EngineLoop.RegisterPrefab("Project/Thief/Prefabs/StoryResult/StoryResultMoneyPage", null, go =>
+			Field<SsSprite>(go, "_spriteAniEnding").gameObject.AddComponent<UIUnityRenderer>());
 		// the money result's advice views: the label the advice is typed into, and the button that shows once it is typed
 		// goes on to the ready page
 		foreach (string advice in new[] { "StoryResultMoneyDobonAdvice", "StoryResultMoneyGoodNormalAdvice" })

@@ -72,11 +72,11 @@ public class csStoryMapMoneyAdvice : csFullSCComponentBase
 		{	// objがnull、bundleが取得できて、MapAni名取得できれば 
 			// objを作る
 			obj = bundle.Load(_data.MapAni, typeof(SsAnimation));		// 効果animation取得
-			if(obj != null)
-			{	// objが取得出来たら、
-				// animation得る
-				_ani = (SsAnimation)obj;
-			}
+		}
+		if(obj != null)
+		{	// objが取得出来たら、
+			// animation得る
+			_ani = obj as SsAnimation;
 		}
 		if(bundle != null)
 		{	// bundleが取得出来たら、

@@ -33,9 +33,9 @@ public class csStoryResultMoneyAllClear : csStoryResultBase {
 				// bundle by name; an empty name leaves anim null.
 				if (obj == null && bundle != null && string.IsNullOrEmpty(_data.AllEndAnimation) == false) {
 					obj = bundle.Load(_data.AllEndAnimation, typeof(SsAnimation));
-					if (obj != null) {
-						anim = (SsAnimation)obj;
-					}
+				}
+				if (obj != null) {
+					anim = obj as SsAnimation;
 				}
 
 				if (bundle != null) {

@@ -56,9 +56,9 @@ public class csStoryResultMoneyPage : csStoryResultBase {
 		// object came back directly.
 		if (obj == null && bundle != null && string.IsNullOrEmpty(_data.EndAnimation) == false) {
 			obj = bundle.Load(_data.EndAnimation, typeof(SsAnimation));
-			if (obj != null) {
-				_ani = (SsAnimation)obj;
-			}
+		}
+		if (obj != null) {
+			_ani = obj as SsAnimation;
 		}
 
 		if (bundle != null) {
