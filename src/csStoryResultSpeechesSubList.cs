@@ -46,6 +46,7 @@ public class csStoryResultSpeechesSubList : MonoBehaviour {
 				// _speechItems would go past the array's end.
 				csStoryResultSpeechesSubListItem item = _speechItems[speechPos];
 				item.init(info);
+				_listItems.Add(item);
 				item.evSelectSpeechItem += (item2) => {
 					// The first tap only selects, and tapping the item that is already selected
 					// commits it.
@@ -110,8 +111,8 @@ public class csStoryResultSpeechesSubList : MonoBehaviour {
 	/// </summary>
 	/// <returns></returns>
 	public csStoryResultSpeechesSubListItem GetSelectedItem() {
-		// This searches only _listItems, which addItem fills; the slots set up by init are not in
-		// it.
+		// This searches _listItems, which addItem fills and which also holds the slots set up by
+		// init.
 		return _listItems.Find((x) => { return x.IsSelect; });
 	}
 }
