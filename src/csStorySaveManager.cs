@@ -114,6 +114,7 @@ public class csStorySaveManager {
 	/// </summary>
 	protected void loadConvertOldSelectStrToDic(){
 		// For example, "a1:L1;a2:L2" becomes {a1→L1, a2→L2}. Entries without a colon are skipped.
+		this._dicOldSelect.Clear();
 		if(!string.IsNullOrEmpty(this._oldSelect)) {
 			string[] before = this._oldSelect.Split(kSEP_SEMICOLON);
 
@@ -130,8 +131,8 @@ public class csStorySaveManager {
 				}
 			}
 		} else {
-			// The dictionary is cleared only when the string is empty. A non-empty string is
-			// merged into the existing entries.
+			// The dictionary is cleared before the string is read, so an empty string leaves it
+			// empty.
 			this._dicOldSelect.Clear();
 		}
 	}
