@@ -106,8 +106,9 @@ public class csStorySaveManagerKaitou : csStorySaveManager {
 					}
 				}
 				this.loadConvertOldSelectStrToDic(); //情報を辞書にロード
-				// Last-link data is not rebuilt, so its dictionary keeps its earlier contents.
+				// Suspect and last-link data are rebuilt into their dictionaries.
 				this.loadConvertSuspectToDic();
+				this.loadConvertSuspectLastLinkToDic();
 				return true;
 			} else {
 				return false;
@@ -132,6 +133,11 @@ public class csStorySaveManagerKaitou : csStorySaveManager {
 			this._idx = null ;
 			this._select = null;
 			this._oldSelect = null;
+			this._suspect = string.Empty;
+			this._finalDecisionCharNo = string.Empty;
+			this._suspectLastLink = string.Empty;
+			this._dicSuspect.Clear();
+			this._dicSuspectLastLink.Clear();
 		}
 	}
 
@@ -157,8 +163,9 @@ public class csStorySaveManagerKaitou : csStorySaveManager {
 		this._suspect = suspect;
 		this._finalDecisionCharNo = decisionCharNo;
 
-		// The suspect dictionary is not rebuilt here.
+		// The suspect dictionary is rebuilt here.
 		this.loadConvertOldSelectStrToDic();
+		this.loadConvertSuspectToDic();
 	}
 
 
@@ -230,13 +237,13 @@ public class csStorySaveManagerKaitou : csStorySaveManager {
 	private void loadConvertSuspectLastLinkToDic() {
 		this._dicSuspectLastLink.Clear();
 		if(!string.IsNullOrEmpty(this._suspectLastLink)) {
-			string[] before = this._suspect.Split(kSEP_SEMICOLON);
+			string[] before = this._suspectLastLink.Split(kSEP_SEMICOLON);
 
 			foreach(string one_str in before) {
 				string[] one_str2 = one_str.Split(kSEP_COLON);	//:で分割
 
 				if(one_str2.Length >= 2) {
-					if(this._dicSuspect.ContainsKey(one_str2[0]) == false) {
+					if(this._dicSuspectLastLink.ContainsKey(one_str2[0]) == false) {
 						this._dicSuspectLastLink.Add(one_str2[0], one_str2[1]);
 					} else {
 						//既に保存済みの単一情報は、そのままにしておく
