@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -36,7 +37,7 @@ public class csStorySaveManagerThief : csStorySaveManager {
 		text = text + this._select + kSEP;
 		text = text + this._oldSelect + kSEP;
 		// The progress text must contain no comma, or load sees more than 5 fields.
-		text += this._progress.ToString();
+		text += this._progress.ToString(CultureInfo.InvariantCulture);
 
 		if(!string.IsNullOrEmpty(this._sceneMasterId)) {
 			// A file is written only for ids at least 14 characters long, while the name uses just
