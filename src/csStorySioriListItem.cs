@@ -18,8 +18,8 @@ public class csStorySioriListItem : MonoBehaviour {
 
 		if (_data != null) {
 			_labelNo.text = _data.No;
-			_labelTitle.text = _data.RegistDate;
-			_labelSceneMasterId.text = _data.Title;
+			_labelTitle.text = _data.Title;
+			_labelSceneMasterId.text = _data.RegistDate;
 		}
 	}
 
