@@ -111,6 +111,8 @@ public class csStoryTranslate : MonoBehaviour {
 
     private bool _isAnimating = false;
 
+    private Coroutine _delayEndCoroutine;
+
     /// <summary>
     /// 移動中かどうか
     /// </summary>
@@ -246,23 +248,24 @@ public class csStoryTranslate : MonoBehaviour {
                 // Zeroes one axis of the restore position before Reset moves the object back to
                 // it.
                 _orgPos.x = 0F;
-                // These keys dereference _translateInfo, so a prior Play must have set it.
-                _translateInfo.Clear();
-                Reset();
+                // These keys clear _translateInfo only when a prior Play has set it, and restore
+                // only values that an earlier translation captured.
+                if (_translateInfo != null) { _translateInfo.Clear(); }
+                if (_lastTranslateInfo != null) { Reset(); }
                 Stop();
             } else if (translateName.Equals("ZeroResetY")) {
                 _orgPos.y = 0F;
-                _translateInfo.Clear();
-                Reset();
+                if (_translateInfo != null) { _translateInfo.Clear(); }
+                if (_lastTranslateInfo != null) { Reset(); }
                 Stop();
             } else if (translateName.Equals("ZeroResetZ")) {
                 _orgPos.z = 0F;
-                _translateInfo.Clear();
-                Reset();
+                if (_translateInfo != null) { _translateInfo.Clear(); }
+                if (_lastTranslateInfo != null) { Reset(); }
                 Stop();
             } else if (translateName.Equals("Reset")) {
-                _translateInfo.Clear();
-                Reset();
+                if (_translateInfo != null) { _translateInfo.Clear(); }
+                if (_lastTranslateInfo != null) { Reset(); }
                 Stop();
             } else {
                 _translateInfo = C.GM().StrMgr.Translate.GetTranslate(translateName);
@@ -366,7 +369,7 @@ public class csStoryTranslate : MonoBehaviour {
             evUpdate(1.0F);
             evEnd();
         } else if (duration <= 0.0F) {
-            StartCoroutine(delayEvEnd(delay));
+            _delayEndCoroutine = StartCoroutine(delayEvEnd(delay));
         } else {
             evUpdate(0.0F);
             iTweenManager.PlayWithHashTable(
@@ -376,6 +379,7 @@ public class csStoryTranslate : MonoBehaviour {
 
     private IEnumerator delayEvEnd(float t) {
         yield return new WaitForSeconds(t);
+        _delayEndCoroutine = null;
         evUpdate(1.0F);
         evEnd();
     }
@@ -457,6 +461,10 @@ public class csStoryTranslate : MonoBehaviour {
         translateName = null;
 
         iTween.StopByName(gameObject, kANIMATION_NAME + _animationName);
+        if (_delayEndCoroutine != null) {
+            StopCoroutine(_delayEndCoroutine);
+            _delayEndCoroutine = null;
+        }
         _isAnimating = false;
     }
 
