@@ -51,13 +51,13 @@ public class csStoryTranslateInfo {
 	public List<string> LoopTypeSubKeys { get{ return this._loopTypeSubKeys; } }
 	public TranslateLoopType OriginalLoopType { get{ return this._loopType; } }
 	/// <summary>
-	/// chain maps to iTween none so a single step never repeats; every other value is cast straight
+	/// chain and chainLoop map to iTween none so a single step never repeats; every other value is cast straight
 	/// across, which relies on none, loop and pingPong sharing their numeric values with
 	/// iTween.LoopType.
 	/// </summary>
 	public iTween.LoopType LoopType {
 		get{
-			if( _loopType == TranslateLoopType.chain ){
+			if( _loopType == TranslateLoopType.chain || _loopType == TranslateLoopType.chainLoop ){
 				return iTween.LoopType.none;
 			} else {
 				return (iTween.LoopType)_loopType;
