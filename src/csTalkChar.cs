@@ -392,7 +392,7 @@ public class csTalkChar : csStoryViewObjBase {
 	/// </summary>
 	/// <param name="tex">Tex. もしnullだったらから定位と同じ動作　（中立用）</param>
 	public void showAnimationCenterTex(Texture tex, string shaderName) {
-		if(tex != null) {
+		if(tex != null && TexCenter != null) {
 			showAnimationTex(TexCenter, tex, shaderName);	
 		} else{
 			hideAnimationCenterTex();
@@ -545,7 +545,7 @@ public class csTalkChar : csStoryViewObjBase {
 	public void playAnimationE(float speed, float delay) {
 		AniSpriteE.Pause();
 		AniSpriteE.Speed = speed;
-		StartCoroutine(playAnimationEye(delay));
+		StartCoroutine("playAnimationEye", delay);
 	}
 
 	public void setAnimationFrameM(float frame) {

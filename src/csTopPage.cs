@@ -162,13 +162,12 @@ public class csTopPage : csFullSCComponentBase
             animation.Stop();
             animation.Play();
 
-            // StopCoroutine by name only stops coroutines started by name. This one is started
-            // from an IEnumerator, so an earlier wait may still be pending and call AnimEventEnd
-            // again.
+            // StopCoroutine by name only stops coroutines started by name, so the wait is started
+            // by name too, and an earlier wait cannot call AnimEventEnd again.
             StopCoroutine("WaitFinishAnimation");
             // The wait is the clip length plus _animationWaitTime. A 2.0s clip with the default
             // 0.6 calls AnimEventEnd after 2.6s.
-            StartCoroutine(WaitFinishAnimation(animation.clip.length + this._animationWaitTime));
+            StartCoroutine("WaitFinishAnimation", animation.clip.length + this._animationWaitTime);
         }
     }
 
