@@ -70,7 +70,7 @@ public class csTestSSData : MonoBehaviour {
 			}
 
 			// A PlayCount of 0 or less is shown as LOOP.
-			string playCnt = ( 0 < _sprite.PlayCount ) ? string.Empty + _sprite.PlayCount : "LOOP";
+			string playCnt = ( _sprite == null ) ? null : ( 0 < _sprite.PlayCount ) ? string.Empty + _sprite.PlayCount : "LOOP";
 			_label.text = "NAME:"+_target.name 
 					+",IDX:"+ _idx
 					+",ANIM:"+ this._anim
