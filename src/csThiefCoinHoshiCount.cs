@@ -57,13 +57,15 @@ public class csThiefCoinHoshiCount : MonoBehaviour {
 				// isCross means the remainder wrapped past a multiple of 100. The star update then
 				// waits until evUpdate sees the bar wrap.
 				bool isCross = prev > target;
-				// Equal remainders start no bar animation, so no tween runs and evEnd never clears
-				// _isAnimationNow.
+				// Equal remainders start no bar animation, so no tween runs and _isAnimationNow is
+				// cleared here instead of in evEnd.
 				if(prev != target) {
 					_barAni.startBarAnimation(() => {
 						_barAni.startPlusAni();
 						this.startItween();
 					});
+				} else {
+					_isAnimationNow = false;
 				}
 
 				if(!isCross) {
@@ -84,6 +86,7 @@ public class csThiefCoinHoshiCount : MonoBehaviour {
 				int val = _targetCoin / 100;
 				_starAni.setStarCount (val.ToString());
 				this.evUpdate (1);
+				_isAnimationNow = false;
 			}
 		}
 	}
