@@ -77,6 +77,7 @@ public class csThiefGachaStardustPopop : csThiefGachaRoulette
     private ResultMultiPhase _resultMultiPhase;
     private bool _isAllSkip = false;
     private int _totalCoin = 0;
+    private bool _isRequestSent = false;
 
     protected override void Start()
     {
@@ -245,9 +246,10 @@ public class csThiefGachaStardustPopop : csThiefGachaRoulette
 
             yield return StartCoroutine(RoundBonus());
             yield return StartCoroutine(RoundRouletteStop());
-            // Resets with the last result only, so the final grid shows one enlarged card and
-            // _totalCoin becomes that card's coins.
+            // Resets with the last result only, so the final grid shows one enlarged card; its
+            // coins were credited with the others on the first OK, so nothing is added again.
             Reset(_currentResultInfo);
+            _totalCoin = 0;
             yield return StartCoroutine(RoundResultMulti());
         }
 
@@ -405,8 +407,8 @@ public class csThiefGachaStardustPopop : csThiefGachaRoulette
 
     public override void OnStopRoulette()
     {
-        // With no result yet, stopping the roulette asks the server for it, and the reply's Reset
-        // fills _currentResultInfo.
+        // With no result yet, stopping the roulette asks the server for it unless already asked,
+        // and the reply's Reset fills _currentResultInfo.
         if (null == _currentResultInfo)
         {
             sendGachaDoStardustGacha(_ticketType);
@@ -419,7 +421,7 @@ public class csThiefGachaStardustPopop : csThiefGachaRoulette
 
     public void OnOKResultMulti()
     {
-        // Coins are credited locally on OK, and each OK adds the current _totalCoin again.
+        // Coins are credited locally on OK, once for the draw.
         GM.GameInfo.StatusInfo.FreeCoin += _totalCoin;
 
         _resultMultiPhase = ResultMultiPhase.End;
@@ -436,6 +438,12 @@ public class csThiefGachaStardustPopop : csThiefGachaRoulette
 
     private void sendGachaDoStardustGacha(TicketTypes ticketType)
     {
+        if (_isRequestSent)
+        {
+            return;
+        }
+        _isRequestSent = true;
+
         // Single sends a count of 1; any other ticket type sends 10.
         string getCount = ((int)ticketType == 0) ? "1" : "10";
         string[] sendArray = new string[] { "bet", getCount };
