@@ -140,6 +140,13 @@ public class csThiefGachaLoginPopop : csThiefGachaRoulette
                     Panel.alpha = 1.0f;
                     PlayGacha();
                     break;
+
+                // A failed draw closes the popup without recording today's date.
+                case csNetManager.Url_Type.GachaDoLoginGacha:
+                    StopAllCoroutines();
+                    _instance = null;
+                    base.EndGacha();
+                    break;
             }
         }
 

@@ -381,6 +381,15 @@ public class csThiefStarLoginPopop : csThiefGachaPopupBase
 					PlayGacha();
 				}
 				break;
+				
+				// A failed draw closes the popup without recording today's date.
+				case csNetManager.Url_Type.GachaDoLoginGacha:
+				{
+					StopAllCoroutines();
+					_instance = null;
+					base.EndGacha();
+				}
+				break;
 			}
 		}
 	
