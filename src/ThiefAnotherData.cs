@@ -8,7 +8,7 @@ public class ThiefAnotherData
 	public ThiefAnotherData( string ssDate, string title,  string thumbnail )
 	{
 		// A date that does not parse leaves DateTime.MinValue, not the Now default.
-		System.DateTime.TryParseExact (ssDate, "yyyy-MM-dd HH:mm:ss", null, System.Globalization.DateTimeStyles.None, out _dateTime );
+		System.DateTime.TryParseExact (ssDate, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out _dateTime );
 		_title      = title;
 		_thumbnail  = thumbnail;
 	}

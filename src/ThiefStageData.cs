@@ -172,8 +172,8 @@ public class ThiefStageData
         }
 
         // If parsing fails, TryParseExact writes DateTime.MinValue, which replaces the Now
-        // default. A null provider means the current culture.
-        System.DateTime.TryParseExact (ssDate, "yyyy-MM-dd HH:mm:ss", null, System.Globalization.DateTimeStyles.None, out _dateTime);
+        // default. The invariant culture's separators apply.
+        System.DateTime.TryParseExact (ssDate, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out _dateTime);
     }
 
     /// <summary>

@@ -44,7 +44,7 @@ public class csNoticeListItem : csThiefListItemBase
             _labelTitle.text = noticeInfo.Title;
             
             // RegistDate must match the format exactly, or ParseExact throws.
-            System.DateTime registDate = System.DateTime.ParseExact(noticeInfo.RegistDate, kDATE_FORMAT, null);
+            System.DateTime registDate = System.DateTime.ParseExact(noticeInfo.RegistDate, kDATE_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
             _labelDate.text = registDate.ToString("yyyy.MM.dd");
 
             switch(noticeInfo.NoticeType){

@@ -64,9 +64,9 @@ public class csTimeChecker
 		if(string.IsNullOrEmpty(time)){
 			return;
 		}
-		// ParseExact throws for text not in kDATE_FORMAT. With a null provider, the current
-		// culture's date and time separators apply.
-		dtSer = DateTime.ParseExact(time, kDATE_FORMAT, null);
+		// ParseExact throws for text not in kDATE_FORMAT. The invariant culture's date and time
+		// separators and Gregorian calendar apply.
+		dtSer = DateTime.ParseExact(time, kDATE_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
 		// Server minus device clock in 100 ns ticks: server 12:00:10 against device 12:00:00 gives
 		// 100,000,000. A null or empty string keeps the previous offset.
 		difTicks = dtSer.Ticks - DateTime.Now.Ticks;
@@ -84,7 +84,7 @@ public class csTimeChecker
 		}
 
 		// ターゲット（xml・load.php）を取得する。
-		DateTime dtTarget = DateTime.ParseExact(targetTime, kDATE_FORMAT, null);
+		DateTime dtTarget = DateTime.ParseExact(targetTime, kDATE_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
 
 		// 時間チェック.
 		DateTime now = DateTime.Now.AddTicks(difTicks);
@@ -116,7 +116,7 @@ public class csTimeChecker
 		}
 
 		// ターゲット（xml・load.php）を取得する。
-		DateTime dtTarget = DateTime.ParseExact(targetTime, kDATE_FORMAT, null);
+		DateTime dtTarget = DateTime.ParseExact(targetTime, kDATE_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
 
 		// 時間チェック.
 		DateTime now = DateTime.Now.AddTicks(difTicks);
@@ -151,7 +151,7 @@ public class csTimeChecker
 		}
 		
 		// ターゲット（xml・load.php）を取得する。
-		DateTime dtTarget = DateTime.ParseExact(targetTime, kDATE_FORMAT, null);
+		DateTime dtTarget = DateTime.ParseExact(targetTime, kDATE_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
 		// 時間チェック.
 		DateTime now = DateTime.Now.AddTicks(difTicks);
 		// TotalSeconds is truncated below, so less than one second left counts as reached.
@@ -237,7 +237,7 @@ public class csTimeChecker
 		}
 		
 		// ターゲット（xml・load.php）を取得する。
-		DateTime dtTarget = DateTime.ParseExact(targetTime, kDATE_FORMAT, null);
+		DateTime dtTarget = DateTime.ParseExact(targetTime, kDATE_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
 		// No server offset is applied. A negative addHour moves back, and 23:00 plus 2 hours rolls
 		// to 01:00 of the next day.
 		dtTarget = dtTarget.AddHours(addHour);
