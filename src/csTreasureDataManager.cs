@@ -116,9 +116,9 @@ public class csTreasureDataManager : SingletonMonoBehaviour<csTreasureDataManage
 
 		bool isDemo = C.isDEBUGMODE || C.isDEVELOP_MODE;
 		
-		// Only debug and develop builds use the computed database and table names and log the
+		// Only public builds use the computed database and table names and log the
 		// result.
-		if (isDemo) {
+		if (!isDemo) {
 			_td.AddEvent (dbName, tblName, dicEvent, () => {
 				MyDebug.Log ("AddEvent Success!!! : " + _counter);
 			}, (errorCode, errorMsg) => {
