@@ -191,9 +191,6 @@ public class csTutorial : MonoBehaviour {
 
 	public void updateToStory() {
 		if(C.IsTutorialDebugLog) { MyDebug.Log("update To Story(csTutorial)"); }
-		// Stops an auto-advance coroutine started by name; the timers here are started as
-		// IEnumerator calls, so this call does not reach them.
-		StopCoroutine("upateAutoToStory");
 		if(!checkUpdateEnable()) {
 			return;
 		}
@@ -203,6 +200,11 @@ public class csTutorial : MonoBehaviour {
 			return;
 		}
 
+		// An accepted tap stops any running auto-advance timer and clears its flags, so a pending
+		// timer cannot advance the following row.
+		StopAllCoroutines();
+		_waitAutoDelay = false;
+		_isAutoDelayUpdateReady = false;
 		UpdateToStoryCoroutine();
 	}
 
