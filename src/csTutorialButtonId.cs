@@ -44,9 +44,9 @@ public class csTutorialButtonId : MonoBehaviour {
 	}
 
 	public void RegistEvent() {
-		// Registers only when an explicit event name is set, so buttons without one cannot be
-		// clicked by the manager.
-		if(GM != null && !string.IsNullOrEmpty(_btnEvent)) {
+		// Registers under BtnEvent, which falls back to the GameObject's name when no event
+		// name is set.
+		if(GM != null) {
 			GM.registEvent(BtnEvent, gameObject, "forceOnClick");
 		}
 	}
