@@ -564,7 +564,7 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase
 						// Speed, colour and bold markup is removed so the measuring label and the
 						// type effect use plain text.
 						calcStr = csUIVerticalLabelSpriteFixer.strSubSpeedCode(calcStr);
-						calcStr = csUIVerticalLabelSpriteFixer.strSubColorCode(calcStr);
+						calcStr = csUIVerticalLabelSpriteFixer.strSubColorCode(calcStr) ?? string.Empty;
 						calcStr = calcStr.Replace("@d:@", string.Empty);
 						calcStr = calcStr.Replace("@b:@", string.Empty);
 						calcStr = calcStr.Replace("@/b:@", string.Empty);

@@ -150,8 +150,8 @@ public class csUIVerticalLabelSpriteFixer : MonoBehaviour
     /// <summary>カラーコードを取り除いた文字列を返す</summary>
     public static string strSubColorCode(string text)
     {
-        // Empty or null input gives null, not an empty string; setText then calls Replace on the
-        // result, so empty text reaches it as null.
+        // Empty or null input gives null, not an empty string; setText turns a null result back
+        // into an empty string before calling Replace on it.
         if (string.IsNullOrEmpty(text))
         {
             return null;
@@ -183,7 +183,7 @@ public class csUIVerticalLabelSpriteFixer : MonoBehaviour
         // The speed codes are taken out before the colour codes; "@d:@", "@b:@" and "@/b:@" are
         // fixed strings with no digits, so they are replaced literally.
         text = strSubSpeedCode(text);
-        text = strSubColorCode(text);
+        text = strSubColorCode(text) ?? string.Empty;
         text = text.Replace("@d:@", string.Empty);
         text = text.Replace("@b:@", string.Empty);
         text = text.Replace("@/b:@", string.Empty);
