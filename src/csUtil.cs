@@ -348,7 +348,7 @@ public class csUtil {
     /// <param name="go"></param>
     public void SetParentObject(ref GameObject go, string parentName) {
         GameObject parent = GameObject.Find(parentName);
-        parent.AddComponent(go.GetType());
+        go.transform.parent = parent.transform;
     }
 
     /// <summary>
@@ -488,8 +488,8 @@ public class csUtil {
     /// <param name="angle"></param>
     /// <returns></returns>
     public Vector2 RotateAround(Vector2 point, Vector2 axis, float angle) {
-        // Rotates the offset from point to axis and adds it back to axis.
-        Vector2 v = RotateAround(new Vector2(axis.x - point.x, axis.y - point.y), angle);
+        // Rotates the offset from axis to point and adds it back to axis.
+        Vector2 v = RotateAround(new Vector2(point.x - axis.x, point.y - axis.y), angle);
 
         return axis + v;
     }
@@ -511,7 +511,7 @@ public class csUtil {
     public void DrawPiece(Rect rt, byte piece, Texture2D texCard) {
         // The texture is treated as a 3x3 grid; piece 0..8 picks column piece % 3 and row piece /
         // 3, e.g. piece 5 is column 2, row 1.
-        Rect innerRect = new Rect(-(rt.width * Mathf.Ceil(piece % 3)), -(rt.width * Mathf.Ceil(piece / 3)), rt.width * 3, rt.height * 3);
+        Rect innerRect = new Rect(-(rt.width * Mathf.Ceil(piece % 3)), -(rt.height * Mathf.Ceil(piece / 3)), rt.width * 3, rt.height * 3);
 
         // The group clips drawing to rt so only the selected cell shows.
         GUI.BeginGroup(rt);
