@@ -24,7 +24,9 @@ public class JobMoneyTests : GameTest
 		Answer(first);
 		if (second != "") Answer(second);
 		Until(() => Application.loadedLevelName == "StoryResult", Tap);
+		SsSprite ending = Object.FindObjectOfType<csStoryResultMoneyPage>().transform.Find("_spriteAniEnding").GetComponent<SsSprite>();
 		Until(() => GameObject.Find("_objBtn") != null);	// shown once the advice is typed
+		Assert.NotNull(ending.Animation);	// the end's animation from its bundle, played before the advice
 
 		csStoryResultMoneyAdviceBase view = Object.FindObjectOfType<csStoryResultMoneyAdviceBase>();
 		Assert.Equal(advice, view.GetType().Name);
@@ -121,6 +123,7 @@ public class JobMoneyTests : GameTest
 		UILabel profile = Object.FindObjectOfType<csInformationPersonList>().transform.Find("_labelProfile").GetComponent<UILabel>();
 		Until(() => profile.text != "");
 		Assert.Equal("Nobody knows who the thief is.", profile.text);
+		Until(() => Object.FindObjectsOfType<csInformationPersonListItem>().Length == 1);	// the side story of the person (01_02_01)
 		Program.Command("call csInformationPersonList.OnClose");
 		Until(() => Object.FindObjectOfType<csInformationPersonList>() == null);
 		Program.Command("call csInformationPage.OnClose");

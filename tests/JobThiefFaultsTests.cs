@@ -89,6 +89,9 @@ public class JobThiefFaultsTests : GameTest
 		Assert.Equal("Side Story 1", item.StoryLabel.text);
 		Assert.False(item.AnotherMasterData.IsLocked);
 		Assert.True(item.AnotherMasterData.IsNew);
+		Transform badges = Object.FindObjectOfType<csStoryMapThiefViaCoverFlowController>().transform;
+		Assert.Equal("1", badges.Find("_badgeSideStory/_label").GetComponent<UILabel>().text);	// the side story unread
+		Assert.Equal("1", badges.Find("_badgeHelp/_label").GetComponent<UILabel>().text);	// the notice with a present
 
 		Program.Command("call csAnotherStoryListItem.OnPressedThumbnailPlayButton");
 		GameRun.Until(() => Story() != null && Story().Row.Idx == 1);
