@@ -5,7 +5,7 @@ using Prime31;
 using UnityEngine;
 using Xunit;
 
-// Buying coins (issue 10) as the player meets it in the shop's coin tab, against the store stand-in
+// Buying coins as the player meets it in the shop's coin tab, against the store stand-in
 // (which answers unpaid unless the test lets a purchase through) and the server stand-in: the receipt
 // is kept until the server has credited it, the retries at login, and the age and limit check.
 public class BillingTests : IDisposable

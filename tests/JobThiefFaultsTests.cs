@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The thief title's jobs that issue 16 found stopped, as a player meets them from the start: the story's menu, the
+// The thief title's jobs that were found stopped, as a player meets them from the start: the story's menu, the
 // moving device, HP bought with coins, the side stories, the review and share popups, the login draw and the age.
 public class JobThiefFaultsTests : GameTest
 {

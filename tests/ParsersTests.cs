@@ -1,4 +1,4 @@
-// The master-table parsers of csStringManager (issue 8): each new parser on a small table of its
+// The master-table parsers of csStringManager: each new parser on a small table of its
 // shape, loaded from Documents/XML/<name>.zxt as the resource download leaves it, and
 // checkLoad/checkFile with the tables present and missing.
 using System;
