@@ -1,459 +1,526 @@
 using UnityEngine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Net.Sockets;
+using System.IO;
 
 /// <summary>
-/// リソースDLのファイル情報を保持するクラス
+/// Drives the resource update as a per-frame state machine: read the local log, fetch the server
+/// version list, compare, fetch details for changed files, then download and unzip one file at a
+/// time, and finally rewrite the log and report the final phase to the caller.
 /// </summary>
-public class ResourceDLFileInfo
-{
+public class ResourceFileManager : MonoBehaviour {
+	public enum Phase {Entry, GettingSimpleFileList, ComparingFiles, StartingDownloads, GettingDetailedFileList, DownloadingAndExtractingFiles, Error, DiskFull};
+	public static int TRANSRATE_INTERVAL = 5;
+	private List<GameObject> resourceFilesOnServerAsGameObject; // serverResourceFiles downloaded from server and stored as GameObject.
 	/// <summary>
-	/// The download size fields hold MB values, from ResourceFile.FinishDownloadSize and file_size.
+	/// Stays non-null after the first load, so later passes through Entry keep the list already
+	/// read rather than re-reading the log.
 	/// </summary>
-	float _fCurrentProgress;			//!< DL中の現在のバーセンテージ.
-	
-	int _iDownloadCnt;					//!< DLの総ファイル数.
-	
-	int _iDownloadFinishCnt;			//!< DLした総ファイル数.
-	
-	double _iDownloadTotalSize;			//!< DLする総サイズ.
-	
-	double _iDownloadFinishSize;		//!< DL完了した総サイズ.
-	
-	double _iDownloadingTotalSize;		//!< DL中の総サイズ
-	
-	float _waitTime;					//!< DL中の待ち時間
-	
-	double _currentDataTransferRate;	//!< DL中の現在のDL速度.
-	
-	double _dataTransferRate;			//!< DL中の現在のDL速度.
+	private List<GameObject> resourceFilesOnClientAsGameObject; // clientResorceFiles downloaded read, extracted from disk as GameObject.
+	private csGameManager GM;
+	private GameObject _gameObject;
+	private string _functionsName;
+	private string _errorFunctionsName;
+	private string device;
+	private string app_version;
+	private string resourceLogFileNameStr;
+	private Phase phase;
+	private Phase phaseAfterCallback;
+	private Phase phaseRollBack;
+	private ResourceDLFileInfo dlFileInfo = new ResourceDLFileInfo();
+	private string strCurrentStatus = null;
+	private ResourceTimeWatcher unzipTimeWatcher = new ResourceTimeWatcher();
 
-	int _updateTransferRateCnt;			//!< 転送レート更新カウント
-
-	int _disconnectCnt;					//!< DL中の切断カウント
-	float _disconnectStartTime;			//!< DL中の切断開始時刻。
-
-	bool _isUnzipping;					//!< 解凍中フラグ
-	
-	/// <summary>
-	/// Init this instance.
-	/// </summary>
-	public void Init()
+	public float FCurrentProgress() { return dlFileInfo.FCurrentProgress;}
+	public float FTotalProgress() { return dlFileInfo.FTotalProgress();}
+	public int IDownloadCnt(){ return dlFileInfo.IDownloadCnt;}
+	public int IDownloadFinishCnt() { return dlFileInfo.IDownloadFinishCnt;}
+	public double IDownloadFinishSize() { return dlFileInfo.IDownloadFinishSize;}
+	public double IDownloadTotalSize() { return dlFileInfo.IDownloadTotalSize;}
+	public int UpdateTransferRateCnt () { return dlFileInfo.UpdateTransferRateCnt;}
+	public double GetTransferRatePerSec() { return dlFileInfo.GetTransferRatePerSec();}
+	public double GetResidualByteCount() { return dlFileInfo.GetResidualByteCount();}
+	public double GetNecessaryTime() { return dlFileInfo.GetNecessaryTime();}
+	public float DisconnectStartTime() {return dlFileInfo.DisconnectStartTime;}
+	public string StrCurrentStatus { get { return strCurrentStatus; } }
+   
+	public void Init(csGameManager GM, GameObject gameObj, string device, string app_version)
 	{
-		_fCurrentProgress = 0.0f;
-		_iDownloadCnt = 0;
-		_iDownloadFinishCnt = 0;
-		_iDownloadTotalSize = 0;
-		_iDownloadFinishSize = 0;
-		_iDownloadingTotalSize = 0;
-		_currentDataTransferRate = 0;
-		_dataTransferRate = 0;
-		_updateTransferRateCnt = 0;
-		_disconnectCnt = 0;
-		_disconnectStartTime = 0.0f;
-		_isUnzipping = false;
-	}
-
-	/// <summary>
-	/// Sets the f current progress.
-	/// </summary>
-	/// <value>The f current progress.</value>
-	public float FCurrentProgress
-	{
-		set
-		{
-			this._fCurrentProgress = value;
-		}
-		get
-		{
-			return this._fCurrentProgress;
-		}
+		strCurrentStatus = "Initialing...";
+		dlFileInfo.Init();
+		this.GM = GM;
+		this._gameObject = gameObj;
+		// Device code "P" is sent to the server as "A", so both share one resource set.
+		if(device.Equals("P")) { this.device = "A"; } 
+		else { this.device = device; }
+		this.app_version = app_version;
+		// The log holds one line per resource, written by SaveString and read back by
+		// Init(string); it marks which name and version pairs are already installed.
+		this.resourceLogFileNameStr = ResourcesLoadFromLocal.pathForDocumentsFile("Resource.log");
+		// Both coroutines run for the life of this component; UpdateTransrate never exits, even
+		// after UpdateFiles has finished.
+		StartCoroutine(UpdateFiles());
+		StartCoroutine(UpdateTransrate());
 	}
 
-	/// <summary>
-	/// Sets the i download cnt.
-	/// </summary>
-	/// <value>The i download cnt.</value>
-	public int IDownloadCnt
+	public void setFunctionName(string finishFunc, string errorFunc)
 	{
-		set
-		{
-			this._iDownloadCnt = value;
-		}
-		get
-		{
-			return this._iDownloadCnt;
-		}
-	}
-	
-	/// <summary>
-	/// Sets the i download finish cnt.
-	/// </summary>
-	/// <value>The i download finish cnt.</value>
-	public int IDownloadFinishCnt
-	{
-		set
-		{
-			this._iDownloadFinishCnt = value;
-		}
-		get
-		{
-			return this._iDownloadFinishCnt;
-		}
-	}
-	
-	/// <summary>
-	/// Sets the i download finish size.
-	/// </summary>
-	/// <value>The i download finish size.</value>
-	public double IDownloadFinishSize
-	{
-		set
-		{
-			this._iDownloadFinishSize = value;
-		}
-		get
-		{
-			return this._iDownloadFinishSize;
-		}
+		_functionsName = finishFunc;
+		_errorFunctionsName = errorFunc;
 	}
 
-	/// <summary>
-	/// Sets the i downloading total size.
-	/// </summary>
-	/// <value>The i downloading total size.</value>
-	public double IDownloadingTotalSize
+	void Update()
 	{
-		set
-		{
-			this._iDownloadingTotalSize = value;
-		}
-		get
-		{
-			return this._iDownloadingTotalSize;
-		}
+		if(C.IsShowDebugLogsLog) {
+			GM.DebugLogs["1秒あたりの転送速度(byte)"] = dlFileInfo.GetTransferRatePerSec().ToString();
+			GM.DebugLogs["残りファイルサイズ(byte)"] = dlFileInfo.GetResidualByteCount().ToString();
+			GM.DebugLogs["残り予想時間"] = dlFileInfo.GetNecessaryTime().ToString();
+		}   
 	}
-	
+   
 	/// <summary>
-	/// Sets the i download total size.
+	/// Samples the transfer rate every TRANSRATE_INTERVAL seconds. Time spent unzipping is waited
+	/// out without a sample, so unpacking does not pull the rate down. For example, 3 s of
+	/// unzipping inside a 5 s window adds a further 3 s wait before the next sample.
 	/// </summary>
-	/// <value>The i download total size.</value>
-	public double IDownloadTotalSize
+	IEnumerator UpdateTransrate() 
 	{
-		set
-		{
-			this._iDownloadTotalSize = value;
-		}
-		get
-		{
-			return this._iDownloadTotalSize;
-		}
-	}
-
-	/// <summary>
-	/// Sets the current data transfer rate.
-	/// </summary>
-	/// <value>The current data transfer rate.</value>
-	public double CurrentDataTransferRate
-	{
-		set
-		{
-			this._currentDataTransferRate = value;
-		}
-		get
-		{
-			return this._currentDataTransferRate;
-		}
-	}
-
-	/// <summary>
-	/// Gets the data transfer rate.
-	/// </summary>
-	/// <value>The data transfer rate.</value>
-	public double DataTransferRate
-	{
-		get
-		{
-			return this._dataTransferRate;
-		}
-	}
-
-	/// <summary>
-	/// 転送レートアップデートカウンタを取得する。値がUpdateTransferRateDiv未満だと転送レートの計算が不安定となる。
-	/// </summary>
-	/// <value>The update transfer rate cnt.</value>
-	public int UpdateTransferRateCnt
-	{
-		get
-		{
-			return this._updateTransferRateCnt;
-		}
-	}
-
-	/// <summary>
-	/// 切断カウントを取得する
-	/// </summary>
-	/// <value>The disconnec cnt.</value>
-	public int DisconnecCnt
-	{
-		get
-		{
-			return this._disconnectCnt;
-		}
-	}
-
-	/// <summary>
-	/// 切断時刻を取得する
-	/// </summary>
-	/// <value>The disconnect start time.</value>
-	public float DisconnectStartTime
-	{
-		get
-		{
-			return this._disconnectStartTime;
-		}
-	}
-
-	/// <summary>
-	/// Sets a value indicating whether this <see cref="ResourceDLFileInfo"/> is unzipping.
-	/// </summary>
-	/// <value><c>true</c> if is unzipping; otherwise, <c>false</c>.</value>
-	public bool IsUnzipping
-	{
-		set
-		{
-			this._isUnzipping = value;
-		}
-		get
-		{
-			return this._isUnzipping;
-		}
-	}
-	
-	/// <summary>
-	/// 転送レートの算出を行う。算出するにはUpdateTransferRateDivの数だけこのメソッドが呼ばれる必要がある。
-	/// </summary>
-	/// <returns>The transfer rate.</returns>
-	/// <param name="waitTime">Wait time.</param>
-	public double UpdateTransferRate(float waitTime)
-	{
-		// When no bytes arrived since the last call, the average, wait time and counter stay
-		// unchanged.
-		if(_currentDataTransferRate != 0.0)
-		{
-			if(_dataTransferRate == 0.0)
-			{
-				_dataTransferRate = _currentDataTransferRate;
+		while(true) {
+			double rate = dlFileInfo.UpdateTransferRate(ResourceFileManager.TRANSRATE_INTERVAL);
+			yield return new WaitForSeconds(ResourceFileManager.TRANSRATE_INTERVAL);
+			// Loops because more unzip time can build up while the extra wait is running.
+			while(unzipTimeWatcher.Seconds != 0) {
+				float time = unzipTimeWatcher.Seconds;
+				unzipTimeWatcher.InitializeSeconds();
+				yield return new WaitForSeconds(time);
 			}
-			else
+		}
+	}
+   
+	/// <summary>
+	/// The Getting* phases only show a status and wait; receiveData moves on to phaseAfterCallback.
+	/// On a network error the phase never changes, so the loop keeps yielding until something else
+	/// steps in.
+	/// </summary>
+	IEnumerator UpdateFiles()
+	{
+		bool stop = false;
+		while(!stop) {
+			switch(phase) {
+			case Phase.Entry:
+				strCurrentStatus = "Requesting file List ...";
+				phase = Phase.GettingSimpleFileList;
+				phaseAfterCallback = Phase.ComparingFiles;
+				// phaseRollBack is set here and in ComparingFiles but is not read in this class.
+				phaseRollBack = Phase.Entry;
+				loadResourceListFromLogFile();
+				getResourceListFromServer();
+				break;
+			case Phase.GettingSimpleFileList:
+				strCurrentStatus = "Requesting file info list ...";
+				break;
+			case Phase.ComparingFiles:
+				strCurrentStatus = "Comparing files ...";
+				phase = Phase.GettingDetailedFileList;
+				phaseAfterCallback = Phase.StartingDownloads;
+				phaseRollBack = Phase.ComparingFiles;
+				string res_names = compareResourcesLists();
+				// An empty list means every server file matches the log. The loop stops with phase
+				// set back to ComparingFiles, and that value is what moveNextScene sends.
+				if(res_names != string.Empty) {
+					getResourceFileInfo(res_names);
+				} else {
+					phase = Phase.ComparingFiles;
+					stop = true;
+				}
+				break;
+			case Phase.GettingDetailedFileList:
+				strCurrentStatus = "Getting detailed file list ...";
+				break;
+			case Phase.StartingDownloads:
+				strCurrentStatus = "Start Downloads ...";
+				phase = Phase.DownloadingAndExtractingFiles;
+				// Only the first OutOfDate file is started here; each later one starts once
+				// nothing is downloading. This can switch phase to DiskFull, but the next line
+				// overwrites it. The download totals below are still counted, and the disk check
+				// runs again later.
+				startSingleDownload();
+				int cnt = 0;
+				double fileSize = 0;
+				foreach(GameObject serverResourceFileAGO in this.resourceFilesOnServerAsGameObject) {
+					ResourceFile serverResourceFile = (ResourceFile)serverResourceFileAGO.GetComponent(typeof(ResourceFile));               
+					// Relies on the enum order: every status below UpToDate still needs download
+					// or unzip work.
+					if (serverResourceFile.Status < ResourceFile.ResourceStatus.UpToDate) {
+						cnt++;
+						fileSize += serverResourceFile.FileSize;
+					}               
+				}
+				dlFileInfo.SetFileInfo(cnt, fileSize);
+				break;
+			case Phase.DownloadingAndExtractingFiles:
+				bool fileUnzipping = false;
+				ResourceFile.ResourceStatus worstCaseStatus = ResourceFile.ResourceStatus.UpToDate;
+				var isFileDownloadCompleted = true;
+				var isAllFileDownloadCompleted = true;
+				int curCnt = 0;
+				float curSize = 0;
+				double dlFinishSize = 0;
+				// Above 100 disconnects, every file still in Downloading is restarted on this
+				// frame.
+				bool isDisconnection = dlFileInfo.DisconnecCnt > 100;
+				bool isError404 = false;
+				foreach(GameObject serverResourceFileAGO in this.resourceFilesOnServerAsGameObject) {
+					ResourceFile serverResourceFile = (ResourceFile)serverResourceFileAGO.GetComponent(typeof(ResourceFile));
+					// Handlers are attached only while the events are empty, so walking the list
+					// every frame does not stack duplicate handlers.
+					if(serverResourceFile.isEvStartUnzipNull()) {
+						serverResourceFile.evStartUnzip += delegate() {
+							dlFileInfo.IsUnzipping = true;
+							this.unzipTimeWatcher.StartWatch();
+						};
+					}
+					if(serverResourceFile.isEvFinishUnzipNull()) {
+						serverResourceFile.evFinishUnzip += delegate() {
+							dlFileInfo.IsUnzipping = false;
+							this.unzipTimeWatcher.EndWatch();
+							this.unzipTimeWatcher.Seconds += unzipTimeWatcher.GetElapsedTime();
+						};
+					}
+					if(serverResourceFile.Status == ResourceFile.ResourceStatus.Error404) {
+						isError404 = true;
+						// Leaves the scan at once; the partial totals are dropped because the
+						// phase becomes Error.
+						break;
+					}
+					if (serverResourceFile.Status == ResourceFile.ResourceStatus.Unzipping) { 
+						fileUnzipping = true;
+					}					
+					else if (serverResourceFile.Status == ResourceFile.ResourceStatus.AwaitingUnzip && fileUnzipping == false) {
+						serverResourceFile.StartUnzip(); 
+						fileUnzipping = true;
+					}
+					if (serverResourceFile.Status == ResourceFile.ResourceStatus.Downloading) {
+						if(isDisconnection) {
+							serverResourceFile.StartDownload();
+						} else {
+							strCurrentStatus = serverResourceFile.Res_name + " download ... " + serverResourceFile.Progress().ToString("00.0%");
+							dlFileInfo.FCurrentProgress = serverResourceFile.Progress();
+							curSize = serverResourceFile.FinishDownloadSize();
+						}
+					} else if (serverResourceFile.Status == ResourceFile.ResourceStatus.Unzipping ||
+						serverResourceFile.Status == ResourceFile.ResourceStatus.AwaitingUnzip) { 
+						strCurrentStatus = serverResourceFile.Res_name + " unzipping";
+					}
+               
+					// worstCaseStatus ends as the lowest status in the list. The run finishes only
+					// when that lowest status is UpToDate.
+					if ((int)serverResourceFile.Status < (int)worstCaseStatus){ 
+						worstCaseStatus = serverResourceFile.Status;
+					}
+					// True while any file sits between OutOfDate and AwaitingUnzip, that is, actively
+					// downloading. When none does, the next download may start.
+					if (serverResourceFile.Status < ResourceFile.ResourceStatus.AwaitingUnzip && serverResourceFile.Status > ResourceFile.ResourceStatus.OutOfDate){ 						
+						isFileDownloadCompleted = false;
+					}
+					if (serverResourceFile.Status < ResourceFile.ResourceStatus.AwaitingUnzip) {
+						isAllFileDownloadCompleted = false;
+						curCnt++;
+					}       
+					if (serverResourceFile.Status > ResourceFile.ResourceStatus.Downloading && serverResourceFile.Status < ResourceFile.ResourceStatus.UpToDate) {
+						dlFinishSize += serverResourceFile.FileSize;
+					}     
+				}
+				if(isError404) {
+					phase = Phase.Error;
+					break;
+				}
+				// curSize only holds the size of the last Downloading file seen, so the
+				// in-progress figure covers one file.
+				dlFileInfo.UpdateDownloadingTotalSize((float)dlFinishSize, curCnt, curSize);
+				if (isFileDownloadCompleted) { 
+					startSingleDownload(); 
+				}
+               
+				if (isAllFileDownloadCompleted && !fileUnzipping) {
+					// Once every file is downloaded and none is unzipping or waiting to, the unzipped
+					// ones (WaitOther) count as done, so the run can finish.
+					worstCaseStatus = ResourceFile.ResourceStatus.UpToDate;
+				}
+				if (worstCaseStatus == ResourceFile.ResourceStatus.UpToDate) { 
+					strCurrentStatus = "Complete file downloads ...";
+					stop = true;
+					// The log is rewritten only after every file is done. If the run is cut short,
+					// the old log stays, and the same files are compared and fetched again next
+					// time.
+					saveResourceListToLogFile();
+				}
+				break;
+			case Phase.Error:
+				stop = true;
+				break;
+			case Phase.DiskFull:
+				stop = true;
+				break;
+			} // switch
+			if(!stop) yield return null;
+		}
+		moveNextScene();
+	} // UpdateFiles
+
+	private void moveNextScene() {
+		if(_gameObject != null && _functionsName != null) {
+			// The final phase is sent as the argument: ComparingFiles means nothing to fetch,
+			// DownloadingAndExtractingFiles means done, and Error or DiskFull otherwise.
+			_gameObject.SendMessage (_functionsName, phase, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	private void evShowErrorPop(string key) {
+		MyDebug.Log ("Network error --- resourceFileManager.cs evShowErrorPop");
+		if(_gameObject != null && _errorFunctionsName != null) {
+			Debug.Log("To " + _gameObject.name + _errorFunctionsName);
+			_gameObject.SendMessage(_errorFunctionsName, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	#region Request
+	private void getResourceListFromServer() 
+	{
+		string[] split = { "device", device, "app_version", this.app_version };
+		this.GM.NetMgr.SendPacket(
+		                          split,
+		                          csNetManager.Url_Type.ResourceLastVersion,
+		                          _gameObject,
+		                          new Func<csNetManager.Url_Type, string, bool>(receiveData),
+		                          new Func<csNetManager.Url_Type, string, bool>(receiveError),
+		                          null);
+	}
+   
+	private void getResourceFileInfo(string res_names) 
+	{
+		string[] split = {"device", device, "app_version", this.app_version, "res_names", res_names};
+		this.GM.NetMgr.SendPacket(
+		                          split,
+		                          csNetManager.Url_Type.ResourceLastFiles,
+		                          _gameObject,
+		                          new Func<csNetManager.Url_Type, string, bool>(receiveData),
+		                          new Func<csNetManager.Url_Type, string, bool>(receiveError),
+		                          null);
+	}
+	#endregion
+   
+	#region Response
+	private bool receiveError(csNetManager.Url_Type type, string errorMessage)
+    {
+		MyDebug.Log ("ResourceFileManager receiveError");
+        evShowErrorPop(string.Empty);
+        return true;
+    }
+   
+	private bool receiveData (csNetManager.Url_Type type, string jsonStr)
+	{
+		bool retValue = false;
+
+		// An empty or failed reply returns false and leaves the phase alone, so the Getting* phase
+		// keeps waiting.
+		if(jsonStr != null && !jsonStr.Equals(string.Empty))
+		{
+			JSONObject recvJsonObj = new JSONObject(jsonStr);
+
+			if(jsoUtil.jsoResultCheck(recvJsonObj))
 			{
-				// Exponential moving average with weight 0.12 on the new sample. For example, an
-				// old value of 10 and a new one of 20 give 11.2.
-				_dataTransferRate = _currentDataTransferRate * 0.12 + _dataTransferRate * 0.88;
+				switch( phase )
+				{
+				case Phase.GettingSimpleFileList:
+					extractResourceListData(recvJsonObj); // contains also server version.
+					break;
+				case Phase.GettingDetailedFileList:
+					// Overwritten a few lines below by phaseAfterCallback, which is also
+					// StartingDownloads for this request.
+					phase = Phase.StartingDownloads;
+					foreach(GameObject serverResourceFileAGO in this.resourceFilesOnServerAsGameObject) {
+						ResourceFile serverResourceFile = (ResourceFile)serverResourceFileAGO.GetComponent(typeof(ResourceFile));
+						if(serverResourceFile.Status == ResourceFile.ResourceStatus.OutOfDate) { 
+							serverResourceFile.GetDownloadInfo(recvJsonObj, serverResourceFile.Res_name);
+						}
+					}
+					break;
+				}   
+				// extractResourceListData may have changed phaseAfterCallback to Error, so it is
+				// read only after the switch.
+				phase = phaseAfterCallback;
+				retValue = true;
 			}
+		}
+		return retValue;
+	}
+	#endregion
+   
+	private bool extractResourceListData(JSONObject jso)
+	{
+		int cnt = jsoUtil.jsoIntRead(jso, "res_data", "last_version_cnt");
+		this.resourceFilesOnServerAsGameObject = new List<GameObject>(cnt);
+
+		// A count of zero or less from the server is treated as an error, not as "nothing to
+		// update".
+		if (cnt <= 0)
+		{ 
+			phaseAfterCallback = Phase.Error;
+		}
+		else 
+		{
+          	// A new parent object is made on every call and is never destroyed here.
+          	GameObject parent = new GameObject();
+			parent.name = "DownloadObj";
+          
+          	for (int i = 0; i < cnt; i++)
+			{
+          		GameObject obj = new GameObject();
+             	obj.transform.parent = parent.transform;
+
+          		ResourceFile resourceFile =(ResourceFile)obj.AddComponent(typeof(ResourceFile));
+           		// set false is download resource file
+           		resourceFile.Init(jso, i, false);
+           		resourceFilesOnServerAsGameObject.Add(obj);
+          	}
+       	}
+       
+       	return true;
+    }
+
+    private bool loadResourceListFromLogFile()
+    {
+		bool retValue = false;
+		StreamReader stream = null;
+		// Only the first call reads the file. A missing log leaves the list empty, so every server
+		// file counts as out of date.
+		if (this.resourceFilesOnClientAsGameObject == null)
+		{
+			this.resourceFilesOnClientAsGameObject = new List<GameObject>();
 			
-			_waitTime = waitTime;
-			// The accumulator is cleared so that the next interval sums only new progress.
-			_currentDataTransferRate = 0.0;
-			_updateTransferRateCnt++;
-		}
-		
-		return _dataTransferRate;
-	}
+			try {
+				FileInfo file = new FileInfo(resourceLogFileNameStr);
+				if (file.Exists)
+				{
+					stream = new StreamReader(resourceLogFileNameStr);
+					string init;
+					GameObject parent = new GameObject();
+					parent.name = "FinishedObjs";
+					while ((init = stream.ReadLine()) != null)
+					{
+						GameObject obj = new GameObject();
+						obj.transform.parent = parent.transform;
+						ResourceFile resourceFile =(ResourceFile)obj.AddComponent(typeof(ResourceFile));
+						resourceFile.Init(init);
+						this.resourceFilesOnClientAsGameObject.Add(obj);
+					}
 	
-	
-	/// <summary>
-	/// リソースDLした総ファイル数、総ファイルサイズを算出する
-	/// </summary>
-	public void SetFileInfo(int cnt, double totalSize)
-	{
-		this._iDownloadCnt = cnt;
-		this._iDownloadTotalSize = totalSize;
-	}
-	
-	
-	/// <summary>
-	/// DL中の進捗状況を更新する
-	/// </summary>
-	/// <param name="finSize">Fin size.</param>
-	/// <param name="curCnt">Current count.</param>
-	/// <param name="curSize">Current size.</param>
-	public void UpdateDownloadingTotalSize(float finSize, int curCnt, float curSize)
-	{
-		this._iDownloadFinishSize = finSize;
-		// curCnt is the number of files still pending, so the finished count is the total minus
-		// that.
-		this._iDownloadFinishCnt = this._iDownloadCnt - curCnt;
-
-		double preDownloadingTotalSize = _iDownloadingTotalSize;
-		_iDownloadingTotalSize = _iDownloadFinishSize + curSize;
-		// The rate accumulates the growth in downloaded size since the previous call, until
-		// UpdateTransferRate consumes it.
-		_currentDataTransferRate += (_iDownloadingTotalSize - preDownloadingTotalSize);
-		
-		//切断判定の情報を更新する。
-		if(!_isUnzipping && _currentDataTransferRate == 0.0)
-		{
-			//ダウンロード速度が０の場合は、切断とみなす。
-			if(_disconnectCnt == 0 )
-			{
-				// The stall start time is recorded only on the first zero sample, so the elapsed
-				// stall keeps growing until progress resumes.
-				_disconnectStartTime = Time.time;
+					retValue = true;
+				} 
 			}
-			_disconnectCnt = 1;
+			finally {
+				if(stream!=null)
+					stream.Close();   
+			}
 		}
-		else
-		{
-			//切断時刻をリセット。
-			_disconnectStartTime = 0.0f;
-			_disconnectCnt = 0;
+		return retValue;
+    }
+   
+	// resource file 서버 버전 c-> list 화
+	private string compareResourcesLists()
+	{
+		string names = string.Empty;
+		foreach(GameObject serverResourceFileAGO in this.resourceFilesOnServerAsGameObject) {
+			ResourceFile serverResourceFile = (ResourceFile)serverResourceFileAGO.GetComponent(typeof(ResourceFile));
+			if(serverResourceFile.Status ==  ResourceFile.ResourceStatus.Unknown) {
+				foreach(GameObject clientResourceFileAGO in this.resourceFilesOnClientAsGameObject) {
+					ResourceFile clientResourceFile = (ResourceFile)clientResourceFileAGO.GetComponent(typeof(ResourceFile));
+					if( clientResourceFile.Res_name == serverResourceFile.Res_name &&
+					   clientResourceFile.Res_version == serverResourceFile.Res_version) {
+						serverResourceFile.Status = ResourceFile.ResourceStatus.UpToDate;
+						break;
+					}
+				}
+			}
+			if(serverResourceFile.Status ==  ResourceFile.ResourceStatus.Unknown) {
+				serverResourceFile.Status = ResourceFile.ResourceStatus.OutOfDate;
+				names = names + serverResourceFile.Res_name + ';';
+			}
 		}
+		names = names.TrimEnd(new char[] {';'});
+		return names;
 	}
+   
+	private bool saveResourceListToLogFile()
+	{
+		bool retValue = false;
+		StreamWriter stream = null;
+		try {
+			// Overwrites the whole log with the server list, so entries no longer on the server
+			// drop out.
+			stream = new StreamWriter(resourceLogFileNameStr, false);
+			foreach(GameObject serverResourceFileAGO in this.resourceFilesOnServerAsGameObject) {
+				ResourceFile serverResourceFile = (ResourceFile)serverResourceFileAGO.GetComponent(typeof(ResourceFile));
+				stream.WriteLine(serverResourceFile.SaveString());
+			}
+			retValue = true;
+		} 
+		finally {
+			if(stream!=null)
+				stream.Close();
+		}
+		return retValue;
+	}
+
+   	/// <summary>
+   	/// Starts at most one download: the first OutOfDate file in list order. It returns false either
+   	/// when none is left or when space is short.
+   	/// </summary>
+   	private bool startSingleDownload()
+   	{
+      	foreach(GameObject serverResourceFileAGO in this.resourceFilesOnServerAsGameObject)
+		{
+          
+          	ResourceFile resourceFile = (ResourceFile) serverResourceFileAGO.GetComponent(typeof(ResourceFile));
 	
-	/// <summary>
-	/// Fs the total progress.
-	/// </summary>
-	/// <returns>The total progress.</returns>
-	public float FTotalProgress()
-	{
-		float progress = 0.0f;
-		if(_iDownloadTotalSize != 0)
-		{
-			progress = (float)(_iDownloadingTotalSize / _iDownloadTotalSize);
+           	if (resourceFile.Status == ResourceFile.ResourceStatus.OutOfDate) 
+           	{        
+          		int num = resourceFile.FileSize;
+				// Integer division rounds down, so a file under 1 MB counts as 0 and always passes
+				// the space check.
+				num = num / 1024 / 1024;
+				int freespace = Extras.GetFreeSpaceAtMB();
+				// Needs three times the file size free, presumably room for the archive plus what
+				// it unpacks to. For example, a 40 MB file needs more than 120 MB free, or the
+				// phase becomes DiskFull.
+				if (num * 3 > freespace ) 
+              	{
+					phaseAfterCallback = Phase.DiskFull;
+					phase = Phase.DiskFull;
+					return false;
+				} else { 
+					resourceFile.StartDownload(); 
+					return true; 
+				}
+           	}
 		}
-		
-		// Progress is clamped to 1, because a size reported at completion can exceed the server's
-		// listed total.
-		return (progress > 1.0f)? 1.0f : progress;
-	}
-	
-	/// <summary>
-	/// 1秒あたりのデータ転送速度を返す
-	/// </summary>
-	/// <returns>The transfer rate per sec.</returns>
-	public double GetTransferRatePerSec()
-	{
-		if(_waitTime == 0.0f)
-		{
-			// Before the first rate update, the interval defaults to TRANSRATE_INTERVAL to avoid
-			// dividing by zero.
-			_waitTime = ResourceFileManager.TRANSRATE_INTERVAL;
-		}
-		
-		return _dataTransferRate / _waitTime;
-	}
-	
-	/// <summary>
-	/// 残り転送量を返す
-	/// </summary>
-	/// <returns>The residual byte count.</returns>
-	public double GetResidualByteCount()
-	{
-		double result = _iDownloadTotalSize - _iDownloadingTotalSize;
-		if(result < 0.0f)
-		{
-			result = 0.0;
-		}
-		
-		return result;
-	}
-	
-	/// <summary>
-	/// 残り必要秒数を返す
-	/// </summary>
-	/// <returns>The necessary time.</returns>
-	public double GetNecessaryTime()
-	{
-		double dataTransferRate = GetTransferRatePerSec();
-		// A zero rate returns 0 seconds rather than infinity, so "unknown" and "done" look the
-		// same.
-		if(dataTransferRate == 0.0)
-		{
-			return 0.0;
-		}
-		
-		double residualByteCount = GetResidualByteCount();
-		
-		return (double)(GetResidualByteCount() / GetTransferRatePerSec());
-	}
-}
-
-
-/// <summary>
-/// 時間計測用クラス
-/// </summary>
-public class ResourceTimeWatcher
-{
-	private const float kINVALID_TIME = -1.0f;
-
-	private float _seconds;
-
-	private float _startTime = kINVALID_TIME;
-
-	private float _endTime = kINVALID_TIME;
-
-	/// <summary>
-	/// Gets or sets the seconds.
-	/// </summary>
-	/// <value>The seconds.</value>
-	public float Seconds
-	{
-		get
-		{
-			return _seconds;
-		}
-		set
-		{
-			_seconds = value;
-		}
-	}
-
-	/// <summary>
-	/// 秒数を初期化する
-	/// </summary>
-	public void InitializeSeconds()
-	{
-		_seconds = 0.0f;
-	}
-
-	/// <summary>
-	/// 時間計測を開始する
-	/// </summary>
-	public float StartWatch()
-	{
-		_startTime = Time.time;
-
-		return _startTime;
-	}
-
-	/// <summary>
-	/// 時間計測を終了する
-	/// </summary>
-	public float EndWatch()
-	{
-		_endTime = Time.time;
-
-		// Ending without a start measures zero rather than time since -1.
-		if(_startTime == kINVALID_TIME)
-		{
-			_startTime = _endTime;
-		}
-
-		return GetElapsedTime();
-	}
-
-	/// <summary>
-	/// 計測した時間を取得する
-	/// </summary>
-	/// <returns>The elapsed time.</returns>
-	public float GetElapsedTime()
-	{
-		// The end time sits before the start when StartWatch is called again after an EndWatch; 0
-		// is reported then.
-		if(_endTime < _startTime)
-		{
-			return 0.0f;
-		}
-
-		return _endTime - _startTime;
+		return false;
+	}    
+      
+   /// <summary>
+   /// Starts every OutOfDate file at once, with no disk check. It is not called within this class.
+   /// </summary>
+   private void startDownloads()
+   {
+		foreach(GameObject serverResourceFileAGO in this.resourceFilesOnServerAsGameObject) { 
+			ResourceFile resourceFile = (ResourceFile)serverResourceFileAGO.GetComponent(typeof(ResourceFile));
+           if (resourceFile.Status == ResourceFile.ResourceStatus.OutOfDate) 
+           { 
+               resourceFile.StartDownload(); 
+           }            
+       }
 	}
 }
