@@ -207,8 +207,8 @@ public class csStoryMapThiefViaCoverFlowPage : csFullSCComponentBase
 			csStoryMapThiefSwapData focusChapterData = GM.CheckSwapData<csStoryMapThiefSwapData>();
 			if (focusChapterData != null)
 			{
-				// Swap data from a recommended story overrides the server focus stage.
-				_focusStageId = focusChapterData.FocusSeasonId;
+				// The swap data names a season, not a stage, so the server's focus stage stays.
+				_focusSeasonId = focusChapterData.FocusSeasonId;
 			}
 		}
 

@@ -102,6 +102,7 @@ public class JobThiefFaultsTests : GameTest
 		GameRun.Until(() => Application.loadedLevelName == "StoryMap" && Object.FindObjectOfType<csAnotherStoryListItem>() != null);	// the map's side view again
 
 		Assert.False(Object.FindObjectOfType<csAnotherStoryListItem>().AnotherMasterData.IsUnRead);
+		Assert.Contains(Object.FindObjectsOfType<csStoryMapThiefViaCoverFlowItem>(), i => i.StageData.IsCurrent);	// the server's focus stage
 		NoException();
 	}
 
