@@ -498,9 +498,8 @@ public class csSceStageParser : csXmlParserBase {
 		foreach (string key in _dualDic.Keys) {
 			Dictionary<string, string> dic = getDic(key);
 			if (dic != null) {
-				// Unlike the other queries, this one reads char_no and page_group without checking
-				// for them, so it needs every row to have both columns.
-				if (dic[kTHIEF_CHAR_NO].Equals(no.ToString()) && dic[kDETECT_PAGEGROUP].Equals("S")) {
+				// As in the other queries, a row without char_no belongs to no character.
+				if (dic.ContainsKey(kTHIEF_CHAR_NO) && dic[kTHIEF_CHAR_NO].Equals(no.ToString()) && dic[kDETECT_PAGEGROUP].Equals("S")) {
 					if ((dic.ContainsKey(kTHIEF_PUBLiC) && dic[kTHIEF_PUBLiC].Equals("Y")) || !dic.ContainsKey(kTHIEF_PUBLiC)) {
 						string id = dic[kSCE_STAGE_ID];
 						list.Add(new ThiefSideMasterData(id));

@@ -67,8 +67,12 @@ public class ParsersTests : IDisposable
 			"1,evidence,01,01_01_01,t,01_01_01,second,2", "2,evidence,01,01_01_02,t,01_01_02,first,1", "3,recall,02,02_01_01,t,02_01_01,other,1");
 		Table("t_map_minichara", "idx", "idx,type,char_img_01,char_img_02,message,font_size,popup_id",
 			"1,02,a,b,twin,20,", "2,02,a,,solo,24,p1", "3,03,c,,elsewhere,20,");
+		// a side stage whose row has no char_no belongs to no character
+		Save("t_sce_stage", "<rows key=\"sce_stage_id\"><row><sce_stage_id>s1</sce_stage_id><page_group>S</page_group></row>"
+			+ "<row><sce_stage_id>s2</sce_stage_id><page_group>S</page_group><char_no>1</char_no></row></rows>");
 		csStringManager mgr = Manager();
 
+		Assert.Single(mgr.SceStage.getThiefSideListAtCharNo(1));
 		Assert.Equal(50, mgr.Items.getItemInfo("s2").Coin);
 		Assert.Null(mgr.Items.getItemInfo("s9"));
 		Assert.Equal("s1", mgr.Items.getItemInfoAtItemId("key").SaleId);
