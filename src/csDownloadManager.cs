@@ -142,7 +142,7 @@ public class csDownloadManager : MonoBehaviour
 		csImageDownloader downloader = createDownloaderObj();
 		// The caller's width and height are ignored here; the fixed screen size constants are
 		// passed instead.
-		downloader.setDownloadVer(url, path, filename, filename, version, (int)C.kSC_WIDTH, (int)C.kSC_HEIGHT, this.downloadFinishedTexture);
+		downloader.setDownloadVer(url, path, filename, filename, version, (int)C.kSC_WIDTH, (int)C.kSC_HEIGHT, targetObj, funcName, this.downloadFinishedTexture);
 		_downloadList.Add(downloader.gameObject);
 		downloadStart();
 	}
@@ -204,15 +204,15 @@ public class csDownloadManager : MonoBehaviour
 			downObj.targetObj = targetObj;
 			downObj.texture = tex2d;
 			// RequireReceiver makes SendMessage report an error when the target has no such
-			// method; the empty catch then swallows any exception, which also skips the removal
-			// below, so the item stays counted as running.
+			// method; the empty catch then swallows any exception, and the item is removed all
+			// the same.
 			targetObj.SendMessage(finishFuncName, downObj, SendMessageOptions.RequireReceiver);
+		}catch{
+		}
 			_downloadList.Remove(obj);
 			_currentDownloadList.Remove(obj);
 			DestroyObject(obj);
 			downloadStart();
-		}catch{
-		}
 		}
 		else{
 			_downloadList.Remove(obj);

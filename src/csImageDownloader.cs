@@ -127,11 +127,13 @@ public class csImageDownloader : MonoBehaviour
 		_height = height;
 	}
 	
-	public void setDownloadVer(string downloadUrl, string path, string filename, string filenameWithoutExtension, int ver, int width, int height, Func<GameObject, Texture2D, GameObject, string, bool> finishedFunc)
+	public void setDownloadVer(string downloadUrl, string path, string filename, string filenameWithoutExtension, int ver, int width, int height, GameObject targetObj, string finishFuncName, Func<GameObject, Texture2D, GameObject, string, bool> finishedFunc)
 	{
 		_isChacheWithVersion = true;
 		
 		_downloadURL = downloadUrl;
+		_targetObj = targetObj;
+		_finishFuncName = finishFuncName;
 		_fileName = filenameWithoutExtension;
 		_iVersion = ver;
 		_finishedFunc = finishedFunc;
