@@ -401,9 +401,8 @@ public class ThiefStageData
         // in this call are overwritten.
         try
         {
+            // The status name is used as is, as in the constructor: StageStatus has no abbreviation pairs.
             _status = (StageStatus)System.Enum.Parse(typeof(StageStatus), stageStatus);
-            // The same +1 shift as the end type and next type is applied here to the status.
-            _status = (StageStatus)((int)_status + 1);
 
             _endType = (StageEndType)System.Enum.Parse(typeof(StageEndType), edType);
             _endType = (StageEndType)((int)_endType + 1);
