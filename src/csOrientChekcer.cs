@@ -78,8 +78,8 @@ public class csOrientChekcer : SingletonMonoBehaviour<csOrientChekcer>
 				float tmp = SCWidth;
 				SCWidth = SCHeight;
 				SCHeight = tmp;
-				IsPortrait = false;
 			}
+			IsPortrait = false;
 		}
 		else
 		{
@@ -88,8 +88,8 @@ public class csOrientChekcer : SingletonMonoBehaviour<csOrientChekcer>
 				float tmp = SCWidth;
 				SCWidth = SCHeight;
 				SCHeight = tmp;
-				IsPortrait = true;
 			}
+			IsPortrait = true;
 		}
 		// The first update always notifies, so listeners get an initial state even without a
 		// rotation.
