@@ -222,8 +222,8 @@ public class csStoryCameraWork : MonoBehaviour
 
     private void CameraWorkPlay(CameraWorkInfo info)
     {
-        // Resolves ToPos against characters or the current camera before playing. This rewrites
-        // info in place, so replaying the same info adds the offset again.
+        // Resolves ToPos against characters or the current camera before playing. Each play starts
+        // again from the table's offset, so replaying the same info does not add it twice.
         info.AdjustPositionWithCamType();
 
         switch(info.CamType)
@@ -573,6 +573,8 @@ public class csStoryCameraWork : MonoBehaviour
         }
 
         private csStoryCameraWork _storyCameraWork    = null;
+        // ToPos as the table gave it, kept by the first AdjustPositionWithCamType
+        private Vector3? _offsetToPos = null;
         public csStoryCameraWork StoryCameraWork
         {
             get { return _storyCameraWork; }
@@ -637,6 +639,11 @@ public class csStoryCameraWork : MonoBehaviour
 
         public void AdjustPositionWithCamType()
         {
+            if (_offsetToPos == null)
+            {
+                _offsetToPos = ToPos;
+            }
+            ToPos = _offsetToPos.Value;
             AdjustToPos();
             AdjustFromPos(_storyCameraWork.ContentCamera.gameObject);
         }
