@@ -48,13 +48,11 @@ public class csStoryResultThiefDoubt : csFullSCComponentBase {
 		}
 
 		if (_netaIds != null) {
-			string netaUri = "thumbnail_name_hairu";
-
 			// One texture is set per id; there must be at least as many _texCards as ids.
 			for (int i = 0; i < _netaIds.Length; i++) {
 				Debug.Log("NETA ID = " + _netaIds[i]);
 				//추리맞추고 나오는 마지막 카드 출력.
-				_texCards[i].mainTexture = ResourcesLoadFromLocal.loadTexFromDocZmgFile(netaUri);
+				_texCards[i].mainTexture = ResourcesLoadFromLocal.loadTexFromDocZmgFile("THUMB/" + GM.StrMgr.Neta.getNetaData(_netaIds[i]).Thumbnail);
 			}
 		}
 	}
