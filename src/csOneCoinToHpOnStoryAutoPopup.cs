@@ -14,11 +14,6 @@ public class csOneCoinToHpOnStoryAutoPopup : csHpChargePopupBase
     [SerializeField]
     private UILabel _labelMessage = null;
 
-    /// <summary>
-    /// Nothing here sets _needHp, so it stays 0 unless it is assigned elsewhere before Start.
-    /// </summary>
-    private int _needHp = 0;
-
     protected override void Awake()
     {
         base.Awake();
@@ -31,12 +26,12 @@ public class csOneCoinToHpOnStoryAutoPopup : csHpChargePopupBase
         _labelCoin.text = csGameManager.GetString("IT000013").Replace("@d", GM.GameInfo.StatusInfo.Coin.ToString());
         // "@d" in each string is replaced with current energy, current coins and the energy
         // needed.
-        _labelMessage.text = csGameManager.GetString("HP000009").Replace("@d", _needHp.ToString()); 
+        _labelMessage.text = csGameManager.GetString("HP000009").Replace("@d", acq.ToString()); 
     }
 
 
     public void OnCharge()
     {
-        sendChargeHp(_needHp);
+        sendChargeHp(acq);
     }
 }
