@@ -1,5 +1,6 @@
-// The master-table parsers of csStringManager: each new parser on a small table of its
-// shape, loaded from Documents/XML/<name>.zxt as the resource download leaves it, and
+// The master-table parsers of csStringManager: each new parser (and csSceStageParser's side
+// lookup by character) on a small table of its shape, loaded from Documents/XML/<name>.zxt as
+// the resource download leaves it, and
 // checkLoad/checkFile with the tables present and missing.
 using System;
 using System.Collections.Generic;
